@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class PopupLoadingStill : MonoBehaviour
+{
+	public Transform m_transLoadingS;
+
+	public void Open()
+	{
+	}
+
+	public void Close()
+	{
+		DestroyImmediate(gameObject, false);
+	}
+
+	// Use this for initialization
+	void Start () 
+	{
+		m_transLoadingS.localRotation = Quaternion.EulerAngles (0, 0, -22.5f * Mathf.Deg2Rad);
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		// Same 16-step spinner as PopupLoading, but it always rotates and never closes itself.
+		int seq = (int)(Time.time * 15f) % 16;
+		{
+			m_transLoadingS.localRotation = Quaternion.EulerAngles (0, 0, seq * (-22.5f * Mathf.Deg2Rad));
+		}
+	}
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Album/camera chooser for one photo cell; each choice closes it after forwarding to that cell.
+/// </summary>
+public class PopupPhotoSelector : MonoBehaviour {
+
+	private UIPhotoCell m_parent;
+	
+	public void Show(UIPhotoCell parent)
+	{
+		m_parent = parent;
+		gameObject.SetActive(true);
+		transform.position = new Vector3(0, 0, 0);
+		transform.localScale = new Vector3(1, 0, 0);
+		GetComponent<Animation>().Play("PopupAppearVertical");
+        gameObject.name = "PopupPhotoSelector";
+        Tools.PlayCommonSound (CommonSoundMgr.SOUND.LS_POPUP_OPEN);
+	}
+	
+	public void OnAlbum()
+	{
+		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
+        // Rotation flag stays on for 0.5 s, then PhotoSelectChangeGlobalvar clears it.
+        PopupLoading.isRotation = true;
+		print ("ccc");
+		Tools.ShowPopupLoading(transform, -10.0f);
+		// Started before the parent call and close, so the reset coroutine runs on this object
+		// until it is destroyed at 0.3 s.
+		StartCoroutine(PhotoSelectChangeGlobalvar());
+		m_parent.OnSelectAtAlbum();
+		StartCoroutine(close());
+	}
+	
+	public void OnCamera()
+	{
+		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
+        PopupLoading.isRotation = true;
+		print ("ddd");
+		Tools.ShowPopupLoading(transform, -10.0f);
+		StartCoroutine(PhotoSelectChangeGlobalvar());
+		m_parent.OnSelectAtCamera();
+		StartCoroutine(close());
+	}
+	
+	public void OnCancel()
+	{
+        Tools.PlayCommonSound (CommonSoundMgr.SOUND.LS_BUTTON);
+		StartCoroutine(close());
+	}
+	
+	IEnumerator close()
+	{
+		GetComponent<Animation>().Play("PopupDisappearVertical");
+		yield return new WaitForSeconds(0.3f);
+		// Tools.ClearMemory runs after destruction so the popup's own objects are already
+		// released.
+		DestroyImmediate(gameObject,false);
+		Tools.ClearMemory();
+	}
+	
+	IEnumerator PhotoSelectChangeGlobalvar()
+	{
+		yield return new WaitForSeconds(0.5f);
+		PopupLoading.isRotation = false;
+	}
+}
