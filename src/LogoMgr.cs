@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using DownLoadImage;
-using LIGHTPROPS;
 
 
-using CyvoRia;
 /// <summary>
 /// Start logo. It fades in the logo and fetches server info. It then stops on maintenance, offers
 /// updates, reads the promo popup flags, and loads Intro.

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
-using P31RestKit;
-using ProtocolBuffer;
 
 /// <summary>
 /// Popup listing members who rated this profile; each row can send an invitation, and a

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObneTia;
 
 /// <summary>
 /// One row of the message box. Admin notices get Receive (item attached) or Confirm. User notes get

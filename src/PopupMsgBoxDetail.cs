@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ObneTia;
 
 /// <summary>
 /// Detail view of a user note. It shows the sender's thumbnail and text. OK accepts and Cancel

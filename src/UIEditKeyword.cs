@@ -1,7 +1,4 @@
 using UnityEngine;
-using P31RestKit;
-using ProtocolBuffer;
-using Bacon;
 
 //1번째는 “좋아하는 한마디”, 2번째는 “내가 꽂혀 있는”, 3번째는 “직업은”, 4번째는 “연애는”이 들어감
 

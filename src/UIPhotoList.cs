@@ -1,6 +1,4 @@
 using UnityEngine;
-using P31RestKit;
-using ProtocolBuffer;
 
 /// <summary>
 /// Photo gallery for a profile with twelve slots; only slots with a middle-size URL get a cell.
