@@ -1,0 +1,54 @@
+// The scene table: Unity's scene files, as the player builds them. Each scene is its root objects,
+// each written as a prefab description (first line: the root's components; then one
+// "child: components" line for a child that code finds by name or that a field needs as a
+// particular class). The engine stand-in wires every other field.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Scenes
+	{
+		private const string FOOTER = "Common/pref/UI/prefFooter";
+
+		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
+		{
+			["Logo"] = new[] { "LogoMgr", "LogoMgr" },
+			["Intro"] = new[] { "IntroMgr", "IntroMgr IntroBGAnimation" },
+			["Lobby"] = new[]
+			{
+				"LobbyMgr", "LobbyMgr\nm_uiMode_0: UIGameModeSilver\nm_uiMode_1: UIGameModeGold\nm_uiMode_2: UIGameModeVIP",
+				"ADBannerMgr", "ADBannerMgr",
+				"LifeMgr", "LifeMgr",
+			},
+			["Game_block"] = new[] { "_Manager", "GameMgr LoadingMgr BlockMgr" },
+			["Profile"] = new[] { "UIProfile", "UIProfile" },
+			["Friend"] = new[] { "UIFriend", "UIFriend" },
+			["Chat"] = new[] { "ChatUI", "ChatUI" },
+			["UploadPicture"] = new[] { "UploadPictureMgr", "UploadPictureMgr" },
+		};
+
+		// The More scene's pages sit on its camera, beside MoreMgr.
+		private const string MORE_CAMERA = "Camera CameraMgr MoreMgr\nm_uiMgr_0: UIAccountMgr\nm_uiMgr_1: UISettingMgr\nm_uiMgr_2: UIBlockedFriendMgr\nm_uiMgr_3: UINoticeMgr\nm_uiMgr_4: UIFaqMgr\nm_uiMgr_5: UIQnaMgr\nm_uiMgr_6: UIEventMgr";
+
+		private static readonly HashSet<string> WithFooter = new HashSet<string> { "Lobby", "Profile", "Friend", "Chat", "More" };
+
+		public static void Register()
+		{
+			Table["More"] = new string[0];
+			foreach (KeyValuePair<string, string[]> scene in Table)
+			{
+				string name = scene.Key;
+				string[] roots = scene.Value;
+				Engine.RegisterScene(name, () =>
+				{
+					Engine.Build("Main Camera", name == "More" ? MORE_CAMERA : "Camera CameraMgr");
+					for (int i = 0; i + 1 < roots.Length; i += 2)
+						Engine.Build(roots[i], roots[i + 1]);
+					if (WithFooter.Contains(name))
+						Object.Instantiate(Resources.Load(FOOTER));
+				});
+			}
+		}
+	}
+}
