@@ -21,7 +21,7 @@ namespace Player
 				"ADBannerMgr", "ADBannerMgr",
 				"LifeMgr", "LifeMgr",
 			},
-			["Game_block"] = new[] { "_Manager", "GameMgr LoadingMgr BlockMgr" },
+			["Game_block"] = new[] { "_Manager", "GameMgr BlockMgr", "Loading", "LoadingMgr" },
 			["Profile"] = new[] { "UIProfile", "UIProfile" },
 			["Friend"] = new[] { "UIFriend", "UIFriend" },
 			["Chat"] = new[] { "ChatUI", "ChatUI" },

@@ -549,7 +549,7 @@ public class PhotoInfo
     		PHOTO_HIGH_QUALITY = 3,				// 프로필 사진 화질 개선 (251107)
     };
 
-    public const string PHOTO_URL = "http://203.0.113.10:20080/data/";
+    public static readonly string PHOTO_URL = "http://" + ServerInfo.HOST + ":20080/data/";
 
     public PhotoInfo(){}
 

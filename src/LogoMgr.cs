@@ -139,7 +139,7 @@ public class LogoMgr : UIPopup
 		{
 
 			bDownLoadOk=false;
-			string showUrl = "http://203.0.113.10:3905/isshow";
+			string showUrl = "http://" + ServerInfo.HOST + ":3905/isshow";
 
 			WWW showState = new WWW(showUrl);
 

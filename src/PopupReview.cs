@@ -44,7 +44,7 @@ public class PopupReview : MonoBehaviour
 		Setting setting = Setting.instance;
 		System.DateTime now = System.DateTime.Now;
 		// Shown only once 24 hours have passed since the hide button last stored the time.
-		if((now - setting.m_hideInfo[(int)Setting.POPUP_HIDE_TYPE.POPUP_HIDE_REVIEW]).TotalHours < DONT_SHOW_GAP)
+		if((now - setting.m_hideInfo[Setting.HIDE_REVIEW_EVENT]).TotalHours < DONT_SHOW_GAP)
 		{
 			return false;
 		}
@@ -122,7 +122,7 @@ public class PopupReview : MonoBehaviour
 	{
 		//24시간 보이지 않기
 		Setting setting = Setting.instance;
-		setting.m_hideInfo[(int)Setting.POPUP_HIDE_TYPE.POPUP_HIDE_REVIEW] = System.DateTime.Now;
+		setting.m_hideInfo[Setting.HIDE_REVIEW_EVENT] = System.DateTime.Now;
 		setting.Save();
 		Close();
 	}

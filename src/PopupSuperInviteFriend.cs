@@ -40,7 +40,7 @@ public class PopupSuperInviteFriend : UIPopup
 	{
 		Setting setting = Setting.instance;
 		System.DateTime now = System.DateTime.Now;
-		if((now - setting.m_hideInfo[(int)Setting.POPUP_HIDE_TYPE.POPUP_HIDE_SUPERINVITE]).TotalHours < DONT_SHOW_GAP)
+		if((now - setting.m_hideInfo[Setting.HIDE_SUPER_INVITE]).TotalHours < DONT_SHOW_GAP)
 		{
 			return false;
 		}
@@ -144,7 +144,7 @@ public class PopupSuperInviteFriend : UIPopup
 	{
 		//24시간 보이지 않기
 		Setting setting = Setting.instance;
-		setting.m_hideInfo[(int)Setting.POPUP_HIDE_TYPE.POPUP_HIDE_SUPERINVITE] = System.DateTime.Now;
+		setting.m_hideInfo[Setting.HIDE_SUPER_INVITE] = System.DateTime.Now;
 		setting.Save();
 		OnClose();
 	}

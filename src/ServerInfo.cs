@@ -1,9 +1,10 @@
 public class ServerInfo {
 	public const int SYSTEM_ERROR = -10000;
-	public const string SERVER_URL = "http://203.0.113.10:21001/TingGame.Server/GameWebService.asmx";
+	public static readonly string HOST = System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1";
+	public static readonly string SERVER_URL = "http://" + HOST + ":21001/TingGame.Server/GameWebService.asmx";
 	
 	public static string GetPhotoUploadURL(){
-		return "http://203.0.113.11:20080/img_process.php";
+		return "http://" + HOST + ":20080/img_process.php";
 	}
 
 	public static string GetServerInfoPage(){

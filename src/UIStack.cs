@@ -4,6 +4,10 @@ using System.Collections.Generic;	// Stack
 
 public class UIPopup : MonoBehaviour
 {
+	// z offsets of popups opened above this one, and of its loading popup
+	public const float _POPUP_UP_POS = -10f;
+	public const float _POPUP_LOADING_POS = -20f;
+
 	public delegate void delPopupClosed();
 	public UIPopup.delPopupClosed m_delClose;
 	

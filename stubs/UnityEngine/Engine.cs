@@ -14,6 +14,9 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public static float DeltaTime = 1f / 30f;
+		// When set (tests), a frame first waits for the replies that coroutines wait for, so the
+		// network takes no time on the engine clock.
+		public static bool WaitForNetwork;
 		public static TextWriter Out = Console.Out;
 		public static event Action<string> Logged;
 
@@ -95,6 +98,12 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			if (WaitForNetwork)
+			{
+				DateTime limit = DateTime.UtcNow.AddSeconds(10);
+				while (s_coroutines.Any(c => c.m_wait is WWW w && !w.isDone) && DateTime.UtcNow < limit)
+					System.Threading.Thread.Sleep(1);
+			}
 			Time.s_frameCount++;
 			Time.s_time += DeltaTime;
 			s_backThisFrame = s_backGiven;
@@ -177,8 +186,7 @@ namespace UnityEngine
 				Frame();
 		}
 
-		// Runs frames until the condition holds (true) or the time is up (false). Network replies
-		// arrive in real time, so each frame also waits a little for them.
+		// Runs frames until the condition holds (true) or the engine time is up (false).
 		public static bool RunUntil(Func<bool> condition, float seconds)
 		{
 			float end = Time.s_time + seconds;
@@ -187,8 +195,6 @@ namespace UnityEngine
 				if (Time.s_time >= end)
 					return false;
 				Frame();
-				if (s_coroutines.Any(c => c.m_wait is WWW w && !w.isDone))
-					System.Threading.Thread.Sleep(2);
 			}
 			return true;
 		}
@@ -650,6 +656,16 @@ namespace UnityEngine
 		{
 			if (s_types.TryGetValue(name, out Type t))
 				return t;
+			if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "Assembly-CSharp"))
+			{
+				try
+				{
+					Assembly.Load(new AssemblyName("Assembly-CSharp"));
+				}
+				catch (IOException)
+				{
+				}
+			}
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				t = a.GetType(name) ?? a.GetType("UnityEngine." + name);

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UIScore : MonoBehaviour
+{
+	public SpriteText	m_txtScore;
+
+	public void SetScore( int score )
+	{
+		m_txtScore.Text = Tools.FormatNumber(score);
+	}
+}
