@@ -24,12 +24,13 @@ namespace Player
 			["Game_block"] = new[] { "_Manager", "GameMgr BlockMgr", "Loading", "LoadingMgr" },
 			["Profile"] = new[] { "UIProfile", "UIProfile" },
 			["Friend"] = new[] { "UIFriend", "UIFriend" },
-			["Chat"] = new[] { "ChatUI", "ChatUI" },
+			["Chat"] = new[] { "ChatUI", "ChatUI\nm_goRoomList/m_listRoom: UIScrollList\nm_goRoom/m_listChat: UIScrollList\nm_goRoom/m_txtName: SpriteText\nm_goRoom/m_inputArea: SimpleSprite\nm_goRoom/m_btnSend: UIButton\nm_goRoom/m_btnGift: UIButton\nm_goRoom/m_btnOut: UIButton\nm_goRoom/m_btnBlock: UIButton\nm_goRoom/m_btnReport: UIButton" },
 			["UploadPicture"] = new[] { "UploadPictureMgr", "UploadPictureMgr" },
 		};
 
 		// The More scene's pages sit on its camera, beside MoreMgr.
-		private const string MORE_CAMERA = "Camera CameraMgr MoreMgr\nm_uiMgr_0: UIAccountMgr\nm_uiMgr_1: UISettingMgr\nm_uiMgr_2: UIBlockedFriendMgr\nm_uiMgr_3: UINoticeMgr\nm_uiMgr_4: UIFaqMgr\nm_uiMgr_5: UIQnaMgr\nm_uiMgr_6: UIEventMgr";
+		private const string CAMERA = "Camera CameraMgr\nm_uiManager: UIManager";
+		private const string MORE_CAMERA = "Camera CameraMgr MoreMgr\nm_uiManager: UIManager\nm_uiMgr_0: UIAccountMgr\nm_uiMgr_1: UISettingMgr\nm_uiMgr_2: UIBlockedFriendMgr\nm_uiMgr_3: UINoticeMgr\nm_uiMgr_4: UIFaqMgr\nm_uiMgr_5: UIQnaMgr\nm_uiMgr_6: UIEventMgr";
 
 		private static readonly HashSet<string> WithFooter = new HashSet<string> { "Lobby", "Profile", "Friend", "Chat", "More" };
 
@@ -42,7 +43,7 @@ namespace Player
 				string[] roots = scene.Value;
 				Engine.RegisterScene(name, () =>
 				{
-					Engine.Build("Main Camera", name == "More" ? MORE_CAMERA : "Camera CameraMgr");
+					Engine.Build("Main Camera", name == "More" ? MORE_CAMERA : CAMERA);
 					for (int i = 0; i + 1 < roots.Length; i += 2)
 						Engine.Build(roots[i], roots[i + 1]);
 					if (WithFooter.Contains(name))

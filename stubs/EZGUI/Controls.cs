@@ -2,6 +2,8 @@
 // OnMouseUpAsButton) on a control that is neither hidden nor disabled first advances a toggle's
 // state, then calls methodToInvoke by name on scriptWithMethodToInvoke (when that is not set, on
 // the nearest script up the parent chain that has the method), then the value-changed delegates.
+// While the scene's UIManager object is inactive (input turned off), taps are ignored.
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -14,6 +16,26 @@ public interface IUIListObject : IUIObject
 }
 
 public delegate void EZValueChangedDelegate(IUIObject obj);
+
+// The kit's input manager: turning its object off turns the controls' input off.
+public class UIManager : MonoBehaviour
+{
+	private static readonly List<UIManager> s_all = new List<UIManager>();
+
+	private void Awake()
+	{
+		s_all.Add(this);
+	}
+
+	public static bool InputBlocked
+	{
+		get
+		{
+			s_all.RemoveAll(m => m == null);
+			return s_all.Count > 0 && !s_all.Exists(m => m.gameObject.activeInHierarchy);
+		}
+	}
+}
 
 public abstract class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 {
@@ -37,9 +59,9 @@ public abstract class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 
 	private void OnMouseUpAsButton()
 	{
-		if (!IsEnabledForInput())
+		if (!IsEnabledForInput() || UIManager.InputBlocked)
 		{
-			Debug.Log("(tap ignored: " + name + " is hidden or disabled)");
+			Debug.Log("(tap ignored: " + name + (UIManager.InputBlocked ? ": input is off)" : " is hidden or disabled)"));
 			return;
 		}
 		OnTapped();

@@ -58,6 +58,13 @@ namespace UnityEngine
 			Logged?.Invoke(line);
 		}
 
+		// One line: the exception and the script line it came from.
+		internal static void PrintException(Exception e)
+		{
+			string at = (e.StackTrace ?? "").Split('\n').FirstOrDefault(l => l.Contains(" in ")) ?? "";
+			Print("Exception: " + e.GetType().Name + ": " + e.Message + " " + at.Trim());
+		}
+
 		// ---- scenes and frames ----
 
 		public static void RegisterScene(string name, Action build)
@@ -434,7 +441,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Print("Exception: " + e.InnerException);
+				PrintException(e.InnerException);
 				return null;
 			}
 		}
@@ -517,7 +524,7 @@ namespace UnityEngine
 				}
 				catch (Exception e)
 				{
-					Print("Exception: " + e);
+					PrintException(e);
 					co.m_done = true;
 					return;
 				}
@@ -651,16 +658,19 @@ namespace UnityEngine
 		}
 
 		private static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+		private static bool s_loadedScripts;
 
 		public static Type FindType(string name)
 		{
 			if (s_types.TryGetValue(name, out Type t))
 				return t;
-			if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "Assembly-CSharp"))
+			if (!s_loadedScripts)
 			{
+				s_loadedScripts = true;
 				try
 				{
-					Assembly.Load(new AssemblyName("Assembly-CSharp"));
+					foreach (AssemblyName r in Assembly.Load(new AssemblyName("Assembly-CSharp")).GetReferencedAssemblies())
+						Assembly.Load(r);
 				}
 				catch (IOException)
 				{

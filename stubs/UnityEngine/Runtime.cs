@@ -43,7 +43,7 @@ namespace UnityEngine
 
 		public static void LogException(Exception e)
 		{
-			Engine.Print("Exception: " + e);
+			Engine.PrintException(e);
 		}
 	}
 
