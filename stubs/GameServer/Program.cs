@@ -10,7 +10,7 @@ namespace GameServer
 		{
 			Server server = new Server();
 			server.Start();
-			Console.WriteLine("game server stand-in on 127.0.0.1, ports " + string.Join(", ", Server.PORTS) + " (Ctrl+C stops)");
+			Console.WriteLine("game server stand-in on " + ServerInfo.HOST + ", ports " + string.Join(", ", Server.PORTS) + " (Ctrl+C stops)");
 			ManualResetEvent stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
 			stop.WaitOne();

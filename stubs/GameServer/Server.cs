@@ -1,5 +1,6 @@
-// Stand-in for the game server: HttpListener on 127.0.0.1 with the web service pages (21001), the
-// photo upload and photo files (20080) and the promo flags (3905), answered from a State.
+// Stand-in for the game server: HttpListener on this machine (the GAME_SERVER host, 127.0.0.1 by
+// default) with the web service pages (21001), the photo upload and photo files (20080) and the
+// promo flags (3905), answered from a State.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,7 +29,7 @@ namespace GameServer
 			foreach (int port in PORTS)
 			{
 				HttpListener listener = new HttpListener();
-				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				listener.Prefixes.Add("http://" + ServerInfo.HOST + ":" + port + "/");
 				listener.Start();
 				m_listeners.Add(listener);
 				Task.Run(() => Loop(listener));
