@@ -101,6 +101,8 @@ namespace Player
 				return " value=" + s.Value.ToString("0.00", CultureInfo.InvariantCulture);
 			case SpriteRoot sprite:
 				return sprite.IsHidden() ? " (hidden)" : "";
+			case AudioSource audio:
+				return audio.isPlaying ? " playing " + audio.clip.name : "";
 			default:
 				return "";
 			}

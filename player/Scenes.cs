@@ -14,10 +14,10 @@ namespace Player
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
 			["Logo"] = new[] { "LogoMgr", "LogoMgr" },
-			["Intro"] = new[] { "IntroMgr", "IntroMgr IntroBGAnimation" },
+			["Intro"] = new[] { "IntroMgr", "IntroMgr IntroBGAnimation", "AndroidManager", "AndroidManager" },
 			["Lobby"] = new[]
 			{
-				"LobbyMgr", "LobbyMgr\nm_uiMode_0: UIGameModeSilver\nm_uiMode_1: UIGameModeGold\nm_uiMode_2: UIGameModeVIP",
+				"LobbyMgr", "LobbyMgr\nm_uiMode_0: UIGameModeSilver Animation\nm_uiMode_1: UIGameModeGold Animation\nm_uiMode_2: UIGameModeVIP Animation",
 				"ADBannerMgr", "ADBannerMgr",
 				"LifeMgr", "LifeMgr",
 			},
@@ -30,9 +30,14 @@ namespace Player
 
 		// The More scene's pages sit on its camera, beside MoreMgr.
 		private const string CAMERA = "Camera CameraMgr\nm_uiManager: UIManager";
-		private const string MORE_CAMERA = "Camera CameraMgr MoreMgr\nm_uiManager: UIManager\nm_uiMgr_0: UIAccountMgr\nm_uiMgr_1: UISettingMgr\nm_uiMgr_2: UIBlockedFriendMgr\nm_uiMgr_3: UINoticeMgr\nm_uiMgr_4: UIFaqMgr\nm_uiMgr_5: UIQnaMgr\nm_uiMgr_6: UIEventMgr";
+		private const string MORE_CAMERA = "Camera CameraMgr MoreMgr\nm_uiManager: UIManager\nm_uiMgr_0: UIAccountMgr Animation\nm_uiMgr_1: UISettingMgr Animation\nm_uiMgr_2: UIBlockedFriendMgr Animation\nm_uiMgr_3: UINoticeMgr Animation\nm_uiMgr_4: UIFaqMgr Animation\nm_uiMgr_5: UIQnaMgr Animation\nm_uiMgr_6: UIEventMgr Animation";
 
 		private static readonly HashSet<string> WithFooter = new HashSet<string> { "Lobby", "Profile", "Friend", "Chat", "More" };
+
+		// Objects the scene file keeps inactive until code shows them (the lobby's mode panels, the More pages, popups).
+		private static readonly string[] Inactive = { "LobbyMgr/m_uiMode_0", "LobbyMgr/m_uiMode_1", "LobbyMgr/m_uiMode_2",
+			"Main Camera/m_uiMgr_0", "Main Camera/m_uiMgr_1", "Main Camera/m_uiMgr_2", "Main Camera/m_uiMgr_3", "Main Camera/m_uiMgr_4", "Main Camera/m_uiMgr_5", "Main Camera/m_uiMgr_6",
+			"_Manager/m_popupPause", "_Manager/m_popupUseItem", "LogoMgr/m_popupServerMaintenance" };
 
 		public static void Register()
 		{
@@ -46,6 +51,8 @@ namespace Player
 					Engine.Build("Main Camera", name == "More" ? MORE_CAMERA : CAMERA);
 					for (int i = 0; i + 1 < roots.Length; i += 2)
 						Engine.Build(roots[i], roots[i + 1]);
+					foreach (string path in Inactive)
+						Engine.Find(path)?.SetActive(false);
 					if (WithFooter.Contains(name))
 						Object.Instantiate(Resources.Load(FOOTER));
 				});

@@ -119,10 +119,10 @@ public class LobbyMgr : MonoBehaviour {
             {
                 if ( m_global.m_myCharInfo.m_needReview )
                 {
-                    // When the review popup is shown, the sequence pauses here and continues only
-                    // when something calls NextPopup again.
+                    // The review popup pauses the sequence; closing it calls NextPopup again.
                     if ( PopupReview.CheckShow() )
                     {
+                        ((GameObject)Instantiate(Resources.Load("Lobby/pref/prefPopupReview"))).GetComponent<PopupReview>().Set(this, NextPopup);
                         return;
                     }
                     else

@@ -83,7 +83,7 @@ public class LogoMgr : UIPopup
 					                           10f);
 				}
 				break;
-				// Yes opens the store.
+				// Yes opens the store; No goes on.
 				case Config.PATCH_STATE.PS_RECOMM: // 선택적 업데이트.
 				{
 					string strMsg = ErrorMsg.instance.GetMsg("-9999998");
@@ -115,6 +115,7 @@ public class LogoMgr : UIPopup
 			Application.OpenURL(Config.instance.STORE_URL);
 			break;
 		default:
+			getShow();
 			break;
 		}
 	}

@@ -90,16 +90,15 @@ public class PopupGradeList : UIPopup
     }
     
     /// <summary>
-    /// The invitation goes to m_global.m_targetUser, not to the row's user argument; the last code
-    /// is "M" or "F" from the viewer's own gender.
+    /// Invites the row's member; the last code is "M" or "F" from the viewer's own gender.
     /// </summary>
     public void OnClick(int type, UserInfo user)
     {
 		Tools.ShowPopupLoading(transform, -10.0f);
 		if(m_global.m_myInfo.m_gender == USER_GENDER.UG_MALE)
-			m_client.DoInviteFriend(m_global.m_targetUser.m_no, "R", "I", "M", OnInviteResult);
+			m_client.DoInviteFriend(user.m_no, "R", "I", "M", OnInviteResult);
 		else
-			m_client.DoInviteFriend(m_global.m_targetUser.m_no, "R", "I", "F", OnInviteResult);
+			m_client.DoInviteFriend(user.m_no, "R", "I", "F", OnInviteResult);
     }
     
 	public void OnInviteResult(bool bSuccess, string strError)

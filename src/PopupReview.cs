@@ -109,13 +109,14 @@ public class PopupReview : MonoBehaviour
 
 	#region button
 	/// <summary>
-	/// Only sets the flag; the reward request waits for the app to pause and resume.
+	/// Opens the store; the reward request waits for the app to pause and resume.
 	/// </summary>
 	public void OnReview()
 	{
 		Debug.Log("############ OnReview");
 		
 		m_bClicked = true;
+		Application.OpenURL(Config.instance.STORE_URL);
 	}
 
 	public void OnHide24()

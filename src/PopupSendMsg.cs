@@ -106,8 +106,9 @@ public class PopupSendMsg : UIPopup {
 			// The parent is told before this popup closes, so it can update its own state.
 			m_parent.OnSendMsgSuccess();
 			
-			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg( 2019000 ), null, transform, _POPUP_UP_POS );
+			// Closed first, so its PopPopup takes this popup and not the message shown next.
 			OnClose();
+			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg( 2019000 ), null, transform, _POPUP_UP_POS );
 		}
 		else {
 			switch( strError ) {
@@ -126,8 +127,8 @@ public class PopupSendMsg : UIPopup {
 	public void OnGoShopReply( UICommonPopupSmall.POPUP_ANSWER_TYPE type ) {
 		switch( type ) {
 			case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
-				Tools.ShowShopPopup( 2, transform, _POPUP_UP_POS, null );
 				OnClose();
+				Tools.ShowShopPopup( 2, transform, _POPUP_UP_POS, null );
 				break;
 			default :
 				StartCoroutine( coShowGUI() );

@@ -57,6 +57,7 @@ public class UIAccountMgr : MoreUIMgr {
      }
 
     public void OnShowTerms() {
+        ((GameObject)Instantiate(Resources.Load("Intro/pref/prefPopupTerm"))).GetComponent<UITerm>().ShowPopup(null, UITerm.STATE_COMMON, transform, -10f);
     }
 
     public void ShowInput() {

@@ -15,7 +15,7 @@ public class UIMoreSelector : MonoBehaviour
 
 	public Transform m_layerProfile;
 	public FadeEffector m_effector;
-	public UIButton[] m_tab = new UIButton[MoreMgr.MAX_MODE_COUNT];
+	public UIButton[] m_tab = new UIButton[MoreMgr.MAX_MODE_COUNT + 1];
 	public UIButton m_tabProfile;
 	public UIThumbNail m_thumbNail;
 	int m_curMode;
@@ -49,9 +49,9 @@ public class UIMoreSelector : MonoBehaviour
 	{
 		m_mgr = mgr;
 
-		// Tab i calls OnSelect_i by name, so a handler method must exist for every index below
-		// MAX_MODE_COUNT.
-		for (int i = 0; i < MoreMgr.MAX_MODE_COUNT; i++)
+		// Tab i calls OnSelect_i by name, so a handler method must exist for every tab, the candy
+		// shop's tab 7 included.
+		for (int i = 0; i < m_tab.Length; i++)
 		{
 			m_tab[i].scriptWithMethodToInvoke = this;
 			m_tab[i].methodToInvoke = "OnSelect_" + i;

@@ -84,7 +84,16 @@ public abstract class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 			if (m == null)
 				Debug.LogError("(tap on " + name + ": no method " + methodToInvoke + ")");
 			else
-				m.Invoke(target, null);
+			{
+				try
+				{
+					m.Invoke(target, null);
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException);
+				}
+			}
 		}
 		if (m_changeDelegate != null)
 			m_changeDelegate(this);
@@ -160,19 +169,20 @@ public class UISlider : AutoSpriteControlBase
 	public float Value
 	{
 		get { return m_set ? m_value : defaultValue; }
+		// A change calls the value-changed delegate, as the kit does.
 		set
 		{
+			float prev = Value;
 			m_value = Mathf.Clamp01(value);
 			m_set = true;
+			if (m_value != prev && m_changeDelegate != null)
+				m_changeDelegate(this);
 		}
 	}
 
 	private void Slide(float value)
 	{
-		if (!IsEnabledForInput())
-			return;
-		Value = value;
-		if (m_changeDelegate != null)
-			m_changeDelegate(this);
+		if (IsEnabledForInput())
+			Value = value;
 	}
 }

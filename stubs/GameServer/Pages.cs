@@ -56,7 +56,7 @@ namespace GameServer
 			change(ServerInfo.GetLogoutPage(), (s, r, m) => m.m_auth = "");
 			change(ServerInfo.GetWithdrawPage(), (s, r, m) => s.m_members.Remove(m.m_no));
 			change(ServerInfo.GetSetTutorialInfoPage(), (s, r, m) => m.m_tutorial = r.Str("tutorial_tag"));
-			change(ServerInfo.GetSetReviewInfoPage(), (s, r, m) => m.m_review = r.Str("review_tag"));
+			mine(ServerInfo.GetSetReviewInfoPage(), Review);
 			change(ServerInfo.GetUpdateMsgSettingPage(), (s, r, m) => { m.m_push = r.Str("push_tag"); m.m_chatPush = r.Str("chat_push_tag"); });
 			change(ServerInfo.GetSmsInvitationPage(), SmsInvite);
 			change(ServerInfo.GetRegistQnAPage(), (s, r, m) => s.m_qna.Add(new[] { m.m_no.ToString(), r.Str("question_kind"), r.Str("question_title"), r.Str("question_content") }));
@@ -225,6 +225,8 @@ namespace GameServer
 			m.m_hp = r.Str("user_hp");
 			m.m_hpCertified = true;
 			m.m_smsCode = "";
+			if (m.m_step == 3)
+				m.m_step = 2;	// the join's step 3 (the phone) ends a pending join
 			return Ok();
 		}
 
@@ -234,6 +236,7 @@ namespace GameServer
 			Member m = s.FindId(r.Str("user_id"));
 			if (m == null || m.m_pwd != r.Str("user_password"))
 				return Reply(LOGIN_FAILED);
+			m.m_regId = r.Str("registration_id");
 			if (m.m_step != 2)
 				return Reply(m.m_step == 1 ? NEED_PROFILE : NEED_TERMS, "<my_info>" + X("user_no", m.m_no) + "</my_info>");
 			m.m_auth = s.m_random.Next(100000000, 1000000000).ToString();
@@ -272,9 +275,21 @@ namespace GameServer
 			return Ok(X("check_friend", m.m_checkFriend) + X("check_chat", m.m_checkChat));
 		}
 
+		// The review's reward goes into the message box, once; the client adds it to its count.
+		static string Review(State s, Request r, Member m)
+		{
+			if (m.m_review == "Y")
+			{
+				foreach (string[] f in s.Table("review_reward.txt"))
+					m.m_box.Add(new Message { m_no = s.NextNo(), m_contents = f[0], m_item = int.Parse(f[1]) });
+			}
+			m.m_review = r.Str("review_tag");
+			return Ok();
+		}
+
 		static void SmsInvite(State s, Request r, Member m)
 		{
-			m.m_smsInvite = Math.Max(0, m.m_smsInvite - 1);
+			m.m_smsInvite++;
 			Console.WriteLine("SMS to " + r.Str("receive_user_hp") + ": " + m.m_name + " invites you");
 		}
 
@@ -597,13 +612,12 @@ namespace GameServer
 				+ X("unread_count", room.m_lines.Count(l => l.m_from != me.m_no && !l.m_read)) + X("friend_datetime", Time(room.m_since)) + lines;
 		}
 
-		// Answers the room and the lines after act's seq no; the member has then read them.
+		// Answers the room and the lines after act's seq no, which the member has now read.
 		static string Answer(State s, Room room, Member m, int after)
 		{
-			string reply = Ok(Rows("chatting_room_info", new[] { Room(s, room, m, after) }));
 			foreach (ChatLine l in room.m_lines.Where(l => l.m_from != m.m_no))
 				l.m_read = true;
-			return reply;
+			return Ok(Rows("chatting_room_info", new[] { Room(s, room, m, after) }));
 		}
 
 		// The room of m and chatting_user_no, opened when new.

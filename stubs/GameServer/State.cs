@@ -16,11 +16,12 @@ namespace GameServer
 		public int m_step;				// join pages done: 1 ID, 2 profile (joined), 3 terms pending
 		public bool m_hpCertified;
 		public string m_smsCode = "";
+		public string m_regId = "";		// push registration id of the last login
 
 		// character
 		public int m_gem, m_coin, m_life = State.MAX_LIFE, m_maxScore;
 		public int[] m_items = new int[10];	// item_00..09: 0 bomb, 1 time, 2 shuffle, 3 VIP ticket, 4 accept, 8 candy
-		public int m_freeAccept = 1, m_freeInvite = 1, m_smsInvite = 5;
+		public int m_freeAccept = 1, m_freeInvite = 1, m_smsInvite;	// m_smsInvite: SMS invites sent (the stamps count them)
 		public DateTime m_lastCharge = DateTime.Now;
 		public string m_tutorial = "Y", m_review = "Y", m_superInvite = "Y", m_push = "Y", m_chatPush = "Y";
 
@@ -90,6 +91,7 @@ namespace GameServer
 		public readonly List<string[]> m_qna = new List<string[]>();
 		public readonly XmlDocument m_items = new XmlDocument();
 		public string m_lastSmsCode = "";
+		public readonly Dictionary<string, string> m_lists = new Dictionary<string, string>();	// a test's own text for a list file
 		public long m_nextNo = 100;		// numbers of messages, games, orders, rooms, exchanges
 		public readonly Random m_random = new Random();
 
@@ -131,7 +133,8 @@ namespace GameServer
 		// the crc_value of the pictures.
 		public string List(string file)
 		{
-			return File.ReadAllText(Path.Combine(m_dataPath, file)).Replace("{host}", ServerInfo.HOST).Replace("{crc}", m_photoCrc.ToString());
+			string text;
+			return (m_lists.TryGetValue(file, out text) ? text : File.ReadAllText(Path.Combine(m_dataPath, file))).Replace("{host}", ServerInfo.HOST).Replace("{crc}", m_photoCrc.ToString());
 		}
 
 		// The tab-separated rows of a data file, less its heading line.

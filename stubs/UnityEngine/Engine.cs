@@ -14,8 +14,8 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public static float DeltaTime = 1f / 30f;
-		// When set (tests), a frame first waits for the replies that coroutines wait for, so the
-		// network takes no time on the engine clock.
+		// When set (tests), a frame first waits for the replies to every request, so the network
+		// takes no time on the engine clock.
 		public static bool WaitForNetwork;
 		public static TextWriter Out = Console.Out;
 		public static event Action<string> Logged;
@@ -108,7 +108,7 @@ namespace UnityEngine
 			if (WaitForNetwork)
 			{
 				DateTime limit = DateTime.UtcNow.AddSeconds(10);
-				while (s_coroutines.Any(c => c.m_wait is WWW w && !w.isDone) && DateTime.UtcNow < limit)
+				while ((WWW.s_pending > 0 || s_coroutines.Any(c => c.m_wait is WWW w && !w.isDone)) && DateTime.UtcNow < limit)
 					System.Threading.Thread.Sleep(1);
 			}
 			Time.s_frameCount++;
@@ -260,9 +260,13 @@ namespace UnityEngine
 			return path == nameOrPath.TrimStart('/') || (suffix && path.EndsWith("/" + nameOrPath));
 		}
 
-		// The newest active object with this name, or whose path ends with this path.
+		// The newest active object with this name, or whose path ends with this path; "NAME#N" is
+		// the N-th of them (from 0, in the order of Objects), e.g. a list's cell.
 		public static GameObject Find(string nameOrPath)
 		{
+			int hash = nameOrPath.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out int n))
+				return LiveObjects().Where(go => go.activeInHierarchy && Matches(go, nameOrPath.Substring(0, hash), true)).ElementAtOrDefault(n);
 			return LiveObjects().LastOrDefault(go => go.activeInHierarchy && Matches(go, nameOrPath, true));
 		}
 
@@ -855,8 +859,9 @@ namespace UnityEngine
 			return found;
 		}
 
-		// A child of that name; else the component on an ancestor or a scene root; else a new
-		// child named after the field, carrying the component and an Animation.
+		// A child of that name; else a kit control of just that type beside the owner (a list
+		// cell's own item); else the component on an ancestor or a scene root; else a new child
+		// named after the field, carrying the component and an Animation.
 		private static object Resolve(Component owner, string name, Type type)
 		{
 			Transform own = owner.transform;
@@ -865,6 +870,9 @@ namespace UnityEngine
 				if (t.gameObject.name == name)
 					return Pick(t.gameObject, type);
 			}
+			Component beside = type.Assembly.GetName().Name == "EZGUI" ? owner.gameObject.GetComponent(type) : null;
+			if (beside != null && beside.GetType() == type)
+				return beside;
 			if (type != typeof(GameObject) && type != typeof(Transform) && !IsEngineOrKit(type))
 			{
 				for (Transform p = own; p != null; p = p.m_parent)

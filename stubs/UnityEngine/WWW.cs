@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -37,6 +38,8 @@ namespace UnityEngine
 		private byte[] m_bytes = new byte[0];
 		private string m_error;
 		private Texture2D m_texture;
+		// Requests not yet answered: with Engine.WaitForNetwork a frame waits for them too.
+		internal static int s_pending;
 
 		public string url { get; private set; }
 
@@ -47,6 +50,7 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
+			Interlocked.Increment(ref s_pending);
 			m_task = Fetch(url, form);
 		}
 
@@ -84,6 +88,10 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				m_error = e.InnerException?.Message ?? e.Message;
+			}
+			finally
+			{
+				Interlocked.Decrement(ref s_pending);
 			}
 		}
 

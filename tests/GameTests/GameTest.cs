@@ -87,6 +87,13 @@ public abstract class GameTest : IDisposable
 			field.SetValue(null, Copy(value));
 	}
 
+	// A new start of the game on the same device: the data folder (settings, player prefs) stays.
+	protected static void Restart()
+	{
+		Engine.Reset(1);
+		ResetScriptStatics();
+	}
+
 	// Runs each command line, then a frame.
 	protected void Do(params string[] lines)
 	{
