@@ -99,6 +99,8 @@ namespace Player
 				return (b.IsHidden() ? " (hidden)" : "") + (b.controlState == UIButton.CONTROL_STATE.DISABLED ? " (disabled)" : "") + (b.methodToInvoke.Length > 0 ? " -> " + b.methodToInvoke : "");
 			case UISlider s:
 				return " value=" + s.Value.ToString("0.00", CultureInfo.InvariantCulture);
+			case AutoSpriteBase anim:
+				return anim.IsHidden() ? " (hidden)" : " anim=" + anim.currentAnim + ":" + anim.currentFrame;
 			case SpriteRoot sprite:
 				return sprite.IsHidden() ? " (hidden)" : "";
 			case AudioSource audio:
