@@ -26,10 +26,11 @@ namespace Player
 			["Friend"] = new[] { "UIFriend", "UIFriend" },
 			["Chat"] = new[] { "ChatUI", "ChatUI\nm_goRoomList/m_listRoom: UIScrollList\nm_goRoom/m_listChat: UIScrollList\nm_goRoom/m_txtName: SpriteText\nm_goRoom/m_inputArea: SimpleSprite\nm_goRoom/m_btnSend: UIButton\nm_goRoom/m_btnGift: UIButton\nm_goRoom/m_btnOut: UIButton\nm_goRoom/m_btnBlock: UIButton\nm_goRoom/m_btnReport: UIButton" },
 			["UploadPicture"] = new[] { "UploadPictureMgr", "UploadPictureMgr" },
+			["More"] = new string[0],
 		};
 
-		// The More scene's pages sit on its camera, beside MoreMgr.
 		private const string CAMERA = "Camera CameraMgr\nm_uiManager: UIManager";
+		// The More scene's pages sit on its camera, beside MoreMgr.
 		private const string MORE_CAMERA = "Camera CameraMgr MoreMgr\nm_uiManager: UIManager\nm_uiMgr_0: UIAccountMgr Animation\nm_uiMgr_1: UISettingMgr Animation\nm_uiMgr_2: UIBlockedFriendMgr Animation\nm_uiMgr_3: UINoticeMgr Animation\nm_uiMgr_4: UIFaqMgr Animation\nm_uiMgr_5: UIQnaMgr Animation\nm_uiMgr_6: UIEventMgr Animation";
 
 		private static readonly HashSet<string> WithFooter = new HashSet<string> { "Lobby", "Profile", "Friend", "Chat", "More" };
@@ -41,7 +42,6 @@ namespace Player
 
 		public static void Register()
 		{
-			Table["More"] = new string[0];
 			foreach (KeyValuePair<string, string[]> scene in Table)
 			{
 				string name = scene.Key;
