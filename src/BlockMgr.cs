@@ -102,9 +102,14 @@ public class BlockMgr : MonoBehaviour
 		m_bClickable = bClickable;
 	}
 
+	/// <summary>
+	/// The input lock (a break, time over, the bomb popup) and the pause popup lie in front of the
+	/// blocks and take the tap.
+	/// </summary>
 	public void OnClickBlock( Block block )
 	{
 		if( m_bClickable == false || m_bMoving || m_bWaitContinue )	return;
+		if( m_gameMgr.m_goInputLock.activeSelf || m_gameMgr.m_popupPause.gameObject.activeSelf )	return;
 
 		PositionList list = GetGroup(block);
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Code lists shown by profiles, selectors and labels, from Data/CodeTable ("TYPE TAB code TAB
 /// text" lines, TYPE = CODE_TYPE without its prefix). Areas are the regions of AddressDB, coded by
-/// their index.
+/// their index from 1; the file's AREA 0 is "not chosen", as AGE_RANGE 0.
 /// </summary>
 public class CodeTable
 {
@@ -51,7 +51,7 @@ public class CodeTable
 		List<string> area = GlobalMgr.instance.m_address.GetAddressList1();
 		for (int i = 0; i < area.Count; ++i)
 		{
-			m_table[CODE_TYPE.CODE_TYPE_AREA].Add(new Code(i, area[i]));
+			m_table[CODE_TYPE.CODE_TYPE_AREA].Add(new Code(i + 1, area[i]));
 		}
 	}
 

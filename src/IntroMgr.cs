@@ -245,7 +245,7 @@ public class IntroMgr : MonoBehaviour
     {
         Tools.ShowPopupLoadingStill(this.transform, 10f);
         StartCoroutine(IntroMgrCloseLoadingStill());
-        ShowJoin();
+        ((GameObject)Instantiate(Resources.Load("Intro/pref/prefPopupTerm"))).GetComponent<UITerm>().ShowPopup(this, UITerm.STATE_INTRO, transform, 50f);
     }
 
     public void OnGuestLogin() 

@@ -321,11 +321,13 @@ public static class Tools
 	}
 
 	/// <summary>
-	/// Tells the server, then forgets the saved login so the next start does not log in again.
+	/// Tells the server, stops the heartbeat until the next lobby, then forgets the saved login so
+	/// the next start does not log in again.
 	/// </summary>
 	public static void Logout()
 	{
 		GlobalMgr.instance.GetClientMgr().DoLogout();
+		GetHeartBeater().PauseBeat();
 
 		Setting setting = Setting.instance;
 		setting.m_autoLogin = 0;

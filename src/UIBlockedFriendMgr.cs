@@ -70,6 +70,8 @@ public class UIBlockedFriendMgr : MoreUIMgr
 	public void OnGetList( bool bSuccess, string strError )
 	{
 		Tools.ClosePopupLoading();
+		// A Yes over friend-list cells opens the still spinner too; the reload ends it.
+		Tools.ClosePopupLoadingStill();
 		
 		if( bSuccess )
 		{

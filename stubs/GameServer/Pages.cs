@@ -431,10 +431,10 @@ namespace GameServer
 				m.m_blocked.Add(r.Long("block_user_no"));
 		}
 
-		// Invites up to five members of the area (0 = any).
+		// Invites up to five members of the area: its code is the region's address index + 1.
 		static void SuperInvite(State s, Request r, Member m)
 		{
-			foreach (Member o in Candidates(s, m, r.Int("area_code")).Take(5).ToList())
+			foreach (Member o in Candidates(s, m, 0).Where(o => o.m_addr1 == r.Int("area_code") - 1).Take(5).ToList())
 				Note(s, m, o, "##user_name##" + s.List("invite_text.txt").Trim());
 			m.m_superInvite = "N";
 		}

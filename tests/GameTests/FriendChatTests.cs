@@ -162,7 +162,6 @@ public class FriendChatTests : GameTest
 	[Fact]
 	public void GiveCandySendsTheGiftAndItsMessageShowsInTheChat()
 	{
-		Member(ME).m_gem = 1000;
 		OpenChatWithLily();
 		GiveCandy();
 		Do("send prefPopupGiveCandy(Clone) OnGive");
@@ -177,6 +176,7 @@ public class FriendChatTests : GameTest
 	[Fact]
 	public void GiveCandyWithTooFewGemsOffersTheGemShop()
 	{
+		Member(ME).m_gem = 100;
 		OpenChatWithLily();
 		GiveCandy(1);
 		Do("send prefPopupGiveCandy(Clone) OnGive");
@@ -203,6 +203,7 @@ public class FriendChatTests : GameTest
 		Do("tap m_btnYes");
 		Assert.True(Until(() => Member(ME).m_blocked.Count == 1 && Active("prefUIFriendListCell(Clone)").Length == 1), "unblock" + Tail);
 		Assert.DoesNotContain(unblocked, Texts("prefUIFriendListCell(Clone)/m_txtName"));
+		Assert.Null(Engine.Find("prefPopupLoadingStill(Clone)"));
 	}
 
 	[Fact]

@@ -112,7 +112,7 @@ public class LobbyTests : GameTest
 		Assert.Equal("广东", Find<SpriteText>("m_uiMode_1/m_cell_0/m_txt").Text);
 		Do("tap m_uiMode_1/m_btnStart");
 		Assert.True(Until(() => InScene("Game_block")), "no game" + Tail);
-		Assert.Equal(95, Me.m_gem);
+		Assert.Equal(995, Me.m_gem);
 		Assert.Equal(1004, GlobalMgr.instance.m_targetUser.m_no);
 		Assert.Equal(new[] { 18, 0 }, LobbyMgr.info);
 	}
@@ -142,7 +142,7 @@ public class LobbyTests : GameTest
 		}
 		else
 			Assert.True(Until(() => InScene("Game_block")), "no game" + Tail);
-		Assert.Equal(100 - gems, Me.m_gem);
+		Assert.Equal(1000 - gems, Me.m_gem);
 	}
 
 	[Fact]
@@ -154,7 +154,7 @@ public class LobbyTests : GameTest
 		Do("tap m_uiMode_2/m_btnStart");
 		Assert.True(Until(() => InScene("Game_block")), "no game" + Tail);
 		Assert.Equal(1, Me.m_items[3]);
-		Assert.Equal(100, Me.m_gem);
+		Assert.Equal(1000, Me.m_gem);
 	}
 
 	// What each refused start shows, and the shop tab that its Yes opens (0: OK only).
@@ -273,10 +273,10 @@ public class LobbyTests : GameTest
 
 	// Tab (its button m_tab_(tab-1)), then the first row: what it costs and gives.
 	[Theory]
-	[InlineData(1, 100, 4700, 0, 1)]
-	[InlineData(3, 90, 6000, 0, 0)]
-	[InlineData(4, 98, 5000, 6, 0)]
-	[InlineData(5, 90, 5000, 0, 3)]
+	[InlineData(1, 1000, 4700, 0, 1)]
+	[InlineData(3, 990, 6000, 0, 0)]
+	[InlineData(4, 998, 5000, 6, 0)]
+	[InlineData(5, 990, 5000, 0, 3)]
 	public void ShopTabBuysItsFirstRow(int tab, int gem, int coin, int life, int items)
 	{
 		Lobby();
@@ -314,7 +314,7 @@ public class LobbyTests : GameTest
 		Do("send prefPopupShop(Clone) OnClose");
 		Engine.RunSeconds(0.6f);
 		Assert.Equal(0, ShopTab);
-		Assert.Equal(100, Me.m_gem);
+		Assert.Equal(1000, Me.m_gem);
 		Assert.Empty(Server.m_state.m_orders);
 	}
 
@@ -351,10 +351,11 @@ public class LobbyTests : GameTest
 	{
 		Lobby(invite: true);
 		Assert.True(Active(INVITE), "no super invite" + Tail);
+		Assert.Equal("不限", Find<SpriteText>(INVITE + "/m_txtArea").Text);
 		Do("tap " + INVITE + "/m_btnOK");
 		Answer(Msg(-9100001));
 		Do("tap " + INVITE + "/m_btnArea");
-		Pick(18);
+		Pick(1);
 		Do("tap " + INVITE + "/m_btnOK");
 		Answer(Msg(-9100002));
 		Do("tap " + INVITE + "/m_btnAge");
@@ -364,8 +365,8 @@ public class LobbyTests : GameTest
 		Answer(Msg(3000001));
 		Assert.False(Active(INVITE));
 		Assert.Equal("N", Me.m_superInvite);
-		Assert.Contains(Server.m_state.Find(1004).m_box, b => b.m_from == 1001);
-		Assert.DoesNotContain(Server.m_state.Find(1002).m_box, b => b.m_from == 1001);
+		Assert.Contains(Server.m_state.Find(1002).m_box, b => b.m_from == 1001);
+		Assert.DoesNotContain(Server.m_state.Find(1004).m_box, b => b.m_from == 1001);
 	}
 
 	// Review, then super invite (closing the one opens the next), then the gift box.

@@ -151,6 +151,8 @@ public class MoreTests : GameTest
 		Assert.Equal("", Me.m_auth);
 		Assert.Equal(0, Setting.instance.m_autoLogin);
 		Assert.Equal("", Setting.instance.m_Pwd);
+		Engine.RunSeconds(Config.instance.HEART_BEAT_TIME + 5f);
+		Assert.Null(PopupText);
 	}
 
 	[Fact]
@@ -163,6 +165,8 @@ public class MoreTests : GameTest
 		Answer(Msg(2010000));
 		Assert.True(Until(() => InScene("Intro")), "not in Intro" + Tail);
 		Assert.Null(Me);
+		Engine.RunSeconds(Config.instance.HEART_BEAT_TIME + 5f);
+		Assert.Null(PopupText);
 	}
 
 	[Fact]
@@ -294,10 +298,12 @@ public class MoreTests : GameTest
 
 	// ---- candy shop ----
 
-	// The shop with candy at the server, the amount row (-1: none) and the account typed.
+	// The shop with candy at the server (-1: the demo member's), the amount row (-1: none) and the
+	// account typed.
 	void OpenShop(int candy, int amount = -1, string account = null)
 	{
-		Me.m_items[State.CANDY_GROUP] = candy;
+		if (candy >= 0)
+			Me.m_items[State.CANDY_GROUP] = candy;
 		OpenMore();
 		Do("tap m_tab_7");
 		Assert.True(Until(() => Active(SHOP + "/m_btnInput")), "no candy shop" + Tail);
@@ -314,16 +320,16 @@ public class MoreTests : GameTest
 	[Fact]
 	public void CandyShopSendsAnOrderThatCanBeCancelled()
 	{
-		OpenShop(25000, 0, "buyer@example.com");
+		OpenShop(-1, 0, "buyer@example.com");
 		Do("tap " + SHOP + "/m_btnPay");
 		Assert.True(Until(() => Active("prefPopupCandyShopOrderCell(Clone)/m_btnCancel")), "no order" + Tail);
 		Assert.Equal(new[] { "100", "buyer@example.com", "0" }, Server.m_state.m_exchanges.Single().Where((f, i) => i == 2 || i == 3 || i == 5));
-		Assert.Equal(24000, Me.m_items[State.CANDY_GROUP]);
+		Assert.Equal(0, Me.m_items[State.CANDY_GROUP]);
 		Assert.Equal("buyer@example.com", Find<SpriteText>("prefPopupCandyShopOrderCell(Clone)/m_txtAccount").Text);
 		Do("tap prefPopupCandyShopOrderCell(Clone)/m_btnCancel");
 		Assert.True(Until(() => Find<UIButton>("prefPopupCandyShopOrderCell(Clone)/m_btnCancel").IsHidden()), "not cancelled" + Tail);
 		Assert.Equal("2", Server.m_state.m_exchanges.Single()[5]);
-		Assert.Equal(25000, Me.m_items[State.CANDY_GROUP]);
+		Assert.Equal(1000, Me.m_items[State.CANDY_GROUP]);
 		Do("tap prefPopupCandyShopOrder(Clone)/m_btnClose");
 		Assert.True(Until(() => Active(SHOP) && !Active("prefPopupCandyShopOrder(Clone)")), "the shop does not come back" + Tail);
 	}

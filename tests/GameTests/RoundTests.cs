@@ -286,6 +286,20 @@ public class RoundTests : GameTest
 		Assert.Equal("8,491", Text("m_txtScore"));
 	}
 
+	// In a pause, and after time over under the bomb popup, a tap breaks nothing and scores nothing.
+	[Fact]
+	public void TapsInAPauseOrAfterTimeOverBreakNothing()
+	{
+		StartSilver();
+		Deal("10101010/01010101/10101010/01010101/20101010/02010101/12121010/22210101");
+		Do("back", "tap block_1_1", "wait 1", "tap m_btnResume");
+		UseItemPopup();
+		Do("tap block_1_1", "wait 1");
+		Assert.Equal("64", Text("PopupUseItem/m_txtRemainCount"));
+		Assert.Equal(0, GlobalMgr.instance.m_gameScore);
+		Assert.Equal(64, Blocks.Length);
+	}
+
 	// With no group left the round ends before its time: a single block does not break, the last
 	// pair ends it; without a bomb the lost result offers nothing and leaves without asking.
 	[Fact]

@@ -35,6 +35,12 @@ public class StartTests : GameTest
 		return "type " + J + " " + field + " " + text;
 	}
 
+	// The join, past the terms: both boxes ticked.
+	void OpenJoin()
+	{
+		Do("send IntroMgr OnShowJoin", "wait 1", "tap m_check_0", "tap m_check_1", "send PopupTerms OnCheck", "wait 1");
+	}
+
 	// Opens a selector of the join, picks its cell-th cell (in list order) and confirms.
 	void Pick(string input, int cell)
 	{
@@ -110,7 +116,8 @@ public class StartTests : GameTest
 	public void JoinInThreeStepsThenGoNext()
 	{
 		Launch();
-		Do("send IntroMgr OnShowJoin", "wait 1", Type(0, "new01@example.com"), Type(1, "abcdef"), Type(3, "abcdef"), "send " + J + " OnJoin1");
+		OpenJoin();
+		Do(Type(0, "new01@example.com"), Type(1, "abcdef"), Type(3, "abcdef"), "send " + J + " OnJoin1");
 		Assert.True(Until(() => PopupText == Msg("2000014")), PopupText + Tail);
 		Assert.Equal(("new01@example.com", "abcdef", 1), (Setting.instance.m_ID, Setting.instance.m_Pwd, Setting.instance.m_autoLogin));
 		Do("tap Popup/m_btnOK", "wait 1");
@@ -130,6 +137,28 @@ public class StartTests : GameTest
 		Member m = Server.m_state.FindId("new01@example.com");
 		Assert.Equal(("新人", "F", "19900101", 1, 0, "13900000009", true, 2),
 			(m.m_name, m.m_gender, m.m_birth, m.m_addr1, m.m_addr2, m.m_hp, m.m_hpCertified, m.m_step));
+	}
+
+	// The join opens behind the terms: one box ticked keeps them, back asks to quit.
+	[Fact]
+	public void TermsComeBeforeTheJoin()
+	{
+		Launch();
+		Do("send IntroMgr OnShowJoin", "wait 1", "tap m_check_1", "send PopupTerms OnCheck", "wait 1");
+		Assert.Null(Engine.Find(J));
+		Do("back");
+		Assert.True(Until(() => PopupText == Msg("2000013")), PopupText + Tail);
+		Do("tap Popup/m_btnNo", "wait 1", "tap m_check_0", "send PopupTerms OnCheck", "wait 1");
+		Assert.True(Engine.Find(J + "/m_uiStep_0") != null && Engine.Find("PopupTerms") == null, Tail);
+	}
+
+	// The promo banner on Intro opens its link.
+	[Fact]
+	public void IntroBannerOpensItsLink()
+	{
+		Launch();
+		Do("tap PopupBanner/m_btnLink");
+		Assert.Contains(Log, l => l.StartsWith("OpenURL: http://") && l.EndsWith(":20080/banner"));
 	}
 
 	// join02 stopped before the phone: the auto-login resumes there, and the phone ends the join.
@@ -175,7 +204,7 @@ public class StartTests : GameTest
 		Do("tap m_popupResult/m_btnAddFriendDailyFree", "tap prefPopupPleaseJoin(Clone)/m_btnN", "wait 1");
 		Assert.Null(Engine.Find("prefPopupPleaseJoin(Clone)"));
 		Do("send m_popupResult OnProfile", "tap prefPopupPleaseJoin(Clone)/m_btnY");
-		Assert.True(Until(() => InScene("Intro") && Engine.Find(J + "/m_uiStep_0") != null), Tail);
+		Assert.True(Until(() => InScene("Intro") && Engine.Find("PopupTerms/m_check_0") != null), Tail);
 	}
 
 	[Fact]
@@ -305,7 +334,8 @@ public class StartTests : GameTest
 	public void JoinChecksTheLogin(string id, string pwd, string confirm, string expect)
 	{
 		Launch();
-		Do("send IntroMgr OnShowJoin", "wait 1", Type(0, id), Type(1, pwd), Type(3, confirm), "send " + J + " OnJoin1");
+		OpenJoin();
+		Do(Type(0, id), Type(1, pwd), Type(3, confirm), "send " + J + " OnJoin1");
 		Engine.RunSeconds(1f);
 		Assert.Equal(Msg(expect), PopupText);
 		Assert.NotNull(Engine.Find(J + "/m_uiStep_0"));
