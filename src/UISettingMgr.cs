@@ -177,7 +177,7 @@ public class UISettingMgr : MoreUIMgr
 
 	public void OnGoHomepage()
 	{
-		Application.OpenURL("http://203.0.113.10/Intro/intro.php");
+		Application.OpenURL("http://" + ServerInfo.HOST + "/Intro/intro.php");
 	}
 
 	public override void OnEscape()

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The VIP tab: VIP packs, one ShopCellCoin a row. A pack sold for cash is paid in the store
-/// first and granted (DoBuyVipPack) only on a paid answer; one sold for gems goes straight there.
+/// first and granted (DoBuyVipPack) only on a paid answer, and one with no store product is not
+/// sold; one sold for gems goes straight there.
 /// </summary>
 public class UIShopVip : UIShopCoin
 {
@@ -19,9 +20,10 @@ public class UIShopVip : UIShopCoin
 		m_item = item;
 		int product = item.m_index - VIP_FIRST_INDEX;
 
-		if (item.m_payType == ItemInfo.PAY_KIND_CASH && product >= 0 && product < VIP_PRODUCT.Length)
+		if (item.m_payType == ItemInfo.PAY_KIND_CASH)
 		{
-			IosManager.Instance.sendToIOS(new IosManager.OnReply(OnStoreReply), VIP_PRODUCT[product]);
+			if (product >= 0 && product < VIP_PRODUCT.Length)
+				IosManager.Instance.sendToIOS(new IosManager.OnReply(OnStoreReply), VIP_PRODUCT[product]);
 		}
 		else
 		{

@@ -86,7 +86,6 @@ namespace GameServer
 			mine(ServerInfo.GetUseItemPage(), UseItem);
 			mine(ServerInfo.GetEndGamePage(), EndGame);
 
-			add(ServerInfo.GetBuyGemPage(), (s, r) => Reply(ServerInfo.SYSTEM_ERROR));	// no receipt to check: never granted
 			mine(ServerInfo.GetBuyGemPreOrderPage(), PreOrder);
 			mine(ServerInfo.GetBuyGemOrderPage(), (s, r, m) => Order(s, r, m, false));
 			mine(ServerInfo.GetBuyGemOrderFinishPage(), (s, r, m) => Order(s, r, m, true));

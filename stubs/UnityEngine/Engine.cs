@@ -179,12 +179,6 @@ namespace UnityEngine
 			LoadPendingLevel();
 		}
 
-		public static void RunFrames(int count)
-		{
-			for (int i = 0; i < count; ++i)
-				Frame();
-		}
-
 		// Runs frames on the engine clock, without waiting for real time.
 		public static void RunSeconds(float seconds)
 		{

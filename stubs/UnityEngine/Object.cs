@@ -341,12 +341,6 @@ namespace UnityEngine
 			return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				routine.m_stopped = true;
-		}
-
 		public void StopAllCoroutines()
 		{
 			Engine.StopCoroutines(this);
@@ -401,11 +395,6 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return m_children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return m_children[index];
-		}
 
 		public IEnumerator GetEnumerator()
 		{
@@ -474,12 +463,6 @@ namespace UnityEngine
 		{
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return m_localRotation.eulerAngles; }
-			set { m_localRotation = Quaternion.Euler(value.x, value.y, value.z); }
 		}
 
 		public void Rotate(Vector3 eulerAngles)

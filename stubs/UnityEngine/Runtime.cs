@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public static float time { get { return s_time; } }
 		public static float deltaTime { get { return Engine.DeltaTime; } }
-		public static float realtimeSinceStartup { get { return s_time; } }
-		public static int frameCount { get { return s_frameCount; } }
 	}
 
 	public static class Screen
@@ -29,11 +27,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Engine.Print(message == null ? "Null" : message.ToString());
-		}
-
-		public static void LogWarning(object message)
-		{
-			Engine.Print("Warning: " + message);
 		}
 
 		public static void LogError(object message)

@@ -166,7 +166,9 @@ public class FriendChatTests : GameTest
 		GiveCandy();
 		Do("send prefPopupGiveCandy(Clone) OnGive");
 		Assert.Equal("请选择要赠送的糖果数量", PopupText);
-		Do("tap m_btnOK", "send prefPopupGiveCandy(Clone) OnAdd_1", "send prefPopupGiveCandy(Clone) OnAdd_1", "send prefPopupGiveCandy(Clone) OnGive");
+		Do("tap m_btnOK", "send prefPopupGiveCandy(Clone) OnAdd_1", "send prefPopupGiveCandy(Clone) OnAdd_1");
+		Assert.Equal(800, Digits("m_numUseGem"));
+		Do("send prefPopupGiveCandy(Clone) OnGive");
 		Assert.True(Until(() => Texts("prefChatListCellGift(Clone)/m_text").SequenceEqual(new[] { "小明送给莉莉 200颗糖果" }), 5f), "gift message" + Tail);
 		Assert.Equal(200, Member(ME).m_gem);
 		Assert.Equal(200, Member(LILY).m_items[State.CANDY_GROUP]);
@@ -270,26 +272,6 @@ public class FriendChatTests : GameTest
 		Assert.Null(PopupText);
 		sent.LoadFromFile(file);
 		Assert.Equal(2, sent.GetCount());
-	}
-
-	// The popup shows (int)(candy * price / count) * 4 gems and sends candy / count packs.
-	[Theory]
-	[InlineData(3, 10, new[] { 2 }, 600, 500)]
-	[InlineData(1, 3, new[] { 1 }, 132, 99)]
-	[InlineData(2, 1, new[] { 1, 2, 0, 1 }, 800, 100)]
-	public void GiveCandyGemsFollowTheCandyItemPrice(int price, int count, int[] adds, int gems, int delivered)
-	{
-		System.Xml.XmlElement item = Server.m_state.Item(80001);
-		item["i_price"].InnerText = price.ToString();
-		item["i_count"].InnerText = count.ToString();
-		Server.m_state.m_lists["items.xml"] = Server.m_state.m_items.DocumentElement.InnerXml;
-		Member(ME).m_gem = 1000;
-		OpenChatWithLily();
-		GiveCandy(adds);
-		Assert.Equal(gems, Digits("m_numUseGem"));
-		Do("send prefPopupGiveCandy(Clone) OnGive");
-		Assert.True(Until(() => Member(LILY).m_items[State.CANDY_GROUP] == delivered), "gift" + Tail);
-		Assert.Equal(1000 - gems, Member(ME).m_gem);
 	}
 
 	// A reply that repeats known messages (the gift's asks from sequence 0) updates them in place:

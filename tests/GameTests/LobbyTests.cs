@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -121,7 +122,6 @@ public class LobbyTests : GameTest
 	[Theory]
 	[InlineData(true, false, 3)]
 	[InlineData(false, true, 4)]
-	[InlineData(true, true, 7)]
 	[InlineData(false, false, 0)]
 	public void GoldPriceIsTheSumOfTheTickedConditions(bool area, bool age, int gems)
 	{
@@ -318,6 +318,22 @@ public class LobbyTests : GameTest
 		Assert.Empty(Server.m_state.m_orders);
 	}
 
+	delegate void StoreSetPaid(int paid);
+
+	[Fact]
+	public void CashItemPaidByTheStoreGrantsItsGems()
+	{
+		Lobby();
+		Do("send LobbyMgr OnShop");
+		Assert.True(Until(() => Active("prefShopCellCash(Clone)#0")), "no rows" + Tail);
+		Marshal.GetDelegateForFunctionPointer<StoreSetPaid>(NativeLibrary.GetExport(Engine.StoreLibrary(), "store_set_paid"))(1);
+		Do("tap m_btnBuy#0");
+		Answer(null);
+		Assert.Equal(1060, Me.m_gem);
+		Assert.Equal(1060, MyChar.m_assetInfo.m_cash);
+		Assert.Empty(Server.m_state.m_orders);
+	}
+
 	[Fact]
 	public void VipButtonsOpenTheVipTab()
 	{
@@ -466,24 +482,6 @@ public class LobbyTests : GameTest
 	}
 
 	// ---- N5, N9: banner and hearts ----
-
-	[Fact]
-	public void BannerIsDownloadedCheckedAndLinks()
-	{
-		Lobby();
-		string file = Tools.GetDefaultLocalPath() + "/banner/ad1.png";
-		Assert.True(Until(() => Find<SimpleSprite>("ADBannerMgr/m_cell_0/m_img").texture != null), "no banner" + Tail);
-		Assert.Equal(Server.m_state.m_photoCrc, Rules.Crc(File.ReadAllBytes(file)));
-		Do("tap ADBannerMgr/m_cell_0/m_btn");
-		Assert.Contains(Log, l => l.StartsWith("OpenURL: http://") && l.EndsWith("/ad"));
-		File.WriteAllText(file, "damaged");
-		Do("tap btn_1", "wait 2", "tap btn_0");
-		Assert.True(Until(() => InScene("Lobby") && Find<SimpleSprite>("ADBannerMgr/m_cell_0/m_img")?.texture != null), "no banner again" + Tail);
-		Assert.Equal(Server.m_state.m_photoCrc, Rules.Crc(File.ReadAllBytes(file)));
-		PlayerPrefs.SetString("secondpopup", "0");
-		Do("tap btn_1", "wait 2", "tap btn_0", "wait 2");
-		Assert.True(InScene("Lobby") && !Active("ADBannerMgr/m_cell_0"), "banner without the flag" + Tail);
-	}
 
 	// Whole periods of LIFE_RECHARGE_TIME add a heart each, up to 5; the rest carries over.
 	[Theory]

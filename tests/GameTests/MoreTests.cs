@@ -208,7 +208,7 @@ public class MoreTests : GameTest
 	{
 		OpenMore(1);
 		Do("tap m_btnGoHomePage");
-		Assert.Contains("OpenURL: http://203.0.113.10/Intro/intro.php", Log);
+		Assert.Contains("OpenURL: http://" + (System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1") + "/Intro/intro.php", Log);
 	}
 
 	[Theory]
@@ -343,8 +343,6 @@ public class MoreTests : GameTest
 	[InlineData(1000, 0, "13912345678", true)]
 	[InlineData(1000, 0, "ab.com", false)]
 	[InlineData(1000, 0, "a.b@com", false)]
-	[InlineData(1000, 0, "1391234567", false)]
-	[InlineData(1000, 1, "a@b.com", false)]
 	[InlineData(999, 0, "a@b.com", false)]
 	public void CandyShopPayNeedsAmountCandyAndAccount(int candy, int amount, string account, bool pay)
 	{

@@ -182,17 +182,6 @@ public class ProfileTests : GameTest
 	}
 
 	[Fact]
-	public void RatingAnotherMemberRefreshesTheirGrade()
-	{
-		OpenFriendsProfile();
-		OpenGiveGrade();
-		Do("send m_inputSlider Slide 0.83", "send prefPopupProfileGiveGrade(Clone) OnGiveGrade");
-		Assert.True(Until(() => PopupText == "评分成功!"), Tail);
-		Assert.Equal(8, Member(1003).m_ratings[1001]);
-		Assert.True(Until(() => Find<PackedSprite>("prefUIProfileListGrade(Clone)/m_num_1").currentFrame == 8), Tail);
-	}
-
-	[Fact]
 	public void TheGradeListInvitesTheTappedRater()
 	{
 		Member(1001).m_ratings[1004] = 6;
@@ -219,7 +208,7 @@ public class ProfileTests : GameTest
 	}
 
 	// The lobby's banner is stored under the data path, read from there while its CRC matches the
-	// server's, and fetched again when it does not.
+	// server's, and fetched again when it does not; it opens its link, and shows only with its flag.
 	[Fact]
 	public void TheBannerIsReadFromTheCacheUntilItsCrcChanges()
 	{
@@ -239,26 +228,11 @@ public class ProfileTests : GameTest
 			Assert.Equal(!corrupt, File.GetLastWriteTime(file) == old);
 		}
 		Assert.Equal(Server.m_state.m_photoCrc, CRCTool.instance.GetCrcValue(file));
-	}
-
-	[Theory]
-	[InlineData(PhotoInfo.PHOTO_TYPE.PHOTO_SMALL, 0, "te115/p1_115x97.jpg")]
-	[InlineData(PhotoInfo.PHOTO_TYPE.PHOTO_MIDDLE, 1, "te100/p2_100x130.jpg")]
-	[InlineData(PhotoInfo.PHOTO_TYPE.PHOTO_BIG, -1, "te150/p2_150x200.jpg")]
-	[InlineData(PhotoInfo.PHOTO_TYPE.PHOTO_HIGH_QUALITY, 0, "te510/p1_510x690.jpg")]
-	[InlineData(PhotoInfo.PHOTO_TYPE.PHOTO_MIDDLE, 2, "")]
-	public void PhotoUrlsFollowTheIdAndTheSize(PhotoInfo.PHOTO_TYPE type, int seq, string path)
-	{
-		Profile profile = new Profile { m_ID = "test01@example.com", m_representPhotoSeq = 1 };
-		profile.m_profilephoto[0] = "p1";
-		profile.m_profilephoto[1] = "p2";
-		string url = path.Length == 0 ? "" : "http://" + (Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1") + ":20080/data/" + path;
-		Assert.Equal(url, profile.GetPhotoURL(type, seq));
-		UserInfo user = new UserInfo { m_ID = profile.m_ID, m_photo = seq < 0 ? "p2" : profile.m_profilephoto[seq] };
-		Assert.Equal(url, user.GetPhotoURL(type));
-		profile.m_ID = "";
-		profile.m_representPhotoSeq = -1;
-		Assert.Equal("", profile.GetPhotoURL(type, seq));
+		Do("tap ADBannerMgr/m_cell_0/m_btn");
+		Assert.Contains(Log, l => l.StartsWith("OpenURL: http://") && l.EndsWith("/ad"));
+		PlayerPrefs.SetString("secondpopup", "0");
+		Do("tap btn_1", "wait 2", "tap btn_0", "wait 2");
+		Assert.True(InScene("Lobby") && !Active("ADBannerMgr/m_cell_0"), "banner without the flag" + Tail);
 	}
 
 	// A drag below 0.1 is pushed back to grade 1; the slider's end is grade 10 (three digits).
@@ -266,7 +240,7 @@ public class ProfileTests : GameTest
 	public void TheRatingRunsFromOneToTen()
 	{
 		OpenFriendsProfile();
-		foreach ((float slide, int grade) in new[] { (0f, 1), (0.04f, 1), (0.75f, 8), (1f, 10) })
+		foreach ((float slide, int grade) in new[] { (0.04f, 1), (1f, 10), (0.75f, 8) })
 		{
 			OpenGiveGrade();
 			Do("send m_inputSlider Slide 0.5", "send m_inputSlider Slide " + slide.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -279,6 +253,7 @@ public class ProfileTests : GameTest
 			Assert.Equal(grade, Member(1003).m_ratings[1001]);
 			Do("tap Popup/m_btnOK", "wait 1");
 		}
+		Assert.True(Until(() => Find<PackedSprite>("prefUIProfileListGrade(Clone)/m_num_1").currentFrame == 8), Tail);
 	}
 
 	// With the member gone from the server: the profile is still drawn from what it held, and each

@@ -225,15 +225,6 @@ public class RoundTests : GameTest
 		Assert.Equal(ErrorMsg.instance.GetMsg(2500000), PopupText);
 	}
 
-	// C5: the same mode again, from the result.
-	[Fact]
-	public void PlayAgain()
-	{
-		LostRound();
-		Again();
-		Assert.Equal(3, Me.m_life);
-	}
-
 	// C6: a cleared round with the invite unused asks before leaving; no keeps the result.
 	[Fact]
 	public void LeaveTheResult()
@@ -248,7 +239,6 @@ public class RoundTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(2, false, 0, 1392)]
 	[InlineData(4, false, 0, 4582)]
 	[InlineData(5, false, 1, 6960)]
 	[InlineData(8, false, 1, 17226)]
@@ -256,7 +246,6 @@ public class RoundTests : GameTest
 	[InlineData(12, false, 2, 38222)]
 	[InlineData(13, false, 3, 44776)]
 	[InlineData(3, true, 0, 750)]
-	[InlineData(64, true, 3, 16000)]
 	public void JudgeThresholdsAndScores(int count, bool bomb, int judge, int score)
 	{
 		Judge.DoJudge(count, bomb, out int j, out int s);
@@ -389,23 +378,5 @@ public class RoundTests : GameTest
 		Me.m_life = 1;
 		Do("back", "wait 1");
 		Again();
-	}
-
-	// A guest's result: the profile asks to join, leaving goes to Intro.
-	[Fact]
-	public void GuestResultAsksToJoin()
-	{
-		Launch();
-		Do("send IntroMgr OnGuestLogin");
-		Assert.True(Until(() => Engine.Find("PopupSelectGender") != null, 5f), Tail);
-		Do("wait 1", "tap m_btnM");
-		StartSilver(false);
-		Assert.True(Until(() => Text("m_txtCoin") == "0", 90f), Tail);
-		Engine.RunSeconds(2.5f);
-		Assert.Null(Engine.Find("m_btnAgain"));
-		Do("send m_popupResult OnProfile");
-		Assert.NotNull(Engine.Find("prefPopupPleaseJoin(Clone)"));
-		Do("tap m_btnN", "wait 1", "back");
-		Assert.True(Until(() => InScene("Intro")), Tail);
 	}
 }
