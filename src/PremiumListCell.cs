@@ -90,7 +90,8 @@ public class PremiumListCell : MonoBehaviour
 			}
 			break;
 		case 0:
-			m_txt.Text = m_global.m_codeTable.GetDesc(CodeTable.CODE_TYPE.CODE_TYPE_AREA, m_condition.m_val);
+			// The value is the address index, and the area codes count from 1.
+			m_txt.Text = m_global.m_codeTable.GetDesc(CodeTable.CODE_TYPE.CODE_TYPE_AREA, m_condition.m_val + 1);
 			break;
 		}
 	}

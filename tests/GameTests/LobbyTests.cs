@@ -118,6 +118,16 @@ public class LobbyTests : GameTest
 		Assert.Equal(new[] { 18, 0 }, LobbyMgr.info);
 	}
 
+	// The area is kept as its address index, as the selector gives it.
+	[Fact]
+	public void GoldShowsTheSavedArea()
+	{
+		Setting.instance.m_lastSelectedGoldCondition[0] = 18;
+		Lobby();
+		Do("tap m_radio_1");
+		Assert.Equal("广东", Find<SpriteText>("m_uiMode_1/m_cell_0/m_txt").Text);
+	}
+
 	// Each ticked condition costs its price of the server info in gems; none ticked is refused.
 	[Theory]
 	[InlineData(true, false, 3)]
