@@ -12,12 +12,7 @@ public class FriendChatTests : GameTest
 	const string CONTACTS = "Ivy||13200000009##Amy||13912345678##Bob||138-0000-0002##NoNumber##Carl||22345##Dan||13700000004##Eve||13600000005##Fay||13500000006##Gus||13400000007##Hal||13300000008##Jo||13100000010";
 	const string SMS = "prefPopupSMSInvitation(Clone)";
 
-	static Member Member(long no)
-	{
-		return Server.m_state.Find(no);
-	}
-
-	static GameObject[] Active(string name)
+	new static GameObject[] Active(string name)
 	{
 		return Engine.Objects.Where(o => o.activeInHierarchy && o.name == name).ToArray();
 	}

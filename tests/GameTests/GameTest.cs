@@ -119,9 +119,19 @@ public abstract class GameTest : IDisposable
 		return Screen.Contains(text);
 	}
 
+	protected static GameServer.Member Member(long no)
+	{
+		return Server.m_state.Find(no);
+	}
+
 	protected static bool InScene(string name)
 	{
 		return Application.loadedLevelName == name;
+	}
+
+	protected static bool Active(string name)
+	{
+		return Engine.Find(name) != null;
 	}
 
 	protected static T Find<T>(string name) where T : Component
@@ -130,10 +140,28 @@ public abstract class GameTest : IDisposable
 		return go == null ? null : go.GetComponent<T>();
 	}
 
+	protected static string Text(string name)
+	{
+		return Find<SpriteText>(name)?.Text;
+	}
+
 	// The popup message shown last (the small common popup's text).
 	protected static string PopupText
 	{
 		get { return Find<SpriteText>("Popup/m_txt1")?.Text; }
+	}
+
+	// Picks row n of the open scroll selector.
+	protected void Pick(int n)
+	{
+		Assert.True(Until(() => Active("prefUIScrollSelectorCell(Clone)#" + n)), "no selector" + Tail);
+		Do("tap prefUIScrollSelectorCell(Clone)#" + n, "send prefUIScrollSelector(Clone) OnOK");
+		Engine.RunSeconds(0.5f);
+	}
+
+	protected static string Msg(int code)
+	{
+		return Tools.GetErrorMsg(code);
 	}
 
 	// The last lines that the game printed, for a failure's message.

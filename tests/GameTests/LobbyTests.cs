@@ -25,11 +25,6 @@ public class LobbyTests : GameTest
 		get { return GlobalMgr.instance.m_myCharInfo; }
 	}
 
-	static bool Active(string name)
-	{
-		return Engine.Find(name) != null;
-	}
-
 	// The tab the shop shows, 0 while it is hidden.
 	static int ShopTab
 	{
@@ -58,19 +53,6 @@ public class LobbyTests : GameTest
 			Assert.Equal(text, PopupText);
 		Do("tap Popup/" + button);
 		Engine.RunSeconds(0.6f);
-	}
-
-	// Picks the n-th entry of the open selector.
-	void Pick(int n)
-	{
-		Assert.True(Until(() => Active("prefUIScrollSelectorCell(Clone)#" + n)), "no selector" + Tail);
-		Do("tap prefUIScrollSelectorCell(Clone)#" + n, "send prefUIScrollSelector(Clone) OnOK");
-		Engine.RunSeconds(0.5f);
-	}
-
-	static string Msg(int code)
-	{
-		return Tools.GetErrorMsg(code);
 	}
 
 	// ---- B1-B4: modes and starts ----

@@ -17,11 +17,6 @@ public class MoreTests : GameTest
 		get { return Server.m_state.Find(ME); }
 	}
 
-	static bool Active(string name)
-	{
-		return Engine.Find(name) != null;
-	}
-
 	// From the lobby into the More scene, then page (a tab of the selector) when given.
 	void OpenMore(int page = -1)
 	{
@@ -43,11 +38,6 @@ public class MoreTests : GameTest
 		Do("tap Popup/m_btnOK");
 		Assert.True(Until(() => !Active("Popup")), "the popup stays" + Tail);
 		Engine.RunSeconds(0.5f);
-	}
-
-	static string Msg(int code)
-	{
-		return Tools.GetErrorMsg(code);
 	}
 
 	void ChangePassword(string old, string pwd, string confirm)
@@ -224,14 +214,6 @@ public class MoreTests : GameTest
 		Assert.False(Find<SpriteText>(a + "/m_txt").IsHidden());
 		if (lastAnswer.Length > 0)
 			Assert.Equal(lastAnswer, Find<SpriteText>(a + "/m_txt").Text);
-	}
-
-	// Picks row n of the open scroll selector.
-	void Pick(int n)
-	{
-		Assert.True(Until(() => Active("prefUIScrollSelectorCell(Clone)#" + n)), "no selector" + Tail);
-		Do("tap prefUIScrollSelectorCell(Clone)#" + n, "send prefUIScrollSelector(Clone) OnOK");
-		Engine.RunSeconds(0.5f);
 	}
 
 	[Fact]

@@ -10,21 +10,6 @@ using Xunit;
 // (test01, photos p1001_1 main and p1001_2) views; 莉莉 (1003) is his friend.
 public class ProfileTests : GameTest
 {
-	private static Member Member(long no)
-	{
-		return Server.m_state.Find(no);
-	}
-
-	private static string Text(string name)
-	{
-		return Find<SpriteText>(name)?.Text;
-	}
-
-	private static bool Active(string name)
-	{
-		return Engine.Find(name) != null;
-	}
-
 	private static bool Has<T>() where T : Component
 	{
 		return Engine.Objects.Any(o => o.activeInHierarchy && o.GetComponent<T>() != null);

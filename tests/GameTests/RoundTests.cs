@@ -18,11 +18,6 @@ public class RoundTests : GameTest
 		get { return GlobalMgr.instance.m_targetUser.m_no; }
 	}
 
-	private static string Text(string name)
-	{
-		return Find<SpriteText>(name)?.Text;
-	}
-
 	private static UIButton.CONTROL_STATE State(string name)
 	{
 		return Find<UIButton>(name).controlState;
