@@ -83,7 +83,7 @@ public class LogoMgr : UIPopup
 					                           10f);
 				}
 				break;
-				// Yes opens the store; No goes on.
+				// Yes opens the store and goes on, for when the player comes back; No goes on.
 				case Config.PATCH_STATE.PS_RECOMM: // 선택적 업데이트.
 				{
 					string strMsg = ErrorMsg.instance.GetMsg("-9999998");
@@ -111,8 +111,11 @@ public class LogoMgr : UIPopup
 		switch (answer)
 		{
 		case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_OK:
+			Application.OpenURL(Config.instance.STORE_URL);
+			break;
 		case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
 			Application.OpenURL(Config.instance.STORE_URL);
+			getShow();
 			break;
 		default:
 			getShow();

@@ -73,11 +73,12 @@ public class PopupWithdraw : UIPopup
 
 	/// <summary>
 	/// After a withdrawal, logs out and starts loading Intro 0.5 s later, then closes this popup.
+	/// The account page runs the scene change, since this popup is destroyed at the same time.
 	/// </summary>
 	public void OnWithDrawOK(UICommonPopupSmall.POPUP_ANSWER_TYPE answer)
 	{
 		Tools.Logout();
-		StartCoroutine(goIntro());
+		m_accountMgr.StartCoroutine(goIntro());
 		Close();
 	}
 

@@ -71,9 +71,9 @@ public class UIAccount : UIPopup {
 	private void OnGUI() {
 		// 入力ウィンドウではない場合
 		if (m_bShowInput == false) {
-			// The text fields stay hidden until the open animation finishes and after an ID search
-			// starts. IMGUI draws them at fixed screen rects, on top of the scaling popup and the
-			// loading indicator.
+			// The text fields stay hidden until the open animation finishes, and from the start of an
+			// ID search until its result popup is answered. IMGUI draws them at fixed screen rects,
+			// on top of the scaling popup and the loading indicator.
 			return;
 		}
 
@@ -135,9 +135,6 @@ public class UIAccount : UIPopup {
 
 		// オブジェクト名をセット
 		name = "PopupAccount";
-
-		// ポップアップの数を増やす
-		m_global.AddPopup(this);
 	}
 
 	//==============================
@@ -259,7 +256,7 @@ public class UIAccount : UIPopup {
 			switch (m_searchMode) {
 				// A successful ID search shows the server output text directly.
 				case SEARCH_MODE.SM_ID:				// ID検索
-					Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strOutput, null, transform, -10f);
+					Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strOutput, OnSimpleReply, transform, -10f);
 					break;
 				case SEARCH_MODE.SM_PWD:			// パスワード検索
 					// A successful password search shows fixed message 2000100 and does not use
@@ -276,8 +273,23 @@ public class UIAccount : UIPopup {
 			string strMessage = Tools.GetErrorMsg(strOutput);
 
 			// 情報を見せる
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMessage, null, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMessage, OnSimpleReply, transform, -10f);
 		}
+	}
+
+	//==============================
+	/// <summary>
+	/// Shows the input fields again once the result popup is answered.
+	/// </summary>
+	public void OnSimpleReply(UICommonPopupSmall.POPUP_ANSWER_TYPE answer) {
+		StartCoroutine(coShowGUI());
+	}
+
+	private IEnumerator coShowGUI() {
+		// The short delay keeps the fields hidden until the result popup has gone.
+		yield return new WaitForSeconds(0.2f);
+
+		m_bShowInput = true;
 	}
 
 	//==============================

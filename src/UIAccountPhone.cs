@@ -137,6 +137,7 @@ public class UIAccountPhone : MonoBehaviour
 		// Values other than "1" or "0" send no request, and the loading popup stays open.
 		if(info.m_hp_certification.Equals("1"))
 		{
+			Tools.ClosePopupLoading();
 			m_parent.m_bShowInput = false;
 			string pmsgbox = "此账号已进行过手机认证,\n需要重新认证,请通过意见反馈\n与客服进行申诉";
 			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, pmsgbox, OnSimpleReply, transform ,-10f);

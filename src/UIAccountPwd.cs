@@ -63,13 +63,9 @@ public class UIAccountPwd : MonoBehaviour
 			return;
 
 		GUI.skin = m_guiSkin;
-		// Each value passes through a TextField and a PasswordField on the same rect, both capped
-		// at 40 characters.
-		m_strPwdOld = GUI.TextField( m_rcInputOldPwd, m_strPwdOld, 40 );
+		// Each value has one masked PasswordField, capped at 40 characters.
 		m_strPwdOld = GUI.PasswordField( m_rcInputOldPwd, m_strPwdOld, '*', 40 );
-		m_strPwd_0 = GUI.TextField( m_rcInputPwd, m_strPwd_0, 40 );
 		m_strPwd_0 = GUI.PasswordField( m_rcInputPwd, m_strPwd_0, '*', 40 );
-		m_strPwd_1 = GUI.TextField( m_rcInputPwdConfirm, m_strPwd_1, 40 );
 		m_strPwd_1 = GUI.PasswordField( m_rcInputPwdConfirm, m_strPwd_1, '*', 40 );
 	}
 	

@@ -112,12 +112,7 @@ public class UIJoin : UIPopup
 		{
 		case 0:
 			m_joinInfo.m_ID				= GUI.TextField(m_rcInputID, m_joinInfo.m_ID, 100);
-			m_joinInfo.m_Pwd			= GUI.TextField(m_rcInputPwd, m_joinInfo.m_Pwd, 40);
-			// The TextField on the line above is immediately overwritten by the PasswordField in
-			// the same rect, so only the masked field's value survives each frame. The confirm
-			// field below follows the same pattern.
 			m_joinInfo.m_Pwd			= GUI.PasswordField(m_rcInputPwd, m_joinInfo.m_Pwd, '*', 40);
-			m_joinInfo.m_PwdConfirm	= GUI.TextField(m_rcInputPwdConfirm, m_joinInfo.m_PwdConfirm, 40);
 			m_joinInfo.m_PwdConfirm	= GUI.PasswordField(m_rcInputPwdConfirm, m_joinInfo.m_PwdConfirm, '*', 40);
 			break;
 

@@ -79,7 +79,6 @@ public class UILogin : UIPopup
 		GUI.skin = m_guiSkin;
 		// ID is capped at 100 characters and password at 40.
 		m_setting.m_ID = GUI.TextField(m_rcID, m_setting.m_ID, 100);
-		m_setting.m_Pwd = GUI.TextField(m_rcPwd, m_setting.m_Pwd, 40);
 		m_setting.m_Pwd = GUI.PasswordField(m_rcPwd, m_setting.m_Pwd, '*', 40);
 	}
 	

@@ -42,7 +42,7 @@ public class MoreTests : GameTest
 
 	void ChangePassword(string old, string pwd, string confirm)
 	{
-		Do("type m_accountPwd 0 " + old, "type m_accountPwd 2 " + pwd, "type m_accountPwd 4 " + confirm);
+		Do("type m_accountPwd 0 " + old, "type m_accountPwd 1 " + pwd, "type m_accountPwd 2 " + confirm);
 		Engine.RunSeconds(0.2f);
 		Do("tap m_btnChange");
 	}
@@ -118,6 +118,8 @@ public class MoreTests : GameTest
 		Do("type m_accountPhone 0 " + phone);
 		Engine.RunSeconds(0.2f);
 		Do("tap m_btnGetCert");
+		Assert.True(Until(() => Active("Popup/m_btnOK")), "no popup" + Tail);
+		Assert.False(Active("prefPopupLoading(Clone)"), "the loading stays over the popup");
 		Answer(code != 0 ? Msg(code) : text);
 		Assert.Equal("", Me.m_smsCode);
 	}

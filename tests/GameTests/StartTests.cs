@@ -117,7 +117,7 @@ public class StartTests : GameTest
 	{
 		Launch();
 		OpenJoin();
-		Do(Type(0, "new01@example.com"), Type(1, "abcdef"), Type(3, "abcdef"), "send " + J + " OnJoin1");
+		Do(Type(0, "new01@example.com"), Type(1, "abcdef"), Type(2, "abcdef"), "send " + J + " OnJoin1");
 		Assert.True(Until(() => PopupText == Msg("2000014")), PopupText + Tail);
 		Assert.Equal(("new01@example.com", "abcdef", 1), (Setting.instance.m_ID, Setting.instance.m_Pwd, Setting.instance.m_autoLogin));
 		Do("tap Popup/m_btnOK", "wait 1");
@@ -184,9 +184,12 @@ public class StartTests : GameTest
 		Assert.Null(PopupText);
 		Do("type PopupAccount 0 小红", "type PopupAccount 1 13800000002", "send PopupAccount OnClickFindID");
 		Assert.True(Until(() => PopupText == "test02@example.com"), PopupText + Tail);
-		Do("tap Popup/m_btnOK", "send PopupAccount OnBack", "wait 1", "send IntroMgr OnShowLogin", "wait 1", "send PopupLogin OnFindAccount", "wait 1",
-			"type PopupAccount 2 test01@example.com", "type PopupAccount 3 13800000001", "send PopupAccount OnClickFindPWD");
+		Do("tap Popup/m_btnOK", "wait 1", "type PopupAccount 2 test01@example.com", "type PopupAccount 3 13800000001", "send PopupAccount OnClickFindPWD");
 		Assert.True(Until(() => PopupText == Msg("2000100")), PopupText + Tail);
+		Do("tap Popup/m_btnOK", "send PopupAccount OnBack", "wait 1");
+		Assert.True(Active("PopupBanner/m_btnClose"));
+		Do("back", "wait 1");
+		Assert.False(Active("PopupBanner/m_btnClose"), "the back key went to the closed popup" + Tail);
 	}
 
 	[Fact]
@@ -265,7 +268,7 @@ public class StartTests : GameTest
 			Do("tap Popup/" + e[1], "wait 5");
 			Assert.EndsWith(":20080/store", Config.instance.STORE_URL);
 			Assert.Equal(e[1] != "m_btnNo", Log.Contains("OpenURL: " + Config.instance.STORE_URL));
-			Assert.Equal(e[1] == "m_btnNo", InScene("Intro"));
+			Assert.Equal(e[1] != "m_btnOK", InScene("Intro"));
 		}
 		else
 		{
@@ -335,7 +338,7 @@ public class StartTests : GameTest
 	{
 		Launch();
 		OpenJoin();
-		Do(Type(0, id), Type(1, pwd), Type(3, confirm), "send " + J + " OnJoin1");
+		Do(Type(0, id), Type(1, pwd), Type(2, confirm), "send " + J + " OnJoin1");
 		Engine.RunSeconds(1f);
 		Assert.Equal(Msg(expect), PopupText);
 		Assert.NotNull(Engine.Find(J + "/m_uiStep_0"));
