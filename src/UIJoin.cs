@@ -510,13 +510,13 @@ public class UIJoin : UIPopup
 
 	public void OnJoin2Result(bool bSuccess, string strError)
 	{
-		// The fields reappear 0.3 s later even on failure. A failure also opens an error popup,
-		// which clears the flag again.
-		StartCoroutine(coShowGUI());
+		// On success the fields reappear 0.3 s later; a failure opens an error popup, whose reply
+		// brings them back.
 		Tools.ClosePopupLoadingStill();
 		
 		if (bSuccess)
 		{
+			StartCoroutine(coShowGUI());
 			m_joinInfo.m_no			= m_myInfo.m_no;
 			ShowStep(STEP_2);
 		}
@@ -660,6 +660,9 @@ public class UIJoin : UIPopup
 		m_bShowInput			= false;
 		UIScrollSelector popup = Tools.ShowSelector();
 		popup.Set(CalenderDB.GetYearList(), OnSelectBirthdayY, transform, true, true);
+		// The day list depends on the year too (February 29th), so the day is cleared as well.
+		m_txtBirthdayD.Text		= string.Empty;
+		m_joinInfo.m_birthdayD	= string.Empty;
 	
 	}
 
