@@ -548,6 +548,7 @@ public class GameMgr : UIPopup
 
 		// 소지품 차감
 		m_myCharInfo.m_itemAsset.ITEM[(int)StoreInfo.ITEM_CODE.RESHUFFLE].m_count--;
+		CheckShuffle();
 		
 		Tools.PlayGameSound(GameSoundMgr.SOUND.LS_SHUFFLE);
 		Tools.PlayGameSound(GameSoundMgr.SOUND.LS_SHUFFLE_VOICE);

@@ -37,6 +37,7 @@ public class GameTimer
 		
 		m_startTime	= curTime;
 		m_endTime	= 0.0f;
+		m_pausedGap	= 0.0f;
 		
 		m_isStarted = true;
 		
@@ -49,6 +50,7 @@ public class GameTimer
 		
 		m_startTime	= curTime;
 		m_endTime	= curTime + elapseTime;
+		m_pausedGap	= 0.0f;
 		
 		m_isStarted = true;
 		

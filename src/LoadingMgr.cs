@@ -45,13 +45,18 @@ public class LoadingMgr : MonoBehaviour
 	{
 		string clientPath = m_gameLoadingImage.GetClientPath();
 		
-		Tools.CheckDirectory(clientPath);
-		
-		FileStream fs = Tools.SafeOpenFile(clientPath);
-		
-		fs.Write(www.bytes, 0, www.bytes.Length);
-		fs.Flush();
-		fs.Close();
+		// A failed download keeps the cached file; coLoadImage falls back to a built-in image
+		// when there is none.
+		if(bSuccess)
+		{
+			Tools.CheckDirectory(clientPath);
+			
+			FileStream fs = Tools.SafeOpenFile(clientPath);
+			
+			fs.Write(www.bytes, 0, www.bytes.Length);
+			fs.Flush();
+			fs.Close();
+		}
 		
 		StartCoroutine(coLoadImage());
 	}	

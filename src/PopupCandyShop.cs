@@ -38,6 +38,10 @@ public class PopupCandyShop : UIPopup
 	/// </summary>
 	int m_lastDrawCandyCount = -1;
 	/// <summary>
+	/// Set by the first ClosePopup, so a second close during the animation does nothing.
+	/// </summary>
+	bool m_bClosing = false;
+	/// <summary>
 	/// Selectable amounts; Pay needs 10 candy per unit, so "100" needs 1000 candy.
 	/// </summary>
 	List<string> moneyList = new List<string>{"100","150","200","250","300","350","400","450","500","550","600",
@@ -186,6 +190,10 @@ public class PopupCandyShop : UIPopup
 			restOfTime.Text = string.Format ("剩余时间:{0:00}:{1:00}:{2:00}", timespan.Hours, timespan.Minutes,timespan.Seconds);
 			m_btnPay.gameObject.SetActive(false);			
 		}
+		else
+		{
+			restOfTime.Text = string.Empty;
+		}
 		// The chosen amount costs ten times its value in candy; too few candy disables paying.
 		if(money != string.Empty && m_lastDrawCandyCount < Convert.ToInt32(money) * 10)
 		{
@@ -209,6 +217,8 @@ public class PopupCandyShop : UIPopup
 	
 	public void ClosePopup()
 	{
+		if(m_bClosing)	return;
+		m_bClosing = true;
 		StartCoroutine ( coClosePopup() );
 	}
 
@@ -273,10 +283,12 @@ public class PopupCandyShop : UIPopup
 			
 			int nValue = System.Convert.ToInt32( money );
 			UserInfo myInfo = m_global.m_myInfo;
-			// Only certification "0" shows the phone-certification notice and "1" sends the order;
-			// any other value sends nothing and leaves the loading popup open.
+			// Only certification "0" closes the loading popup and shows the phone-certification
+			// notice, and "1" sends the order; any other value sends nothing and leaves the loading
+			// popup open.
 			if(myInfo.m_hp_certification.Equals("0"))
 			{
+				Tools.ClosePopupLoading();
 				UICommonPopup popup = Tools.ShowCommonPopup();
 				string strComment = "为确保安全性,请先完成手机认证\n认证路径:\n更多－>账号设置－>手机认证";
 				popup.ShowPopup( strComment, transform.position.z-5f );				

@@ -21,6 +21,10 @@ public class PopupCandyShopOrder : UIPopup
 	/// -1 forces the first DrawMyCandyCount to redraw.
 	/// </summary>
 	int m_lastDrawCandyCount = -1;
+	/// <summary>
+	/// Set by the first ClosePopup, so a second close during the animation does nothing.
+	/// </summary>
+	bool m_bClosing = false;
 	GlobalMgr m_global;
 	UserInfo m_myInfo;
 	CharacterInfo m_myCharInfo;
@@ -68,6 +72,11 @@ public class PopupCandyShopOrder : UIPopup
 	{
 		Tools.ClosePopupLoading();
 		
+		if(bSuccess == false)
+		{
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, "系统错误，请稍后再试", null, transform);
+		}
+		
 		// The list is built even on failure, from whatever the shared goods list holds after the
 		// Clear in Init.
 		StartCoroutine( coMakeGoodsList() );
@@ -110,6 +119,8 @@ public class PopupCandyShopOrder : UIPopup
 	
 	public void ClosePopup()
 	{
+		if(m_bClosing)	return;
+		m_bClosing = true;
 		StartCoroutine ( coClosePopup() );
 	}
 

@@ -594,8 +594,7 @@ public class PopupResult : UIPopup {
 	public void OnErrorReply( UICommonPopupSmall.POPUP_ANSWER_TYPE answer ) {
 		switch( answer ) {
 			case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
-				// -2014701 is offered Yes/No in OnStartGameResult, but no shop tab is opened for
-				// it here.
+				// -2014701 (too few gems, as its text says) opens the gem tab like -2012101.
 				switch( m_strError ) {
 					case "-9100010":
 						{
@@ -612,6 +611,7 @@ public class PopupResult : UIPopup {
 							PopupShop		shop	= Tools.ShowShopPopup( 3, transform, -110, null );
 						}
 						break;
+					case "-2014701":
 					case "-2012101":
 						{
 							PopupShop		shop	= Tools.ShowShopPopup( 2, transform, -110, null );

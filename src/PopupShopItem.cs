@@ -101,12 +101,12 @@ public class PopupShopItem : MonoBehaviour
 			}
 		}
 
-		// num 0 hides every digit in the loop, so a single zero is forced visible here, drawn with
-		// style 0 instead of type.
+		// num 0 hides every digit in the loop, so a single zero is forced visible here, drawn in
+		// the requested type.
 		if(bComma == false)
 		{
 			img[0].Hide(false);
-			img[0].PlayAnim(0, 0);
+			img[0].PlayAnim(type, 0);
 		}
 		return maxComma;
 	}

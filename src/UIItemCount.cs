@@ -6,7 +6,8 @@ public class UIItemCount : MonoBehaviour {
 
 	private const float CIPHER_INTERVAL = 0.15f;
 
-	private int m_lastVal;
+	// -1 never equals a count, so the first SetNum always draws, a zero included.
+	private int m_lastVal = -1;
 	
 	public PackedSprite[] m_num = new PackedSprite[MAX_CIPHER];
 	public SimpleSprite[] m_BG = new SimpleSprite[3];

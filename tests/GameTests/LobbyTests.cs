@@ -235,6 +235,14 @@ public class LobbyTests : GameTest
 		Assert.Equal("PopupAppearVertical", ani.lastPlayed);
 	}
 
+	[Fact]
+	public void EmptyMessageBoxHidesTheGiftCount()
+	{
+		Me.m_box.Clear();
+		Lobby();
+		Assert.True(Find<SimpleSprite>("m_uiGiftCount/m_BG_0").IsHidden(), "the empty box shows a count" + Tail);
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]

@@ -361,6 +361,7 @@ public class MoreTests : GameTest
 		Do("tap " + SHOP + "/m_btnPay");
 		Assert.True(Until(() => Active("prefCommonPopup(Clone)")), "no notice" + Tail);
 		Assert.StartsWith("为确保安全性,请先完成手机认证", Find<UICommonPopup>("prefCommonPopup(Clone)").m_txt.Text);
+		Assert.False(Active("prefPopupLoading(Clone)"), "the loading popup stays" + Tail);
 		Assert.Empty(Server.m_state.m_exchanges);
 	}
 }
