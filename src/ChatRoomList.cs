@@ -74,13 +74,17 @@ public class ChatRoomSortDesc : IComparer<ChatRoom>
 {
     /// <summary>
     /// Returns 1 when a is later, so List.Sort puts later times after earlier ones. Equal times
-    /// never yield 0; they return -1.
+    /// yield 0.
     /// </summary>
     public int Compare(ChatRoom a, ChatRoom b)
     {
         if (a.m_lastChatTime > b.m_lastChatTime)
         {
             return 1;
+        }
+        else if (a.m_lastChatTime == b.m_lastChatTime)
+        {
+            return 0;
         }
         else
         {

@@ -2884,9 +2884,11 @@ public class ClientMgr : MonoBehaviour
 
 			if(m_parser.OnSimpleResult(strPacket, out strError) == 0)	// KEY_NAME_RET_CODE
 			{
+				if(del != null) del( true, strError );
 				return;
 			}
 		}
+		if(del != null) del( false, strError );
 	}
 
 	/// <summary>

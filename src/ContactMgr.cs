@@ -168,7 +168,7 @@ public class AddressDB
 		string strAddrAsset = addrAsset.text;
 		
 		
-		string [] arAddr1Code = strAddrAsset.Split(SPLITTER_0, System.StringSplitOptions.None);
+		string [] arAddr1Code = strAddrAsset.Split(SPLITTER_0, System.StringSplitOptions.RemoveEmptyEntries);
 		
 		int addrCount = arAddr1Code.Length;
 		
@@ -183,8 +183,8 @@ public class AddressDB
 			int codeAddr1 = Tools.GetIntVal( arAddrDesc[0], 0 );
 			
 			m_addr1.Add( arAddrDesc[1] );
-			// The code is used as the array index, so codes must lie in 0..line count-1; a blank
-			// line parses as code 0 and overwrites that entry.
+			// The code is used as the array index, so codes must lie in 0..line count-1; blank
+			// lines are skipped and not counted.
 			m_addr2[ codeAddr1 ] = new List<string>();
 			
 			for(int j = 2; j < nDesc; ++j)

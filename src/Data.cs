@@ -338,7 +338,7 @@ public class MessageBoxInfo
     public int m_no;                        //유저 번호
     public MESSAGE_TYPE m_type;
     public string m_name;                   //유저 이름
-    public string m_strMsg;                 //메시지 본문
+    public string m_strMsg = string.Empty;  //메시지 본문
     public int m_ingredient;                //첨부 아이템 인덱스
     public bool m_bItemAttatched = false;   //첨부 여부
     public DateTime m_dt;
@@ -388,8 +388,8 @@ public class MessageBoxInfo
                     break;
             }            
         }
-        // This runs after the loop so it uses the final m_name, whatever the node order. It throws
-        // if the XML has no "contents" node, because m_strMsg then stays null.
+        // This runs after the loop so it uses the final m_name, whatever the node order. Without a
+        // "contents" node m_strMsg stays empty.
         m_strMsg = m_strMsg.Replace(REPLACE_USER_NAME, m_name);
     }
 }

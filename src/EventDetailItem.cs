@@ -102,10 +102,10 @@ public class EventDetailItem : MonoBehaviour
                 m_ctrlList.AddItem(m_item);
                 SetInfo();
 			
+                m_parent.ShowBG(m_bFirstTime);
                 if (m_bFirstTime) {
                     m_bFirstTime    = false;
                 }
-                m_parent.ShowBG(m_bFirstTime);
             } else {
                 DestroyImmediate(gameObject);
             }

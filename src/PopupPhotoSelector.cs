@@ -26,9 +26,9 @@ public class PopupPhotoSelector : MonoBehaviour {
         PopupLoading.isRotation = true;
 		print ("ccc");
 		Tools.ShowPopupLoading(transform, -10.0f);
-		// Started before the parent call and close, so the reset coroutine runs on this object
-		// until it is destroyed at 0.3 s.
-		StartCoroutine(PhotoSelectChangeGlobalvar());
+		// Runs on the client manager, which outlives this popup and the scene that the parent call
+		// leaves, so the flag is cleared after the 0.5 s.
+		GlobalMgr.instance.GetClientMgr().StartCoroutine(PhotoSelectChangeGlobalvar());
 		m_parent.OnSelectAtAlbum();
 		StartCoroutine(close());
 	}
@@ -39,7 +39,7 @@ public class PopupPhotoSelector : MonoBehaviour {
         PopupLoading.isRotation = true;
 		print ("ddd");
 		Tools.ShowPopupLoading(transform, -10.0f);
-		StartCoroutine(PhotoSelectChangeGlobalvar());
+		GlobalMgr.instance.GetClientMgr().StartCoroutine(PhotoSelectChangeGlobalvar());
 		m_parent.OnSelectAtCamera();
 		StartCoroutine(close());
 	}

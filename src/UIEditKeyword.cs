@@ -142,6 +142,7 @@ public class UIEditKeyword : UIPopup {
 	public void OnEditResult(bool bSuccess, string strError)
 	{
 		Tools.ClosePopupLoading();
+		m_global.PopPopup();
 		if(bSuccess)
 			m_uiProfile.Refresh();
 		

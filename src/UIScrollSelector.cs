@@ -118,8 +118,8 @@ public class UIScrollSelector : UIPopup
     }
 
     /// <summary>
-    /// Here the code is the string's index. When descending, each item is inserted at the front in
-    /// reverse order, so cell index still matches list order while the display runs last to first.
+    /// Here the code is the string's index. When descending, the items are added in reverse order,
+    /// so cell index still matches list order while the display runs last to first.
     /// </summary>
     IEnumerator MakeList(List<string> strDesc, bool bGoLast, bool bAsc)
     {
@@ -151,7 +151,7 @@ public class UIScrollSelector : UIPopup
             int seq = codeCount-1;
 		    while (seq >= 0)
             {
-                UIListItem item = m_list.CreateItem(pref, 0);
+                UIListItem item = m_list.CreateItem(pref);
                 m_cell[seq] = item.GetComponent<UIScrollSelectorCell>();
                 m_cell[seq].Set(seq, seq, strDesc[seq], this);
 

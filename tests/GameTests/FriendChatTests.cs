@@ -154,6 +154,18 @@ public class FriendChatTests : GameTest
 		Assert.True(Until(() => Server.m_state.m_rooms.Count == 0 && Engine.Find("m_goRoomList") != null && Active("prefUIFriendListCell(Clone)").Length == 0), "leave" + Tail);
 	}
 
+	// Rooms of the same last time sort as equals: more than 16 of them are all listed.
+	[Fact]
+	public void ChatListsSeventeenRoomsOfTheSameTime()
+	{
+		DateTime since = DateTime.Now;
+		for (int i = 0; i < 17; ++i)
+			Server.m_state.m_rooms.Add(new Room { m_seq = 600 + i, m_users = new[] { ME, 2000L + i }, m_since = since });
+		EnterLobby();
+		Go("btn_3", "Chat");
+		Assert.True(Until(() => Active("prefUIFriendListCell(Clone)").Length == 17, 5f), "room list" + Tail);
+	}
+
 	[Fact]
 	public void GiveCandySendsTheGiftAndItsMessageShowsInTheChat()
 	{

@@ -193,6 +193,9 @@ public class MoreTests : GameTest
 		Setting saved = new Setting();
 		saved.Load();
 		Assert.Equal((1, 1), (saved.m_messageAll, saved.m_messageChat));
+		bool answered = false;
+		GlobalMgr.instance.GetClientMgr().DoUpdateMsgSetting(GlobalMgr.instance.m_myInfo, GlobalMgr.instance.m_myCharInfo, Setting.instance, (ok, error) => answered = ok);
+		Assert.True(Until(() => answered, 5f), "no answer" + Tail);
 	}
 
 	[Fact]
@@ -256,6 +259,7 @@ public class MoreTests : GameTest
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "event/event2.png")));
 		Do("tap prefEventCell(Clone)#1");
 		Assert.True(Until(() => Active("Subscript_0/m_btnSubscript")), "no detail" + Tail);
+		Assert.Equal("PopupAppearVertical", Find<Animation>("prefPopupEventDetail(Clone)/m_goBG").lastPlayed);
 		Do("tap Subscript_0/m_btnSubscript");
 		Answer(Msg(-2015900));
 		Assert.Equal(1, Me.m_subscripts["2/1"]);

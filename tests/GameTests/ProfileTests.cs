@@ -155,7 +155,9 @@ public class ProfileTests : GameTest
 			Do("send prefUIPhotoCell(Clone) OnUploadPhoto", "send PopupPhotoSelector OnAlbum");
 			Assert.True(Until(() => InScene("UploadPicture")), Tail);
 			Assert.Equal(GlobalMgr.UPLOAD_PIC_MODE.UPM_ALBUM, GlobalMgr.instance.m_photoUploadMode);
-			Do("wait 1", "send UploadPictureMgr OnPickPhoto " + file);
+			Do("wait 1");
+			Assert.False(PopupLoading.isRotation, "the spinner flag stays on");
+			Do("send UploadPictureMgr OnPickPhoto " + file);
 			Assert.True(Until(() => InScene("Profile") && PhotoCells.Length == 4 && PhotoCells[2].m_spritePhoto.texture != null), Tail);
 			Assert.Equal(40, PhotoCells[2].m_spritePhoto.texture.width);
 			Assert.Equal(3, Member(1001).m_photos.Count);
