@@ -4,6 +4,7 @@ using UnityEngine;
 public class PopupADSmsInvite : UIPopup
 {
 	private GlobalMgr m_global;
+	private bool m_bClosing = false;
 
 	public GameObject m_goPopup;
 
@@ -44,6 +45,9 @@ public class PopupADSmsInvite : UIPopup
 
 	public void Close()
 	{
+		if (m_bClosing)
+			return;
+		m_bClosing = true;
 		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_POPUP_CLOSE);
 		m_global.PopPopup();
 		StartCoroutine(coClose());

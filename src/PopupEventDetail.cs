@@ -43,6 +43,9 @@ public class PopupEventDetail : UIPopup {
         Tools.ClosePopupLoading();
         if (bSuccess) {
             m_item.Set(m_eventInfo, m_list, this);
+        } else {
+            Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), null, transform, -5f);
+            OnClose();
         }
     }
 

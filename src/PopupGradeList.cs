@@ -141,6 +141,7 @@ public class PopupGradeList : UIPopup
     
 	public void OnClose()
 	{
+		m_btnClose.SetControlState(UIButton.CONTROL_STATE.DISABLED);
 		m_global.PopPopup();
 		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
 		StartCoroutine(coClose());

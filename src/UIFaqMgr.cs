@@ -57,6 +57,12 @@ public class UIFaqMgr : MoreUIMgr
 	{
 		Tools.ClosePopupLoading();
 
+		if( !bSuccess )
+		{
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(error), null, transform, -10f);
+			return;
+		}
+
 		m_selectedItem = null;
 		
 		MakeList();

@@ -208,7 +208,8 @@ public class PopupSMSInvitation : UIPopup
 	}
 	
 	/// <summary>
-	/// Clamped to the last page; with zero pages this sets m_page to -1.
+	/// Clamped to the last page; with zero pages this would set m_page to -1, but the button is
+	/// then disabled.
 	/// </summary>
 	public void OnClickPageNext()
 	{
@@ -267,8 +268,8 @@ public class PopupSMSInvitation : UIPopup
 		
 		m_btn[PAGING_FIRST].SetControlState( m_page == 0 ? UIButton.CONTROL_STATE.DISABLED : UIButton.CONTROL_STATE.NORMAL);		
 		m_btn[PAGING_PREV] .SetControlState( m_page == 0 ? UIButton.CONTROL_STATE.DISABLED : UIButton.CONTROL_STATE.NORMAL);		
-		m_btn[PAGING_NEXT] .SetControlState( m_page == m_maxPage - 1 ? UIButton.CONTROL_STATE.DISABLED : UIButton.CONTROL_STATE.NORMAL);		
-		m_btn[PAGING_LAST] .SetControlState( m_page == m_maxPage - 1 ? UIButton.CONTROL_STATE.DISABLED : UIButton.CONTROL_STATE.NORMAL);
+		m_btn[PAGING_NEXT] .SetControlState( m_page >= m_maxPage - 1 ? UIButton.CONTROL_STATE.DISABLED : UIButton.CONTROL_STATE.NORMAL);		
+		m_btn[PAGING_LAST] .SetControlState( m_page >= m_maxPage - 1 ? UIButton.CONTROL_STATE.DISABLED : UIButton.CONTROL_STATE.NORMAL);
 	}
 	
 	public void ClosePopup()
