@@ -319,16 +319,19 @@ public class IntroMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// OK and Yes open the store; any other answer, such as No on a recommended update, goes on to
-    /// Ready.
+    /// OK and Yes open the store; Yes on a recommended update then goes on to Ready, for when the
+    /// player comes back, and so does any other answer, such as No.
     /// </summary>
     public void GoStore(UICommonPopupSmall.POPUP_ANSWER_TYPE answer)
     {
         switch(answer) 
         {
             case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_OK:
+                Application.OpenURL(Config.instance.STORE_URL);
+                break;
             case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
                 Application.OpenURL(Config.instance.STORE_URL);
+                Ready();
                 break;
 
             default:

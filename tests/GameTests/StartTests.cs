@@ -269,6 +269,13 @@ public class StartTests : GameTest
 			Assert.EndsWith(":20080/store", Config.instance.STORE_URL);
 			Assert.Equal(e[1] != "m_btnNo", Log.Contains("OpenURL: " + Config.instance.STORE_URL));
 			Assert.Equal(e[1] != "m_btnOK", InScene("Intro"));
+			if (e[1] == "m_btnYes")
+			{
+				// After the login the update is offered again, and Yes goes on there too.
+				Login("test01@example.com", "123456");
+				Do("tap Popup/m_btnYes");
+				Assert.True(Until(() => Active("IntroMgr/m_btnGoNext"), 5f), "Intro stays after the store" + Tail);
+			}
 		}
 		else
 		{
