@@ -41,6 +41,14 @@ public class StartTests : GameTest
 		Do("send IntroMgr OnShowJoin", "wait 1", "tap m_check_0", "tap m_check_1", "send PopupTerms OnCheck", "wait 1");
 	}
 
+	// From the logo, a login that resumes the join at the given step.
+	void ResumeJoin(string id, int step)
+	{
+		Launch();
+		Login(id, "123456");
+		Assert.True(Until(() => Engine.Find(J + "/m_uiStep_" + step) != null), Tail);
+	}
+
 	// Opens a selector of the join, picks its cell-th cell (in list order) and confirms.
 	void Pick(string input, int cell)
 	{
@@ -361,9 +369,7 @@ public class StartTests : GameTest
 	[InlineData("小新", true, 1990, false, "2000004")]
 	public void JoinChecksTheProfile(string name, bool gender, int year, bool region, string expect)
 	{
-		Launch();
-		Login("join01@example.com", "123456");
-		Assert.True(Until(() => Engine.Find(J + "/m_uiStep_1") != null), Tail);
+		ResumeJoin("join01@example.com", 1);
 		Engine.RunSeconds(1f);
 		FillProfile(name, gender, year, region);
 		Do("send " + J + " OnJoin2", "wait 1");
@@ -377,9 +383,7 @@ public class StartTests : GameTest
 	[InlineData("OnInputAddr2", "2000007")]
 	public void JoinSelectorsNeedTheirFirstChoice(string input, string expect)
 	{
-		Launch();
-		Login("join01@example.com", "123456");
-		Assert.True(Until(() => Engine.Find(J + "/m_uiStep_1") != null), Tail);
+		ResumeJoin("join01@example.com", 1);
 		Do("wait 1", "send " + J + " " + input, "wait 1");
 		Assert.Equal(Msg(expect), PopupText);
 		Assert.Null(Engine.Find(SELECTOR));
@@ -395,9 +399,7 @@ public class StartTests : GameTest
 	[InlineData("OnJoin3", "13900000011", "0000", "-1010103")]
 	public void JoinChecksThePhone(string method, string phone, string code, string expect)
 	{
-		Launch();
-		Login("join02@example.com", "123456");
-		Assert.True(Until(() => Engine.Find(J + "/m_uiStep_2") != null), Tail);
+		ResumeJoin("join02@example.com", 2);
 		Engine.RunSeconds(1f);
 		Do(Type(0, phone), Type(1, code), "send " + J + " " + method, "wait 1");
 		Assert.StartsWith(char.IsLetter(expect[0]) ? expect : Msg(expect), PopupText);
