@@ -95,7 +95,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// Has obtained information about the server result handling function
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -104,14 +104,14 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnServerInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnServerInfoResult( bool bSuccess, WWW www, int delSeq)
 	{
 		// Starts at 0. A transport failure therefore reports "0" together with false, so callers
 		// must test the bool, not the string.
 		int iRet = 0;	
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -164,7 +164,7 @@ public class ClientMgr : MonoBehaviour
 	/// 초대 문자를 보내고 갱신을 해주는 응답 함수
 	/// </para>
 	/// </summary>
-	public void OnSmsInviteResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSmsInviteResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		// Preset failure string, used when no packet is parsed. When a packet is parsed,
 		// OnSimpleResult overwrites it through the out parameter.
@@ -172,7 +172,7 @@ public class ClientMgr : MonoBehaviour
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -213,7 +213,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// Raises the set tutorial result event.
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -222,13 +222,13 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnSetTutorialResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSetTutorialResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = (-10000).ToString();
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -277,7 +277,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// 멤버를 추가한 후
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -286,12 +286,12 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnJoin1Result( bool bSuccss, WWW www, int delSeq)
+	public void OnJoin1Result( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = (-10000).ToString();
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -344,7 +344,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// Raises the join2 result event.
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -353,13 +353,13 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnJoin2Result( bool bSuccss, WWW www, int delSeq)
+	public void OnJoin2Result( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = (-10000).ToString();
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -404,7 +404,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// 휴대폰인증을 요구한 다음
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -413,13 +413,13 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnRequestSmsResult( bool bSuccss, WWW www, int delSeq)
+	public void OnRequestSmsResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = (-10000).ToString();
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -469,7 +469,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// 휴대폰인증을 요구한후 
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -478,13 +478,13 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnSmsCertificateResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSmsCertificateResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = (-10000).ToString();
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -528,7 +528,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// Raises the refresh char info result event.
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -537,12 +537,12 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnRefreshCharInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnRefreshCharInfoResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		int iRet = 0;	
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -606,7 +606,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// Raises the login result event.
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -615,12 +615,12 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnLoginResult( bool bSuccss, WWW www, int delSeq)
+	public void OnLoginResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		int iRet = 0;	
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 				
@@ -665,7 +665,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// Raises the logout result event.
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -674,7 +674,7 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnLogoutResult( bool bSuccss, WWW www, int delSeq)
+	public void OnLogoutResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		int iRet = 0;
 		// Stays empty on transport failure. On a parsed packet it holds whatever OnSimpleResult
@@ -683,7 +683,7 @@ public class ClientMgr : MonoBehaviour
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -721,7 +721,7 @@ public class ClientMgr : MonoBehaviour
 	}
 
 	// 아이템 정보 요청 후
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -730,13 +730,13 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnGetItemMasterInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetItemMasterInfoResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = String.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			// The parsed error text is dropped; the callback gets an empty string on both success
@@ -792,12 +792,12 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// Shared by DoSearchID and DoSearchPWD, so OnSearchResult must handle both replies.
 	/// </summary>
-	public void OnSearchResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSearchResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = String.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -831,12 +831,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnChangePwdResult, form, delSeq);
 	}
 
-	public void OnChangePwdResult( bool bSuccss, WWW www, int delSeq)
+	public void OnChangePwdResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = String.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -868,7 +868,7 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnUploadPhotoResult, form, delSeq);
 	}
 
-	public void OnUploadPhotoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnUploadPhotoResult( bool bSuccess, WWW www, int delSeq)
 	{
 		// Logs the raw reply and the transport error before parsing.
 		Debug.Log(www.text);
@@ -876,7 +876,7 @@ public class ClientMgr : MonoBehaviour
 		string strError = string.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -918,12 +918,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetProfileResult, form, delSeq);
 	}
 	
-	public void OnGetProfileResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetProfileResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = String.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -981,12 +981,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGiveGradeResult, form, delSeq);
 	}
 
-	public void OnGiveGradeResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGiveGradeResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = String.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -1021,12 +1021,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGradeUserListResult, form, delSeq);
 	}
 
-	public void OnGradeUserListResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGradeUserListResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = String.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -1076,13 +1076,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetProfileResult, form, delSeq);
 	}
 	
-	public void OnUpdateProfileResult( bool bSuccss, WWW www, int delSeq)
+	public void OnUpdateProfileResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = String.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -1122,13 +1122,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetProfileResult, form, delSeq);
 	}
 	
-	public void OnUpdateKeywordProfileResult( bool bSuccss, WWW www, int delSeq)
+	public void OnUpdateKeywordProfileResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = String.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -1161,13 +1161,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnSendtoUploadPhotoInfoResult, form, delSeq);
 	}
 	
-	public void OnSendtoUploadPhotoInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSendtoUploadPhotoInfoResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = String.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			Debug.Log(strPacket);
@@ -1203,13 +1203,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnUpdatePhotoStatusResult, form, delSeq);
 	}
 	
-	public void OnUpdatePhotoStatusResult( bool bSuccss, WWW www, int delSeq)
+	public void OnUpdatePhotoStatusResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = String.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -1244,11 +1244,11 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnFriendListResult, form, delSeq);
 	}
 
-	public void OnFriendListResult( bool bSuccss, WWW www, int delSeq)
+	public void OnFriendListResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			// Fills the shared friend list in GlobalMgr, which is then sorted by name.
@@ -1288,11 +1288,11 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnInviteListResult, form, delSeq);
 	}
 
-	public void OnInviteListResult( bool bSuccss, WWW www, int delSeq)
+	public void OnInviteListResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -1331,11 +1331,11 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnInvitedListResult, form, delSeq);
 	}
 
-	public void OnInvitedListResult( bool bSuccss, WWW www, int delSeq)
+	public void OnInvitedListResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -1373,11 +1373,11 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnBlockedListResult, form, delSeq);
 	}
 
-	public void OnBlockedListResult( bool bSuccss, WWW www, int delSeq)
+	public void OnBlockedListResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -1416,13 +1416,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnInviteFriendResult, form, delSeq);
 	}
 
-	public void OnInviteFriendResult( bool bSuccss, WWW www, int delSeq)
+	public void OnInviteFriendResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		
 		string strError = String.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -1457,12 +1457,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnUpdateInviteResult, form, delSeq);
 	}
 
-	public void OnUpdateInviteResult( bool bSuccss, WWW www, int delSeq)
+	public void OnUpdateInviteResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		string strError =  string.Empty;
 		
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			// Parsed by OnUpdateIniviteResult, spelled as the parser declares it.
@@ -1495,12 +1495,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnUpdateFriendBlockStatusResult, form, delSeq);
 	}
 
-	public void OnUpdateFriendBlockStatusResult( bool bSuccss, WWW www, int delSeq)
+	public void OnUpdateFriendBlockStatusResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		delReturn del = GetDel( delSeq);
 		string strError =  string.Empty;
 		
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -1533,12 +1533,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnReportChatResult, form, delSeq);
 	}
 
-	public void OnReportChatResult( bool bSuccss, WWW www, int delSeq)
+	public void OnReportChatResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		string strError =  string.Empty;
 		
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			Debug.Log(strPacket);
@@ -1687,13 +1687,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnStartGameResult, form, delSeq);
 	}
 	
-	public void OnStartGameResult( bool bSuccss, WWW www, int delSeq)
+	public void OnStartGameResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		delReturn del = GetDel( delSeq);
 		// Stays -10000 when no packet arrives, so the failure string is "-10000".
 		int iRet = -10000;
 		
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -1764,12 +1764,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnUseItemResult, form, delSeq);
 	}
 	
-	public void OnUseItemResult( bool bSuccss, WWW www, int delSeq)
+	public void OnUseItemResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		delReturn del = GetDel( delSeq);
 		int iRet = -10000;
 		
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			iRet = m_parser.OnUseItemResult(strPacket);
@@ -1828,13 +1828,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnEndGameResult, form, delSeq);
 	}
 	
-	public void OnEndGameResult( bool bSuccss, WWW www, int delSeq)
+	public void OnEndGameResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		int iRet = -10000;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -1984,7 +1984,7 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnCashOrderResult, form, delSeq);
 	}
 	
-	public void OnCashOrderResult( bool bSuccss, WWW www, int delSeq)
+	public void OnCashOrderResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		delReturn del = GetDel( delSeq);
 		
@@ -1993,8 +1993,8 @@ public class ClientMgr : MonoBehaviour
 		string strOrderNo = string.Empty;
 		string strQuantity = string.Empty;
 		
-		Debug.Log(bSuccss + " : " + www.error);
-		if(bSuccss == true)
+		Debug.Log(bSuccess + " : " + www.error);
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -2148,12 +2148,12 @@ public class ClientMgr : MonoBehaviour
 	}
 
 	
-	public void OnBuyResult( bool bSuccss, WWW www, int delSeq)
+	public void OnBuyResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		delReturn del = GetDel( delSeq);
 		int iRet = -10000;
 		Debug.Log(www.text);
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2203,13 +2203,13 @@ public class ClientMgr : MonoBehaviour
 	}
 
 	// 이전 채팅 기록, 새로운 채팅 메시지 요청
-	public void OnStartChatResult( bool bSuccss, WWW www, int delSeq)
+	public void OnStartChatResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		
 		string strError =  string.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2247,13 +2247,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnChatRoomOutResult, form, delSeq);
 	}
 
-	public void OnChatRoomOutResult( bool bSuccss, WWW www, int delSeq)
+	public void OnChatRoomOutResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		
 		string strError = string.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2303,7 +2303,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// Raises the send chat result event.
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -2312,12 +2312,12 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnSendChatResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSendChatResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		string strError =  string.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -2350,13 +2350,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetChatRoomListResult, form, delSeq);
 	}
 
-	public void OnGetChatRoomListResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetChatRoomListResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		
 		string strError =  string.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2398,13 +2398,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetChattingListInfo, form, delSeq);
 	}
 
-	public void OnGetChattingListInfo( bool bSuccss, WWW www, int delSeq)
+	public void OnGetChattingListInfo( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		
 		string strError =  string.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2438,13 +2438,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetNoticeInfoResult, form, delSeq);
 	}
 
-	public void OnGetNoticeInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetNoticeInfoResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		
 		string strError = string.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			if(m_parser.OnGetNoticeInfoResult(strPacket, out strError) == 0)
@@ -2474,13 +2474,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetFaQInfoResult, form, delSeq);
 	}
 
-	public void OnGetFaQInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetFaQInfoResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		
 		string strError = string.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			if(m_parser.OnGetFaQInfoResult(strPacket, out strError) == 0)
@@ -2510,13 +2510,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnHeartBeatResult, form, delSeq);
 	}
 
-	public void OnHeartBeatResult( bool bSuccss, WWW www, int delSeq)
+	public void OnHeartBeatResult( bool bSuccess, WWW www, int delSeq)
 	{
 		delReturn del = GetDel( delSeq);
 		
 		string strError = string.Empty;
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			if(m_parser.OnHeartBeatResult(strPacket, out strError) == 0)
@@ -2575,7 +2575,7 @@ public class ClientMgr : MonoBehaviour
 	/// <summary>
 	/// 요청한 후의 각 배너에 대한 처리
 	/// </summary>
-	/// <param name='bSuccss'>
+	/// <param name='bSuccess'>
 	/// B success.
 	/// </param>
 	/// <param name='www'>
@@ -2584,12 +2584,12 @@ public class ClientMgr : MonoBehaviour
 	/// <param name='delSeq'>
 	/// Del seq.
 	/// </param>
-	public void OnGetADBannerInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetADBannerInfoResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = string.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2626,12 +2626,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetGiftListResult, form, delSeq);
 	}
 
-	public void OnGetGiftListResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetGiftListResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = string.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2665,12 +2665,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnReceiveGiftResult, form, delSeq);
 	}
 
-	public void OnReceiveGiftResult( bool bSuccss, WWW www, int delSeq)
+	public void OnReceiveGiftResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = string.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2714,12 +2714,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnRegistQnAResult, form, delSeq);
 	}
 
-	public void OnRegistQnAResult( bool bSuccss, WWW www, int delSeq)
+	public void OnRegistQnAResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		string strError = string.Empty;
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2750,12 +2750,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnEventListResult, form, delSeq);
 	}
 
-	public void OnEventListResult( bool bSuccss, WWW www, int delSeq)
+	public void OnEventListResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		delReturn del = GetDel( delSeq);
 		
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2787,12 +2787,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnEventDetailResult, form, delSeq);
 	}
 
-	public void OnEventDetailResult( bool bSuccss, WWW www, int delSeq)
+	public void OnEventDetailResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		delReturn del = GetDel( delSeq);
 		
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2825,12 +2825,12 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnSubscriptEventResult, form, delSeq);
 	}
 
-	public void OnSubscriptEventResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSubscriptEventResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		delReturn del = GetDel( delSeq);
 		
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2872,13 +2872,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnRequestUpdateMsgSettingResult, form, delSeq);
 	}
 
-	public void OnRequestUpdateMsgSettingResult( bool bSuccss, WWW www, int delSeq)
+	public void OnRequestUpdateMsgSettingResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = (-10000).ToString();
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2915,13 +2915,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetReviewRewardResult, form, delSeq);
 	}
 
-	public void OnGetReviewRewardResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetReviewRewardResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = (-10000).ToString();
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -2960,13 +2960,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnSuperinviteResult, form, delSeq);
 	}
 
-	public void OnSuperinviteResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSuperinviteResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = (-10000).ToString();
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -3006,13 +3006,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnSendMemoResult, form, delSeq);
 	}
 
-	public void OnSendMemoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnSendMemoResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = (-10000).ToString();
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -3051,13 +3051,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGiveCandyResult, form, delSeq);
 	}
 
-	public void OnGiveCandyResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGiveCandyResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 
@@ -3092,13 +3092,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetCandyGoodsInfoResult, form, delSeq);
 	}
 
-	public void OnGetCandyGoodsInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetCandyGoodsInfoResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -3134,13 +3134,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetCandyExchangeInfoResult, form, delSeq);
 	}
 
-	public void OnGetCandyExchangeInfoResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetCandyExchangeInfoResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -3178,13 +3178,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnGetCandyExchangeInsertResult, form, delSeq);
 	}
 
-	public void OnGetCandyExchangeInsertResult( bool bSuccss, WWW www, int delSeq)
+	public void OnGetCandyExchangeInsertResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -3228,13 +3228,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnBuyCandyGoodsResult, form, delSeq);
 	}
 
-	public void OnBuyCandyGoodsResult( bool bSuccss, WWW www, int delSeq)
+	public void OnBuyCandyGoodsResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
@@ -3275,13 +3275,13 @@ public class ClientMgr : MonoBehaviour
 		m_downLoader.Download(strURL, OnCancelCandyExchangeResult, form, delSeq);
 	}
 
-	public void OnCancelCandyExchangeResult( bool bSuccss, WWW www, int delSeq)
+	public void OnCancelCandyExchangeResult( bool bSuccess, WWW www, int delSeq)
 	{
 		string strError = string.Empty;
 		
 		delReturn del = GetDel( delSeq);
 
-		if(bSuccss == true)
+		if(bSuccess == true)
 		{
 			String strPacket = Tools.GetPacket(www);
 			
