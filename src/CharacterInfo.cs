@@ -28,7 +28,6 @@ public class CharacterInfo
 		
         // Fills this character from the reply. Push flags go into Setting, which is saved once
         // after the loop. Always returns true.
-        GlobalMgr global = GlobalMgr.instance;
 		Setting setting = Setting.instance;
 	
 		// Starts at local time, so any time shifted before server_now_time arrives gets a

@@ -901,7 +901,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoGetProfile(long myUserNo, long profileUserNo, ClientMgr.delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 		
@@ -940,7 +939,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoUpdateProfileETC(Profile profile, delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -963,7 +961,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoProfileGiveGrade(Profile profile, int grade, delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -1005,7 +1002,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoProfileGradeUserList(delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -1043,7 +1039,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoUpdateProfile(Profile profile, delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -1099,7 +1094,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoUpdateKeywordProfile(int questionIndex, KeywordIinfo keyword, delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -1145,7 +1139,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoSendtoUploadPhotoInfo(string strFile, delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -1185,7 +1178,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoUpdatePhotoStatus(string strFile, int status, delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -1559,8 +1551,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoGuestGame(int mode, delReturn del)
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		UserInfo userInfo = GetGlobalMgr().m_myInfo;
-		CharacterInfo charInfo = GetGlobalMgr().m_myCharInfo;
 		
 		int delSeq = AddDel(del);
 		
@@ -3029,7 +3019,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoGiveCandy( UserInfo targetUserInfo, ItemInfo item, int count, delReturn del )
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -3205,7 +3194,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoBuyCandyGoods( CandyGoods goods, delReturn del )
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 
@@ -3254,7 +3242,6 @@ public class ClientMgr : MonoBehaviour
 	public void DoCancelCandyExchange( CandyGoods goods, delReturn del )
 	{
 		m_downLoader = GetGlobalMgr().GetDownloader();
-		Setting setting = Setting.instance;
 
 		int delSeq = AddDel(del);
 

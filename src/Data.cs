@@ -312,7 +312,6 @@ public class Life
             return -1; 
         }
 
-        DateTime curTime = System.DateTime.Now;
         // The local clock is compared with m_lastRechargeTime, so both must be in the same time
         // zone. A clock set backwards can make the result negative.
         System.TimeSpan lastSec = System.DateTime.Now - myInfo.m_assetInfo.m_lastRechargeTime;

@@ -56,7 +56,6 @@ public class JobList
 	{
 		if( m_list.Count <= 0 )	return;
 		
-		Job	job = m_list.Dequeue();		
-		job = null;
+		m_list.Dequeue();
 	}
 }
