@@ -168,7 +168,7 @@ public class ClientMgr : MonoBehaviour
 	{	
 		// Preset failure string, used when no packet is parsed. When a packet is parsed,
 		// OnSimpleResult overwrites it through the out parameter.
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
@@ -224,7 +224,7 @@ public class ClientMgr : MonoBehaviour
 	/// </param>
 	public void OnSetTutorialResult( bool bSuccess, WWW www, int delSeq)
 	{	
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
@@ -288,7 +288,7 @@ public class ClientMgr : MonoBehaviour
 	/// </param>
 	public void OnJoin1Result( bool bSuccess, WWW www, int delSeq)
 	{	
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		delReturn del = GetDel( delSeq);
 
 		if(bSuccess == true)
@@ -355,7 +355,7 @@ public class ClientMgr : MonoBehaviour
 	/// </param>
 	public void OnJoin2Result( bool bSuccess, WWW www, int delSeq)
 	{
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
@@ -415,7 +415,7 @@ public class ClientMgr : MonoBehaviour
 	/// </param>
 	public void OnRequestSmsResult( bool bSuccess, WWW www, int delSeq)
 	{
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
@@ -480,7 +480,7 @@ public class ClientMgr : MonoBehaviour
 	/// </param>
 	public void OnSmsCertificateResult( bool bSuccess, WWW www, int delSeq)
 	{	
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
@@ -1681,7 +1681,7 @@ public class ClientMgr : MonoBehaviour
 	{	
 		delReturn del = GetDel( delSeq);
 		// Stays -10000 when no packet arrives, so the failure string is "-10000".
-		int iRet = -10000;
+		int iRet = ServerInfo.SYSTEM_ERROR;
 		
 		if(bSuccess == true)
 		{
@@ -1757,7 +1757,7 @@ public class ClientMgr : MonoBehaviour
 	public void OnUseItemResult( bool bSuccess, WWW www, int delSeq)
 	{	
 		delReturn del = GetDel( delSeq);
-		int iRet = -10000;
+		int iRet = ServerInfo.SYSTEM_ERROR;
 		
 		if(bSuccess == true)
 		{
@@ -1803,7 +1803,7 @@ public class ClientMgr : MonoBehaviour
 
 		// judge_00_count to judge_03_count come from judge.m_count, which needs at least 4
 		// entries.
-		for(int i=0; i<4;i++)
+		for(int i=0; i<Judge.MAX_JUDGE;i++)
 		{
 			string strJudgeName = string.Format("judge_0{0}_count",i);
 			Tools.AddParam(form, strJudgeName, judge.m_count[i] );
@@ -1820,7 +1820,7 @@ public class ClientMgr : MonoBehaviour
 	
 	public void OnEndGameResult( bool bSuccess, WWW www, int delSeq)
 	{	
-		int iRet = -10000;
+		int iRet = ServerInfo.SYSTEM_ERROR;
 		
 		delReturn del = GetDel( delSeq);
 
@@ -2864,7 +2864,7 @@ public class ClientMgr : MonoBehaviour
 
 	public void OnRequestUpdateMsgSettingResult( bool bSuccess, WWW www, int delSeq)
 	{
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
@@ -2907,7 +2907,7 @@ public class ClientMgr : MonoBehaviour
 
 	public void OnGetReviewRewardResult( bool bSuccess, WWW www, int delSeq)
 	{
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
@@ -2952,7 +2952,7 @@ public class ClientMgr : MonoBehaviour
 
 	public void OnSuperinviteResult( bool bSuccess, WWW www, int delSeq)
 	{
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
@@ -2998,7 +2998,7 @@ public class ClientMgr : MonoBehaviour
 
 	public void OnSendMemoResult( bool bSuccess, WWW www, int delSeq)
 	{
-		string strError = (-10000).ToString();
+		string strError = ServerInfo.SYSTEM_ERROR.ToString();
 		
 		delReturn del = GetDel( delSeq);
 
