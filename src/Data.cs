@@ -672,13 +672,13 @@ public class PremiumConditionInfoList
                 break;
         }
 
-        string[] item = new string[ (int)feeCount ];
+        string[] item = new string[ feeCount ];
 		for ( int i = 0; i < feeCount; ++i )
 		{
 		    // Names are built as prefix + two-digit index + "_gem"; for game mode 1 this yields
 		    // "gold_mode_00_gem" and "gold_mode_01_gem". Any other mode leaves feeCount at 0, so
 		    // nothing is added.
-		    item[ i ] = strPrefix + ((int)(i+feePrefix)).ToString("00") + "_gem";	
+		    item[ i ] = strPrefix + (i+feePrefix).ToString("00") + "_gem";	
 		}	
 
         foreach(XmlNode node in nodes)
