@@ -338,7 +338,7 @@ public class MessageBoxInfo
     public MESSAGE_TYPE m_type;
     public string m_name;                   //유저 이름
     public string m_strMsg = string.Empty;  //메시지 본문
-    public int m_ingredient;                //첨부 아이템 인덱스
+    public int m_itemIndex;                 //첨부 아이템 인덱스
     public bool m_bItemAttatched = false;   //첨부 여부
     public DateTime m_dt;
 
@@ -375,7 +375,7 @@ public class MessageBoxInfo
                     m_strMsg = Tools.GetStringVal( node );
                     break;
                 case "item_index":
-                    m_ingredient = Tools.GetIntVal( node, 0 );
+                    m_itemIndex = Tools.GetIntVal( node, 0 );
                     break;
                 case "item_attach_tag":
                     m_bItemAttatched = (Tools.GetStringVal(node) == "Y");
