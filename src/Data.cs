@@ -339,7 +339,7 @@ public class MessageBoxInfo
     public string m_name;                   //유저 이름
     public string m_strMsg = string.Empty;  //메시지 본문
     public int m_itemIndex;                 //첨부 아이템 인덱스
-    public bool m_bItemAttatched = false;   //첨부 여부
+    public bool m_bItemAttached = false;    //첨부 여부
     public DateTime m_dt;
 
 
@@ -378,7 +378,7 @@ public class MessageBoxInfo
                     m_itemIndex = Tools.GetIntVal( node, 0 );
                     break;
                 case "item_attach_tag":
-                    m_bItemAttatched = (Tools.GetStringVal(node) == "Y");
+                    m_bItemAttached = (Tools.GetStringVal(node) == "Y");
                     break;
                 case "input_time":
                     // DateTime.Parse uses the current culture and throws on a missing or

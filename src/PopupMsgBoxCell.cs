@@ -39,7 +39,7 @@ public class PopupMsgBoxCell : MonoBehaviour
 
 			// Only one of Receive and Confirm is visible. Both are bound to OnReceiveClick below,
 			// so both go through DoReceiveGift.
-			if(m_msg.m_bItemAttatched == true)
+			if(m_msg.m_bItemAttached == true)
 			{
 				m_btnReceive.Hide(false);
 				m_btnConfirm.Hide(true);
@@ -115,7 +115,7 @@ public class PopupMsgBoxCell : MonoBehaviour
 			// the list.
 			m_parent.UpdateList();
 
-			if (m_msg.m_bItemAttatched)
+			if (m_msg.m_bItemAttached)
 			{
 				Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK,
 				                           ErrorMsg.instance.GetMsg(2100000),
