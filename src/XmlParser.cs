@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 
 /*
- * Server replies read here (the server stand-in answers the same):
+ * Server replies read here:
  *   <?xml version="1.0" encoding="utf-8"?> <result><ret_code>0</ret_code> ...payload... </result>
  * ret_code 0 = success, else the failure code the scripts test; a reply that is not XML, or has no
  * ret_code, gives ServerInfo.SYSTEM_ERROR (-10000). A record is an element holding its fields; a
