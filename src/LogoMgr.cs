@@ -16,7 +16,7 @@ public class LogoMgr : UIPopup
 	private GlobalMgr m_global;
 	private ClientMgr m_client;
 
-	LitJson.JsonData showJoson;
+	LitJson.JsonData showJson;
 	bool bDownLoadOk;
 
 	void Start()
@@ -208,13 +208,13 @@ public class LogoMgr : UIPopup
 			// "0".
 			if(result == "1") {
 				
-				showJoson	= jd_fromWeb["data"];
+				showJson	= jd_fromWeb["data"];
 				
-				string first = showJoson["firstpopup"].ToString();
+				string first = showJson["firstpopup"].ToString();
 				
-				string second = showJoson["secondpopup"].ToString();
+				string second = showJson["secondpopup"].ToString();
 				
-				string candy = showJoson["candypopup"].ToString();
+				string candy = showJson["candypopup"].ToString();
 				
 				// Stored as strings in PlayerPrefs for the screens that show the popups.
 				PlayerPrefs.SetString("firstpopup", first);
