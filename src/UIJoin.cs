@@ -862,15 +862,15 @@ public class UIJoin : UIPopup
 		// 7 s shows "7", and 42 s shows "4" then "2".
 		for (int i=1; i>=0; i--)
 		{
-			int ciphderNumber = Tools.GetCipherNum((int)time, i);
+			int cipherNumber = Tools.GetCipherNum((int)time, i);
 			
-			if (ciphderNumber != 0)
+			if (cipherNumber != 0)
 			{
 				showCipher = true;
 			}
 			
 			m_num[i].Hide(showCipher == false);
-			m_num[i].PlayAnim(0, ciphderNumber);
+			m_num[i].PlayAnim(0, cipherNumber);
 		}
 	}
 }
