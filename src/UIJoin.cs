@@ -280,7 +280,7 @@ public class UIJoin : UIPopup
 		Tools.ShowPopupLoadingStill(transform, -10f);
 		// Resets PopupLoading.isRotation 0.5 s after the loading popup is shown. Every server
 		// request in this class follows the same pattern.
-		StartCoroutine(UIJoinChangeGlobalvar());
+		StartCoroutine(coStopLoadingRotation());
 		m_client.DoRequestSms(m_myInfo, m_phoneNo, OnRequestSmsResult);
 	}
 
@@ -393,7 +393,7 @@ public class UIJoin : UIPopup
 
 		PopupLoading.isRotation = true;
 		Tools.ShowPopupLoadingStill(transform, -10f);
-		StartCoroutine(UIJoinChangeGlobalvar());
+		StartCoroutine(coStopLoadingRotation());
 	}
 
 	public void OnJoin1Result(bool bSuccess, string strError)
@@ -505,7 +505,7 @@ public class UIJoin : UIPopup
 		m_bShowInput			= false;
 		PopupLoading.isRotation = true;
 		Tools.ShowPopupLoadingStill(transform, -10f);
-		StartCoroutine(UIJoinChangeGlobalvar());
+		StartCoroutine(coStopLoadingRotation());
 	}
 
 	public void OnJoin2Result(bool bSuccess, string strError)
@@ -564,7 +564,7 @@ public class UIJoin : UIPopup
 		m_client.DoSmsCertificate(m_joinInfo, m_phoneNo, m_certificateNo, OnJoin3Result);
 		PopupLoading.isRotation = true;
 		Tools.ShowPopupLoadingStill(transform, -10f);
-		StartCoroutine(UIJoinChangeGlobalvar());
+		StartCoroutine(coStopLoadingRotation());
 	}
 
 	public void OnJoin3Result(bool bSuccess, string strError)
@@ -599,7 +599,7 @@ public class UIJoin : UIPopup
 	{
 		PopupLoading.isRotation				= true;
 		Tools.ShowPopupLoadingStill(transform, -10f);
-		StartCoroutine(UIJoinChangeGlobalvar());
+		StartCoroutine(coStopLoadingRotation());
 		DoLogin();
 	}
 
@@ -836,7 +836,7 @@ public class UIJoin : UIPopup
 		}
 	}
 
-	IEnumerator UIJoinChangeGlobalvar()
+	IEnumerator coStopLoadingRotation()
 	{
 		yield return new WaitForSeconds(0.5f);
 		PopupLoading.isRotation = false;
