@@ -244,7 +244,7 @@ public class IntroMgr : MonoBehaviour
     public void OnShowJoin()
     {
         Tools.ShowPopupLoadingStill(this.transform, 10f);
-        StartCoroutine(IntroMgrCloseLoadingStill());
+        StartCoroutine(coCloseLoadingStill());
         ((GameObject)Instantiate(Resources.Load("Intro/pref/prefPopupTerm"))).GetComponent<UITerm>().ShowPopup(this, UITerm.STATE_INTRO, transform, 50f);
     }
 
@@ -419,7 +419,7 @@ public class IntroMgr : MonoBehaviour
     /// Keeps the loading overlay up for 0.5 s while the join popup opens, so the direct-join path
     /// does not flash.
     /// </summary>
-    IEnumerator IntroMgrCloseLoadingStill()
+    IEnumerator coCloseLoadingStill()
     {
         yield return new WaitForSeconds(0.5f);
         Tools.ClosePopupLoadingStill();       
