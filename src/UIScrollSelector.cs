@@ -183,8 +183,8 @@ public class UIScrollSelector : UIPopup
         m_strDesc = desc;
         m_code = code;
 
-        int jobCount = m_cell.Length;
-        for (int seq = 0; seq < jobCount; seq++)
+        int cellCount = m_cell.Length;
+        for (int seq = 0; seq < cellCount; seq++)
         {
             m_cell[seq].SetSelected(seq == idx);
         }
