@@ -115,16 +115,16 @@ public class UIAccountPhone : MonoBehaviour
 	
 	public void OnClickGetCert()
 	{
-		int resultCheck = 0;
+		int digitCount = 0;
 		// Counts the digits so that a string of 11 characters with a non-digit in it is rejected.
 		for(int i = 0; i < m_strPhone.Length; i++) {
 			char ch = m_strPhone[i];//获取i位置处的char
 			if(ch >= '0' && ch <= '9') {
-				resultCheck++;
+				digitCount++;
 			}
 		}
 		// The number is accepted only at exactly 11 digits with a leading '1', e.g. "13800000000".
-		if(m_strPhone.Length != 11 || resultCheck != 11 || m_strPhone[0] != '1') {
+		if(m_strPhone.Length != 11 || digitCount != 11 || m_strPhone[0] != '1') {
 			m_parent.m_bShowInput = false;
 			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(2000008), OnSimpleReply, transform,-10f);
 			return;
