@@ -11,13 +11,13 @@ public class UITermCell : MonoBehaviour
 	public void Set(UIListItem item, string strFile)
 	{
 		Texture2D tex = Resources.Load(strFile) as Texture2D;
-		float fWidthPixel = tex.width * 0.01f;
-		float fHeightPixel = tex.height * 0.01f;
-		item.SetSize(fWidthPixel, fHeightPixel);
+		float fWidth = tex.width * 0.01f;
+		float fHeight = tex.height * 0.01f;
+		item.SetSize(fWidth, fHeight);
 		m_txt.GetComponent<Renderer>().material.mainTexture = tex;
 		Vector2 uv1 = new Vector2(0, tex.height - 1);
 		Vector2 uv2 = new Vector2(tex.width, tex.height);
 		
-		m_txt.Setup(fWidthPixel, fHeightPixel, uv1, uv2);		
+		m_txt.Setup(fWidth, fHeight, uv1, uv2);		
 	}	
 }
