@@ -104,10 +104,10 @@ public class BGMMgr : MonoBehaviour {
 	}
 
 	void DoFade() {
-		float startTime = Time.time;
+		float curTime = Time.time;
 		// delta runs from 0 to 1 over FADE_TIME; e.g. 0.05 s after the start gives 0.5, halfway
 		// from start to target volume.
-		float delta = (startTime - m_startTime) / FADE_TIME;
+		float delta = (curTime - m_startTime) / FADE_TIME;
 		if( delta > 1.0f ) {
 			m_fadeMode = BGM_FADE.BGM_NONE;
 			// Uses m_mode as an index, so it must not be BGM_NONE here.
