@@ -110,17 +110,17 @@ public class UIJoin : UIPopup
 
 		switch (m_step)
 		{
-		case 0:
+		case STEP_0:
 			m_joinInfo.m_ID				= GUI.TextField(m_rcInputID, m_joinInfo.m_ID, 100);
 			m_joinInfo.m_Pwd			= GUI.PasswordField(m_rcInputPwd, m_joinInfo.m_Pwd, '*', 40);
 			m_joinInfo.m_PwdConfirm	= GUI.PasswordField(m_rcInputPwdConfirm, m_joinInfo.m_PwdConfirm, '*', 40);
 			break;
 
-		case 1:
+		case STEP_1:
 			m_joinInfo.m_name			= GUI.TextField(m_rcInputName, m_joinInfo.m_name, 100);
 			break;
 
-		case 2:
+		case STEP_2:
 			m_phoneNo					= GUI.TextField(m_rcInputPhoneNo, m_phoneNo, 20);
 			// The code field is capped at 8 characters here, and OnJoin3 requires at least 4.
 			m_certificateNo			= GUI.TextField(m_rcInputCertificateNo, m_certificateNo, 8);
@@ -143,10 +143,10 @@ public class UIJoin : UIPopup
 	{
 		switch (m_step)
 		{
-		case 0:
+		case STEP_0:
 			break;
 
-		case 1:
+		case STEP_1:
 			m_btnBirthdayY.SetControlState(UIButton.CONTROL_STATE.NORMAL);
 			m_btnBirthdayM.SetControlState(UIButton.CONTROL_STATE.NORMAL);
 			m_btnBirthdayD.SetControlState(UIButton.CONTROL_STATE.NORMAL);
@@ -154,7 +154,7 @@ public class UIJoin : UIPopup
 			m_btnLocation2.SetControlState(UIButton.CONTROL_STATE.NORMAL);
 			break;
 
-		case 2:
+		case STEP_2:
 			break;
 		}
 	}
@@ -182,16 +182,16 @@ public class UIJoin : UIPopup
 
 		switch (m_step)
 		{
-		case 0:
+		case STEP_0:
 			break;
 
-		case 1:
+		case STEP_1:
 			m_joinInfo.m_no			= user.m_no;
 			m_joinInfo.m_ID			= user.m_ID;
 			m_joinInfo.m_Pwd			= user.m_Pwd;
 			break;
 
-		case 2:
+		case STEP_2:
 			m_joinInfo.m_no			= user.m_no;
 			m_joinInfo.m_ID			= user.m_ID;
 			m_joinInfo.m_Pwd			= user.m_Pwd;
