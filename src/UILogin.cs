@@ -124,7 +124,7 @@ public class UILogin : UIPopup
 	public void OnJoin()
 	{
 		OnClose();
-		Tools.ShowPopupJoin(m_intro, 0, transform, 0, null);
+		Tools.ShowPopupJoin(m_intro, Tools.JoinDepth.FIRST, transform, 0, null);
 	}
 	public void OnFindAccount()
 	{
