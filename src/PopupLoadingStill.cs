@@ -16,7 +16,7 @@ public class PopupLoadingStill : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		m_transLoadingS.localRotation = Quaternion.EulerAngles (0, 0, -22.5f * Mathf.Deg2Rad);
+		m_transLoadingS.localRotation = Quaternion.EulerAngles (0, 0, PopupLoading.ROTATION_RAD);
 	}
 	
 	// Update is called once per frame
@@ -25,7 +25,7 @@ public class PopupLoadingStill : MonoBehaviour
 		// Same 16-step spinner as PopupLoading, but it always rotates and never closes itself.
 		int seq = (int)(Time.time * 15f) % 16;
 		{
-			m_transLoadingS.localRotation = Quaternion.EulerAngles (0, 0, seq * (-22.5f * Mathf.Deg2Rad));
+			m_transLoadingS.localRotation = Quaternion.EulerAngles (0, 0, seq * PopupLoading.ROTATION_RAD);
 		}
 	}
 }
