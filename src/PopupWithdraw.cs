@@ -53,7 +53,7 @@ public class PopupWithdraw : UIPopup
 
 	public void OnOk()
 	{
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_client.DoWithdraw(OnWithdrawResult);
 	}
 
@@ -62,12 +62,12 @@ public class PopupWithdraw : UIPopup
 		if (bSuccess)
 		{
 			Tools.ClosePopupLoading();
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(2010000), OnWithDrawOK, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(2010000), OnWithDrawOK, transform, _POPUP_UP_POS);
 		}
 		else
 		{
 			Tools.ClosePopupLoading();
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), null, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), null, transform, _POPUP_UP_POS);
 		}
 	}
 

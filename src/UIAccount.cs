@@ -214,7 +214,7 @@ public class UIAccount : UIPopup {
 		m_bShowInput = false;
 
 		// Show Loading
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 
 		// ID検索
 		m_client.DoSearchID(m_user, OnSearchResult);
@@ -236,7 +236,7 @@ public class UIAccount : UIPopup {
 		m_searchMode = SEARCH_MODE.SM_PWD;
 
 		// Show Loading
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 
 		// パスワード検索
 		m_client.DoSearchPWD(m_user, OnSearchResult);
@@ -256,12 +256,12 @@ public class UIAccount : UIPopup {
 			switch (m_searchMode) {
 				// A successful ID search shows the server output text directly.
 				case SEARCH_MODE.SM_ID:				// ID検索
-					Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strOutput, OnSimpleReply, transform, -10f);
+					Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strOutput, OnSimpleReply, transform, _POPUP_UP_POS);
 					break;
 				case SEARCH_MODE.SM_PWD:			// パスワード検索
 					// A successful password search shows fixed message 2000100 and does not use
 					// strOutput.
-					Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(2000100), null, transform, -10f);
+					Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(2000100), null, transform, _POPUP_UP_POS);
 					break;
 			}
 		}
@@ -273,7 +273,7 @@ public class UIAccount : UIPopup {
 			string strMessage = Tools.GetErrorMsg(strOutput);
 
 			// 情報を見せる
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMessage, OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMessage, OnSimpleReply, transform, _POPUP_UP_POS);
 		}
 	}
 

@@ -57,7 +57,7 @@ public class UIAccountMgr : MoreUIMgr {
      }
 
     public void OnShowTerms() {
-        ((GameObject)Instantiate(Resources.Load("Intro/pref/prefPopupTerm"))).GetComponent<UITerm>().ShowPopup(null, UITerm.STATE_COMMON, transform, -10f);
+        ((GameObject)Instantiate(Resources.Load("Intro/pref/prefPopupTerm"))).GetComponent<UITerm>().ShowPopup(null, UITerm.STATE_COMMON, transform, _POPUP_UP_POS);
     }
 
     public void ShowInput() {
@@ -82,7 +82,7 @@ public class UIAccountMgr : MoreUIMgr {
 
     private IEnumerator DoLogout() {
         Tools.Logout();
-        Tools.ShowPopupLoading(transform, -10f);
+        Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 
         yield return new WaitForSeconds(0.5f);
         m_global.ClearSceneHistory();
@@ -91,7 +91,7 @@ public class UIAccountMgr : MoreUIMgr {
 
     public void OnWithdraw() {
         m_bShowInput        = false;
-        Tools.ShowPopupWithdraw(this, transform, -10f);
+        Tools.ShowPopupWithdraw(this, transform, _POPUP_UP_POS);
     }
 
     public override void OnEscape()

@@ -187,7 +187,7 @@ public class UICommonPopupSmall : UIPopup
             if (obj != null)
             {
                 Debug.Log("void OnYes()");
-                Tools.ShowPopupLoadingStill(this.transform, -10);
+                Tools.ShowPopupLoadingStill(this.transform, _POPUP_UP_POS);
             }
         }
 

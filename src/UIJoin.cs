@@ -277,7 +277,7 @@ public class UIJoin : UIPopup
 		}
 
 		PopupLoading.isRotation = true;
-		Tools.ShowPopupLoadingStill(transform, -10f);
+		Tools.ShowPopupLoadingStill(transform, _POPUP_UP_POS);
 		// Resets PopupLoading.isRotation 0.5 s after the loading popup is shown. Every server
 		// request in this class follows the same pattern.
 		StartCoroutine(coStopLoadingRotation());
@@ -364,7 +364,7 @@ public class UIJoin : UIPopup
 			string strResult = Tools.GetErrorMsg(2000010.ToString());
 
 			m_bShowInput = false;
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
 			return;
 		}
 
@@ -373,7 +373,7 @@ public class UIJoin : UIPopup
 			string strResult = Tools.GetErrorMsg(2000011.ToString());
 
 			m_bShowInput = false;
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
 			return;
 		}
 
@@ -384,7 +384,7 @@ public class UIJoin : UIPopup
 			string strResult = Tools.GetErrorMsg(2000012.ToString());
 
 			m_bShowInput = false;
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
 			return;
 		}
 
@@ -392,7 +392,7 @@ public class UIJoin : UIPopup
 		m_client.DoJoin1(m_joinInfo, OnJoin1Result);
 
 		PopupLoading.isRotation = true;
-		Tools.ShowPopupLoadingStill(transform, -10f);
+		Tools.ShowPopupLoadingStill(transform, _POPUP_UP_POS);
 		StartCoroutine(coStopLoadingRotation());
 	}
 
@@ -415,7 +415,7 @@ public class UIJoin : UIPopup
 
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK,
 					Tools.GetErrorMsg(2000014), 
-					OnSimpleReply, transform, -10f);
+					OnSimpleReply, transform, _POPUP_UP_POS);
 			// Switches to step 1 while the confirmation popup is still open. Text fields stay
 			// hidden until that popup is dismissed.
 			ShowStep(STEP_1);
@@ -428,7 +428,7 @@ public class UIJoin : UIPopup
 				strResult = "网络连接不稳定,到山顶上试一试!!!";
 			}
 			m_bShowInput = false;
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
 		}
 	}
 
@@ -504,7 +504,7 @@ public class UIJoin : UIPopup
 
 		m_bShowInput			= false;
 		PopupLoading.isRotation = true;
-		Tools.ShowPopupLoadingStill(transform, -10f);
+		Tools.ShowPopupLoadingStill(transform, _POPUP_UP_POS);
 		StartCoroutine(coStopLoadingRotation());
 	}
 
@@ -529,7 +529,7 @@ public class UIJoin : UIPopup
 				strResult = "网络连接不稳定,到山顶上试一试!!!";
 			}
 			m_bShowInput = false;
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
 		}
 	}
 
@@ -563,7 +563,7 @@ public class UIJoin : UIPopup
 
 		m_client.DoSmsCertificate(m_joinInfo, m_phoneNo, m_certificateNo, OnJoin3Result);
 		PopupLoading.isRotation = true;
-		Tools.ShowPopupLoadingStill(transform, -10f);
+		Tools.ShowPopupLoadingStill(transform, _POPUP_UP_POS);
 		StartCoroutine(coStopLoadingRotation());
 	}
 
@@ -576,7 +576,7 @@ public class UIJoin : UIPopup
 
 			// No reply callback is given, so the text fields are not restored. DoLogin follows at
 			// once, and the loading popup from OnJoin3 stays up until OnLoginResult.
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, null, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, null, transform, _POPUP_UP_POS);
 			DoLogin();
 		}
 		else
@@ -588,7 +588,7 @@ public class UIJoin : UIPopup
 				strResult = "网络连接不稳定,到山顶上试一试!!!";
 			}
 			m_bShowInput = false;
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
 		}
 	}
 
@@ -598,7 +598,7 @@ public class UIJoin : UIPopup
 	public void OnCancelJoin3()
 	{
 		PopupLoading.isRotation				= true;
-		Tools.ShowPopupLoadingStill(transform, -10f);
+		Tools.ShowPopupLoadingStill(transform, _POPUP_UP_POS);
 		StartCoroutine(coStopLoadingRotation());
 		DoLogin();
 	}
@@ -648,7 +648,7 @@ public class UIJoin : UIPopup
 			{
 				strResult = "网络连接不稳定,到山顶上试一试!!!";
 			}
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
 		}
 	}
 

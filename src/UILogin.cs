@@ -185,7 +185,7 @@ public class UILogin : UIPopup
 			return;
 		}			
 			
-		Tools.ShowPopupLoadingStill(transform, -10);	
+		Tools.ShowPopupLoadingStill(transform, _POPUP_UP_POS);	
 		
 		m_client.DoLogin(m_setting.m_ID, m_setting.m_Pwd, GameDefine.NO_GCM_REG_ID, OnLoginResult); 
 	}
@@ -254,7 +254,7 @@ public class UILogin : UIPopup
 					m_setting.Save();
 					
 					Debug.Log(m_bShowInput);
-					Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, OnSimpleReply, transform, -10);	    			
+					Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, OnSimpleReply, transform, _POPUP_UP_POS);	    			
 		   		}
 		   		break;
 			}
