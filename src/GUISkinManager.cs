@@ -38,9 +38,7 @@ public class GUISkinManager : MonoBehaviour
     /// </summary>
     void Init()
     {
-        Vector2 resize = new Vector2(Screen.width, Screen.height);
-        
-        float rate = resize.x / STANDARD_WIDTH;
+        float rate = Screen.width / STANDARD_WIDTH;
         m_fontSize = (int)(DEFAULT_FONT_SIZE * rate);
 
         // All three skins must be assigned in the prefab, or this throws.

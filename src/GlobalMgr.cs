@@ -116,8 +116,7 @@ public class GlobalMgr
 	{
 		// Needs an object named "Main Camera" in the loaded scene; if none is found, Find returns
 		// null and the transform access throws.
-		CameraMgr cameraMgr = GameObject.Find("Main Camera").transform.GetComponent<CameraMgr>();
-		return cameraMgr;
+		return GameObject.Find("Main Camera").transform.GetComponent<CameraMgr>();
 	}
 
 	//Camera함수 FooterMgr/HeaderMgr같은곳에서 지금(2012.12.05) Header->FooterMgr->Camera->FooterMgr 이런식으로 까먹을 수 있어서 만듬.
@@ -181,8 +180,7 @@ public class GlobalMgr
 	public UIPopup PopPopup()
 	{
 		CameraMgr cameraMgr = GetCameraMgr();
-		UIPopup popup = cameraMgr.PopPopup();
-		return popup;
+		return cameraMgr.PopPopup();
 	}
 
 	public DownLoader GetDownloader()

@@ -17,8 +17,7 @@ public class IntroBlockPosition
     /// </summary>
     public static Vector3 GetBlockStartPosition(short x)
     {
-        Vector3 vRet = new Vector3(STANDARD_POS_X + x * GAP_X, START_POS_Y, POS_Z);
-        return vRet;
+        return new Vector3(STANDARD_POS_X + x * GAP_X, START_POS_Y, POS_Z);
     }
 
     /// <summary>
@@ -26,7 +25,6 @@ public class IntroBlockPosition
     /// </summary>
     public static Vector3 GetBlockPosition(short x, short y)
     {
-        Vector3 vRet = new Vector3(STANDARD_POS_X + x * GAP_X, STANDARD_POS_Y + y * GAP_Y, POS_Z);
-        return vRet;
+        return new Vector3(STANDARD_POS_X + x * GAP_X, STANDARD_POS_Y + y * GAP_Y, POS_Z);
     }
 }

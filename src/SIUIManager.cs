@@ -8,7 +8,6 @@ public class SIUIManager : MonoBehaviour
 	public Vector2 m_standardResolution = new Vector2(480,800);
 	void Awake ()
 	{
-		Vector2 screenSize = new Vector2(Screen.width, Screen.height);
 	}
 	
 	void Start () 

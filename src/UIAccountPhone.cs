@@ -206,8 +206,7 @@ public class UIAccountPhone : MonoBehaviour
 
             string strMsg = Tools.GetErrorMsg(1000002);
             Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, OnSimpleReply, transform, -10f);
-			UserInfo userinfo = m_global.m_myInfo;
-			userinfo.m_hp_certification = "1";
+			m_global.m_myInfo.m_hp_certification = "1";
         }
         else
         {
