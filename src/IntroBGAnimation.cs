@@ -10,7 +10,7 @@ public class IntroBGAnimation : MonoBehaviour
     public const int MAX_FOOTER_BG = 3;
 
     //! components
-    public PackedSprite[] m_footerBG = new PackedSprite[(int)MAX_FOOTER_BG];
+    public PackedSprite[] m_footerBG = new PackedSprite[MAX_FOOTER_BG];
     public PackedSprite m_txtForVelmetia;
 	public IntroMgr m_intro;
     public GameObject m_char_4_0;

@@ -163,7 +163,7 @@ public class UIAccountPhone : MonoBehaviour
 
                 m_btnSendMessage.gameObject.SetActive (false);
 			m_parent.m_bShowInput = false;
-			string strMsg = ErrorMsg.instance.GetMsg(1000000.ToString());
+			string strMsg = ErrorMsg.instance.GetMsg(1000000);
 			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, OnSimpleReply, transform ,-10f);
 		}
 		else

@@ -92,7 +92,7 @@ public class UIAccountPwd : MonoBehaviour
 		if ( !ValidChecker.CheckPwd(m_strPwd_0) )
 		{
 			m_parent.m_bShowInput = false;
-			string strMsg = Tools.GetErrorMsg(2000011.ToString());
+			string strMsg = Tools.GetErrorMsg(2000011);
 			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, OnSimpleReply, transform ,-10f);
 			return;
 		}
@@ -100,7 +100,7 @@ public class UIAccountPwd : MonoBehaviour
 		if ( !CheckInput() )
 		{
 			m_parent.m_bShowInput = false;
-			string strMsg = Tools.GetErrorMsg(2000012.ToString());
+			string strMsg = Tools.GetErrorMsg(2000012);
 			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, OnSimpleReply, transform ,-10f);
 			return;
 		}

@@ -290,7 +290,7 @@ public class UIJoin : UIPopup
 
 		if (bSuccess)
 		{
-			string strResult = Tools.GetErrorMsg(1000000.ToString());
+			string strResult = Tools.GetErrorMsg(1000000);
 
 			m_bShowInput = false;
 
@@ -361,7 +361,7 @@ public class UIJoin : UIPopup
 
 		if (ValidChecker.CheckID(m_joinInfo.m_ID) == false)
 		{
-			string strResult = Tools.GetErrorMsg(2000010.ToString());
+			string strResult = Tools.GetErrorMsg(2000010);
 
 			m_bShowInput = false;
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
@@ -370,7 +370,7 @@ public class UIJoin : UIPopup
 
 		if (ValidChecker.CheckPwd(m_joinInfo.m_Pwd) == false)
 		{
-			string strResult = Tools.GetErrorMsg(2000011.ToString());
+			string strResult = Tools.GetErrorMsg(2000011);
 
 			m_bShowInput = false;
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
@@ -381,7 +381,7 @@ public class UIJoin : UIPopup
 		// first failing rule.
 		if (m_joinInfo.m_Pwd != m_joinInfo.m_PwdConfirm)
 		{
-			string strResult = Tools.GetErrorMsg(2000012.ToString());
+			string strResult = Tools.GetErrorMsg(2000012);
 
 			m_bShowInput = false;
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strResult, OnSimpleReply, transform, _POPUP_UP_POS);
