@@ -38,36 +38,24 @@ public class CommonSoundMgr : MonoBehaviour {
 			return;
 		m_bInit = true;
 
-		// The new AudioClip is replaced on the next line by the loaded asset; only the loaded one
-		// is kept.
-		m_soundClip[ (int)SOUND.LS_INTRO ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_INTRO ] = Resources.Load( "Sound/Common/you_intro" ) as AudioClip;
 		
-		m_soundClip[ (int)SOUND.LS_TITLE ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_TITLE ] = Resources.Load( "Sound/Common/snd_title_01" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_BUTTON ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_BUTTON ] = Resources.Load( "Sound/Common/snd_button_01" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_TAB ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_TAB ] = Resources.Load( "Sound/Common/snd_button_tab" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_POPUP_OPEN ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_POPUP_OPEN ] = Resources.Load( "Sound/Common/snd_popup" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_POPUP_CLOSE ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_POPUP_CLOSE ] = Resources.Load( "Sound/Common/snd_popdown" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_ITEM_BUY_SUCCESS ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_ITEM_BUY_SUCCESS ] = Resources.Load( "Sound/Common/item_buy_success" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_START_GAME ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_START_GAME ] = Resources.Load( "Sound/Common/start_game" ) as AudioClip;
 
-        m_soundClip[ (int)SOUND.LS_WITHDRAW ] = new AudioClip();
         m_soundClip[ (int)SOUND.LS_WITHDRAW ] = Resources.Load( "Sound/Common/snd_withdraw" ) as AudioClip;
 
-        m_soundClip[ (int)SOUND.LS_CANDY_GIFT_RECEIVED ] = new AudioClip();
         m_soundClip[ (int)SOUND.LS_CANDY_GIFT_RECEIVED ] = Resources.Load( "Sound/Common/candy_gift" ) as AudioClip;
 
         for ( int i = 0 ; i < MAX_AUDIO_GO ; i++ ) {

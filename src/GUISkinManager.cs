@@ -55,6 +55,5 @@ public class GUISkinManager : MonoBehaviour
     void Start()
     {
         transform.position = new Vector3(0, 0, -1000);
-        transform.position = new Vector3(0, 0, -1000);
     }
 }
