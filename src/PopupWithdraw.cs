@@ -90,10 +90,10 @@ public class PopupWithdraw : UIPopup
 	void Close()
 	{
 		m_global.PopPopup();
-		StartCoroutine(deactive());
+		StartCoroutine(coClose());
 	}
 
-	IEnumerator deactive()
+	IEnumerator coClose()
 	{
 		GetComponent<Animation>().Play("Disappear4Way");
 		yield return new WaitForSeconds(0.5f);
