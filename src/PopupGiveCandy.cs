@@ -120,21 +120,18 @@ public class PopupGiveCandy : UIPopup {
 
 	void UpdateCandyInfo() {
 		//보낼 젤리
-		float dotPos	= 0f;
-		dotPos			= Tools.GetMaxCipher(m_giveCandyCount);
+		float dotPos	= Tools.GetMaxCipher(m_giveCandyCount);
 		m_dotGive.Hide (!(3 <= dotPos) );
 		m_anchorNumGive.transform.localPosition	= new UnityEngine.Vector3(-0.68f + (dotPos * 0.14f), 0f, -0.1f);
 
 		Tools.DrawSpriteNum (m_giveCandyCount, MAX_GIVE_CIPHER, m_numGive, false);
 
 		//현재내가소유한 젬
-		dotPos			= 0f;
 		dotPos			= Tools.GetMaxCipher(m_myCharInfo.m_assetInfo.m_cash);
 		m_dotMyGem.Hide(!(3 <= dotPos) );
 		Tools.DrawSpriteNum (m_myCharInfo.m_assetInfo.m_cash, MAX_GEM_CIPHER, m_numMyGem, false);
 
 		//사용하는 젬
-		dotPos			= 0f;
 		dotPos			= Tools.GetMaxCipher(m_useGemCount);
 		m_dotUseGem.Hide(!(3 <= dotPos) );
 		Tools.DrawSpriteNum (m_useGemCount, MAX_GEM_CIPHER, m_numUseGem, false);
@@ -168,7 +165,7 @@ public class PopupGiveCandy : UIPopup {
 
 		if( 0 == m_giveCandyCount) {
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK 
-			                           						, Tools.GetErrorMsg((int)-7100001)
+			                           						, Tools.GetErrorMsg(-7100001)
 			                           						, null
 			                           						, transform
 			                           						);
@@ -189,7 +186,7 @@ public class PopupGiveCandy : UIPopup {
 		if( bSuccess ) {
 
 			//채팅보내기 
-			string str		= Tools.GetErrorMsg((int)7100000);
+			string str		= Tools.GetErrorMsg(7100000);
 			str				= str.Replace("#FROM#", m_global.m_myInfo.m_name);
 			str				= str.Replace("#TO#", m_targetUser.m_name);
 			str				= str.Replace("#COUNT#", m_giveCandyCount.ToString());
@@ -224,7 +221,7 @@ public class PopupGiveCandy : UIPopup {
 		{
 			case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
 			{
-				PopupShop popup = Tools.ShowShopPopup(2, transform, -1f);
+				Tools.ShowShopPopup(2, transform, -1f);
 				ClosePopup();
 			}	break;
 			

@@ -81,8 +81,7 @@ public class PopupProfileGiveGrade : UIPopup
     /// </summary>
     public int GetGridGrade(float val)
     {
-        int grade = Mathf.RoundToInt(val * 10);
-        return grade;
+        return Mathf.RoundToInt(val * 10);
     }
     
     public void OnGiveGrade()
