@@ -79,7 +79,7 @@ public class ContactDic {
             TimeSpan diff = now - label.Value.m_sentTime;
 
             //시간간격 168시간(1주일) 이상인 경우만 삭제한다.
-            if (diff.TotalHours >= 168)
+            if (diff.TotalHours >= ContactMgr.DONT_SHOW_GAP)
             {
                 remove.Add(label.Key);
             }

@@ -6,7 +6,7 @@ public class FaQCellA : MonoBehaviour
 
     const float WIDTH = 5.47f;
     const float HEIGHT_GAP = 0.1f;
-    public SimpleSprite[] m_cell = new SimpleSprite[3];
+    public SimpleSprite[] m_cell = new SimpleSprite[MAX_CELL];
     public const float OUTLINE_HEIGHT = 0.24f;
 
     public const int MAX_CELL = 3;

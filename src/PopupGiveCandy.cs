@@ -191,7 +191,7 @@ public class PopupGiveCandy : UIPopup {
 			str				= str.Replace("#TO#", m_targetUser.m_name);
 			str				= str.Replace("#COUNT#", m_giveCandyCount.ToString());
 
-			m_client.DoSendChat(m_targetUser.m_no, str , m_myInfo.m_name, 0, 1, null);
+			m_client.DoSendChat(m_targetUser.m_no, str , m_myInfo.m_name, 0, Chat.MESSAGE_TYPE_CANDY_GIFT, null);
 			ClosePopup();
 		}
 		else {
@@ -221,7 +221,7 @@ public class PopupGiveCandy : UIPopup {
 		{
 			case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
 			{
-				Tools.ShowShopPopup(2, transform, -1f);
+				Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_GOLD, transform, -1f);
 				ClosePopup();
 			}	break;
 			

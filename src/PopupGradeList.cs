@@ -134,7 +134,7 @@ public class PopupGradeList : UIPopup
         switch (answer)
         {
             case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
-            	Tools.ShowShopPopup(5, this.transform, -5, null);
+            	Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_VIP, this.transform, -5, null);
                 break;
         };
     }

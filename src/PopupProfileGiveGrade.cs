@@ -71,7 +71,7 @@ public class PopupProfileGiveGrade : UIPopup
 		m_gradeStar.TruncateRight(fVal);
 		
 		int val = grade*10;
-		Tools.DrawSpriteNum(val, 3, m_num);
+		Tools.DrawSpriteNum(val, MAX_CIPHER, m_num);
 		if(val < 100)
 			m_num[2].Hide(true);
     }

@@ -128,7 +128,7 @@ public class PopupSendMsg : UIPopup {
 		switch( type ) {
 			case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
 				OnClose();
-				Tools.ShowShopPopup( 2, transform, _POPUP_UP_POS, null );
+				Tools.ShowShopPopup( GlobalDefine.SHOP_CATEGORY_GOLD, transform, _POPUP_UP_POS, null );
 				break;
 			default :
 				StartCoroutine( coShowGUI() );
