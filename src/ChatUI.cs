@@ -111,7 +111,7 @@ public class ChatUI : UIPopup
 
 		m_listRoom.ClearList(true);
 
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_client.DoGetChatRoomList(OnRoomListResult);
 	}
 
@@ -154,7 +154,7 @@ public class ChatUI : UIPopup
 		m_listChat.ClearList(true);
 		m_cells.Clear();
 
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_client.DoStartChat(user.m_no, OnStartChatResult);
 	}
 
@@ -279,7 +279,7 @@ public class ChatUI : UIPopup
 		m_bShowInput = false;
 
 		GameObject objPopup = Instantiate(Resources.Load("Chat/pref/prefPopupGiveCandy")) as GameObject;
-		objPopup.GetComponent<PopupGiveCandy>().ShowPopup(m_room.m_otherUser, transform, -10f, OnGiveCandyClose);
+		objPopup.GetComponent<PopupGiveCandy>().ShowPopup(m_room.m_otherUser, transform, _POPUP_UP_POS, OnGiveCandyClose);
 	}
 
 	/// <summary>
@@ -297,7 +297,7 @@ public class ChatUI : UIPopup
 		m_bShowInput = false;
 
 		m_global.m_showProfile.m_no = m_room.m_otherUser.m_no;
-		Tools.ShowPopupProfile(transform, -10f);
+		Tools.ShowPopupProfile(transform, _POPUP_UP_POS);
 
 		UIProfile profile = FindObjectOfType(typeof(UIProfile)) as UIProfile;
 		if (profile != null)
@@ -340,13 +340,13 @@ public class ChatUI : UIPopup
 
 	public void OnOut()
 	{
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_client.DoChatRoomOut(m_room.m_otherUser.m_no, OnLeaveResult);
 	}
 
 	public void OnBlock()
 	{
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_client.DoUpdateFriendBlockStatus(BLOCK_STATUS_BLOCK, m_room.m_otherUser.m_no, OnLeaveResult);
 	}
 
@@ -366,7 +366,7 @@ public class ChatUI : UIPopup
 
 	public void OnReport()
 	{
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_client.DoReportChat(m_room.m_otherUser.m_no, OnReportResult);
 	}
 
@@ -384,7 +384,7 @@ public class ChatUI : UIPopup
 	void ShowError(string strError)
 	{
 		m_bShowInput = false;
-		Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), OnErrorReply, transform, -10f);
+		Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), OnErrorReply, transform, _POPUP_UP_POS);
 	}
 
 	/// <summary>

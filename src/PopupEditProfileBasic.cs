@@ -159,7 +159,7 @@ public class PopupEditProfileBasic : UIPopup
 		m_profile.m_addr2 = m_addr2;
 		System.Array.Copy(m_code, m_profile.m_basicCode, m_code.Length);
 
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_global.GetClientMgr().DoUpdateProfile(m_profile, OnUpdateResult);
 	}
 
@@ -174,7 +174,7 @@ public class PopupEditProfileBasic : UIPopup
 		}
 		else
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), null, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), null, transform, _POPUP_UP_POS);
 		}
 	}
 

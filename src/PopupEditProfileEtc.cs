@@ -84,14 +84,14 @@ public class PopupEditProfileEtc : UIPopup
 		{
 			if (m_inputString.IndexOf(SensitiveWords[i]) != -1)
 			{
-				Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, "你的输入中包含敏感词,请重新输入", OnErrorReply, transform, -10f);
+				Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, "你的输入中包含敏感词,请重新输入", OnErrorReply, transform, _POPUP_UP_POS);
 				return;
 			}
 		}
 
 		m_profile.m_etc = m_inputString;
 
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_global.GetClientMgr().DoUpdateProfileETC(m_profile, OnUpdateResult);
 	}
 
@@ -106,7 +106,7 @@ public class PopupEditProfileEtc : UIPopup
 		}
 		else
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), OnErrorReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), OnErrorReply, transform, _POPUP_UP_POS);
 		}
 	}
 

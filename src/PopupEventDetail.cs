@@ -35,7 +35,7 @@ public class PopupEventDetail : UIPopup {
         m_list.ClearList(false);
         m_item.gameObject.SetActive(true);
         m_goBG.transform.localPosition    = new Vector3(0f, 0f, -1000f);
-        Tools.ShowPopupLoading(transform, -20f);
+        Tools.ShowPopupLoading(transform, _POPUP_LOADING_POS);
         m_client.DoGetEventDetail(m_global.m_myInfo, m_eventInfo, OnGetEventDetail);
     }
 

@@ -94,7 +94,7 @@ public class PopupGradeList : UIPopup
     /// </summary>
     public void OnClick(int type, UserInfo user)
     {
-		Tools.ShowPopupLoading(transform, -10.0f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		if(m_global.m_myInfo.m_gender == USER_GENDER.UG_MALE)
 			m_client.DoInviteFriend(user.m_no, "R", "I", "M", OnInviteResult);
 		else
