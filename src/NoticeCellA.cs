@@ -16,9 +16,9 @@ public class NoticeCellA : MonoBehaviour
 
     public void Set(string txt) {
         m_txt.Text          = txt;
-        Vector3	LD	        = m_txt.TopLeft;
-        Vector3 RU          = m_txt.BottomRight;
-        float height        = -(RU.y - LD.y);
+        Vector3 topLeft     = m_txt.TopLeft;
+        Vector3 bottomRight = m_txt.BottomRight;
+        float height        = -(bottomRight.y - topLeft.y);
         m_item              = GetComponent<UIListItem>();
         m_height            = height + HEIGHT_GAP * 2f + OUTLINE_HEIGHT * 2f;
 
