@@ -45,13 +45,13 @@ public class ContactDic {
 	/// </summary>
 	public void Add( ContactInfo info )
 	{
-		ContactInfo tFind = GetByPhoneNo(info);
+		ContactInfo found = GetByPhoneNo(info);
 
-		if(null == tFind) {
+		if(null == found) {
 			m_data.Add(info.m_strPhoneNo, info);
 		}
 		else {
-			tFind.m_sentTime = System.DateTime.Now;
+			found.m_sentTime = System.DateTime.Now;
 			// 별로 의미 없음.
 		}
 	}
@@ -73,15 +73,15 @@ public class ContactDic {
         // Keys are collected first because removing from a Dictionary while enumerating it throws.
         List<string> remove = new List<string>();
 
-        foreach (KeyValuePair<string, ContactInfo> label in m_data)
+        foreach (KeyValuePair<string, ContactInfo> pair in m_data)
         {
             // Entries sent 168 hours or more ago are dropped, e.g. one sent 8 days ago.
-            TimeSpan diff = now - label.Value.m_sentTime;
+            TimeSpan diff = now - pair.Value.m_sentTime;
 
             //시간간격 168시간(1주일) 이상인 경우만 삭제한다.
             if (diff.TotalHours >= ContactMgr.DONT_SHOW_GAP)
             {
-                remove.Add(label.Key);
+                remove.Add(pair.Key);
             }
         }
 
@@ -124,7 +124,7 @@ public class ContactDic {
                 for (int i = 0; i < dataCount; ++i)
                 {
                     ContactInfo obj = new ContactInfo();
-                    DateTime dataTime = System.DateTime.Now;
+                    DateTime sentTime = System.DateTime.Now;
                     int load_count = 0;
 
                     str = sr.ReadLine();
@@ -142,9 +142,9 @@ public class ContactDic {
                     }
 
                     str = sr.ReadLine();
-                    if (null != str && str.Length > 0 && DateTime.TryParse(des.Decrypt(str), out dataTime))
+                    if (null != str && str.Length > 0 && DateTime.TryParse(des.Decrypt(str), out sentTime))
                     {
-                        obj.m_sentTime = dataTime;
+                        obj.m_sentTime = sentTime;
                         ++load_count;
                     }
 
