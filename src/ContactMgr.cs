@@ -21,7 +21,7 @@ public class ContactMgr : MonoBehaviour {
 	public ContactList m_contactList;
 	public ContactDic  m_sentList = new ContactDic();
 
-	string SENT_FILE;
+	string m_sentFile;
 	
 	public static readonly string[] GROUP_DEL = new string[] {
 		"a", "g", "m", "s", "z" };
@@ -40,9 +40,9 @@ public class ContactMgr : MonoBehaviour {
 	public void Init()
 	{
 		// Sent records are kept in a file under the local path and rewritten on every AddSentList.
-		SENT_FILE = Tools.GetDefaultLocalPath() + "/ssh.lib";
+		m_sentFile = Tools.GetDefaultLocalPath() + "/ssh.lib";
 		
-		m_sentList.LoadFromFile( SENT_FILE );
+		m_sentList.LoadFromFile( m_sentFile );
 		
 		// The list only needs creating once or clearing; running this MAX_GROUP times gives the
 		// same result as once.
@@ -86,7 +86,7 @@ public class ContactMgr : MonoBehaviour {
 		obj.m_sentTime = System.DateTime.Now;
 		
 		m_sentList.Add(obj);
-		m_sentList.SaveToFile( SENT_FILE );
+		m_sentList.SaveToFile( m_sentFile );
 	}
 	
 	public void GetContact()
