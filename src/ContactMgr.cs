@@ -168,16 +168,16 @@ public class AddressDB
 		string strAddrAsset = addrAsset.text;
 		
 		
-		string [] arAddr1Code = strAddrAsset.Split(SPLITTER_0, System.StringSplitOptions.RemoveEmptyEntries);
+		string [] arAddrLine = strAddrAsset.Split(SPLITTER_0, System.StringSplitOptions.RemoveEmptyEntries);
 		
-		int addrCount = arAddr1Code.Length;
+		int addrCount = arAddrLine.Length;
 		
 		m_addr1 = new List<string>();
 		m_addr2 = new List<string> [addrCount];
 		
-		foreach(string Addr1Code in arAddr1Code)
+		foreach(string addrLine in arAddrLine)
 		{
-			string [] arAddrDesc = Addr1Code.Split(SPLITTER_1, System.StringSplitOptions.None);
+			string [] arAddrDesc = addrLine.Split(SPLITTER_1, System.StringSplitOptions.None);
 			int nDesc = arAddrDesc.Length;
 			
 			int codeAddr1 = Tools.GetIntVal( arAddrDesc[0], 0 );
