@@ -109,8 +109,8 @@ public class PopupGradeList : UIPopup
 			GameObject go = Resources.Load("Game/pref/prefPopupInviteFriendfinished") as GameObject;
 			GameObject goPopup = GameObject.Instantiate(go) as GameObject;
 
-			PopupInviteFriendfinished game = goPopup.GetComponent<PopupInviteFriendfinished>();
-	        game.ShowPopup(transform, -5.0f);
+			PopupInviteFriendfinished popup = goPopup.GetComponent<PopupInviteFriendfinished>();
+	        popup.ShowPopup(transform, -5.0f);
 		}
         else
         {

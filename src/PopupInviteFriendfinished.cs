@@ -65,8 +65,8 @@ public class PopupInviteFriendfinished : UIPopup
 	
 	public void OnSendMsg()
 	{
-		GameObject	goPopup = Resources.Load("Game/pref/prefPopupSendMsg") as GameObject;
-		GameObject		popup = Instantiate(goPopup) as GameObject;
+		GameObject	prefPopup = Resources.Load("Game/pref/prefPopupSendMsg") as GameObject;
+		GameObject		popup = Instantiate(prefPopup) as GameObject;
 		
 		PopupSendMsg	script = popup.GetComponent<PopupSendMsg>();
 		
