@@ -112,7 +112,7 @@ public class UIProfile : UIPopup {
 		}
 		// The still loading popup is closed half a second later, giving the rebuilt list time to
 		// appear before it goes.
-		StartCoroutine( UIProfileCloseloadingS() );
+		StartCoroutine( coCloseLoadingStill() );
 	}
 
 	public void Refresh() {
@@ -401,7 +401,7 @@ public class UIProfile : UIPopup {
 	public override void OnEscape() {
 		OnBack();
 	}
-	IEnumerator UIProfileCloseloadingS() {
+	IEnumerator coCloseLoadingStill() {
 		yield return new WaitForSeconds( 0.5f );
 		Tools.ClosePopupLoadingStill();
 	}
