@@ -47,7 +47,7 @@ public class UIEventMgr : MoreUIMgr
 		// The loading spinner rotates for 1 s only, because the coroutine below resets the flag.
 		PopupLoading.isRotation = true;
 		Tools.ShowPopupLoading(transform,-10f);
-		StartCoroutine(EventMgrChangeGlobalvar());
+		StartCoroutine(coStopLoadingRotation());
 		m_global = GlobalMgr.instance;
 		m_client = m_global.GetClientMgr();
 		m_myInfo = m_global.m_myInfo;
@@ -147,7 +147,7 @@ public class UIEventMgr : MoreUIMgr
 			break;
 		}
 	}
-	private IEnumerator EventMgrChangeGlobalvar()
+	private IEnumerator coStopLoadingRotation()
 	{
 		yield return new WaitForSeconds(1f);
 		PopupLoading.isRotation = false;
