@@ -16,13 +16,13 @@ public class PopupSMSInvitationStatus : UIPopup
 	GlobalMgr m_global;
 	
 	int m_achieveCount;
-	bool m_bNeedbShowSmsPopup = false;
+	bool m_bShowSmsPopup = false;
 	
     public void ShowPopup(Transform transParent, float zPos, bool bShowSmsPopup)
 	{
 		m_global 	= GlobalMgr.instance;
 		Tools.PlayCommonSound( CommonSoundMgr.SOUND.LS_POPUP_OPEN);
-		m_bNeedbShowSmsPopup = bShowSmsPopup;
+		m_bShowSmsPopup = bShowSmsPopup;
 		
 		transform.position = new Vector3(0, 0, transParent.position.z + zPos);
 		m_global.AddPopup(this); 
@@ -72,7 +72,7 @@ public class PopupSMSInvitationStatus : UIPopup
 		m_goPopup.GetComponent<Animation>().Play("PopupDisappearVertical");
 		yield return new WaitForSeconds(0.5f);
 		
-		if(m_bNeedbShowSmsPopup) 
+		if(m_bShowSmsPopup) 
 		{
 			Tools.ShowPopupSmsInvitation( transform, 0);
 		}
