@@ -18,7 +18,7 @@ public class UIPhotoCell : MonoBehaviour
 	private string m_key = string.Empty;
 	private bool m_bRepresent;
 	private bool m_bMine;
-	private bool m_bNeedMagnitude;
+	private bool m_bCanEnlarge;
 
 	private static readonly Vector2 IMG_SIZE = new Vector2(1.73f, 2.35f);
 	private Vector2 m_texSize = new Vector2();
@@ -49,7 +49,7 @@ public class UIPhotoCell : MonoBehaviour
 	public void OnClick()
 	{
 		// Empty cells and cells still set up by SetEmpty do not open the enlarged photo popup.
-		if(m_bNeedMagnitude == false)
+		if(m_bCanEnlarge == false)
 			return;
 
 		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
@@ -69,7 +69,7 @@ public class UIPhotoCell : MonoBehaviour
 		m_btnRegist.Hide(!bMine);
 		m_represent.Hide(true);
 
-		m_bNeedMagnitude = false;
+		m_bCanEnlarge = false;
 
 		m_status.SetStatus(-1);
 	}
@@ -101,7 +101,7 @@ public class UIPhotoCell : MonoBehaviour
 		
 		// Set after the download is started; taps before the image arrives still open the large
 		// view.
-		m_bNeedMagnitude = true;
+		m_bCanEnlarge = true;
 	}
 	
 	public void OnImageDownLoad(bool bSuccess, WWW www, int delSeq)
