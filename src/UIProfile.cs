@@ -291,8 +291,8 @@ public class UIProfile : UIPopup {
 
 		// Built by hand rather than with CreateItem, then added with AddItem, so the extra info
 		// cell is filled before it joins the list.
-		GameObject itemMonster = (GameObject)GameObject.Instantiate( m_prefRow[ 3 ] );
-		item = itemMonster.GetComponent< UIListItem >();
+		GameObject objEtc = (GameObject)GameObject.Instantiate( m_prefRow[ 3 ] );
+		item = objEtc.GetComponent< UIListItem >();
 		UIProfileListEtcInfo cellEtc = item.GetComponent< UIProfileListEtcInfo >();
 		
 		cellEtc.Set( m_profile.m_etc );
