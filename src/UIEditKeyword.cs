@@ -57,26 +57,26 @@ public class UIEditKeyword : UIPopup {
 		
 		// Live text is shown while typing but only stored in m_keyword on done; m_curIndex is left
 		// set after done.
-		string done = m_keyBoard.text;
-		m_text[m_curIndex].Text = done;
+		string strText = m_keyBoard.text;
+		m_text[m_curIndex].Text = strText;
         if(m_keyBoard.done)
         {
-            m_text[m_curIndex].Text = done;
-            m_keyword.m_answer[m_curIndex] = done;
+            m_text[m_curIndex].Text = strText;
+            m_keyword.m_answer[m_curIndex] = strText;
             m_keyBoard = null;
             MakeInputDefaultState();
             return;
         }
 	}
 	
-	public void ShowPopup(int questionIndex, KeywordIinfo obj)
+	public void ShowPopup(int questionIndex, KeywordIinfo keyword)
 	{
 		m_global = GlobalMgr.instance;
 		m_client = m_global.GetClientMgr();
 		m_global.AddPopup(this);
 	
 		m_questionIndex = questionIndex;
-		m_keyword = obj;
+		m_keyword = keyword;
 		// Title animation index is zero-based, so questionIndex is expected to start at 1.
 		m_spriteTitle.PlayAnim(m_questionIndex - 1);
 		
