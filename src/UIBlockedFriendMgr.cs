@@ -85,7 +85,7 @@ public class UIBlockedFriendMgr : MoreUIMgr
 	
 	void SetList()
 	{
-		Object preCell = Resources.Load( "Friend/pref/prefUIFriendListCell" ) as GameObject;
+		GameObject preCell = Resources.Load( "Friend/pref/prefUIFriendListCell" ) as GameObject;
 		
 		// A rebuilt list always starts outside edit mode, matching the new cells.
 		m_editMode = false;
@@ -100,7 +100,7 @@ public class UIBlockedFriendMgr : MoreUIMgr
         {
             UserInfo user = friendList.GetAt( i );
 
-            UIListItem item = m_list.CreateItem( preCell as UnityEngine.GameObject ) as UIListItem;
+            UIListItem item = m_list.CreateItem( preCell );
             UIFriendListCell uiCell = item.GetComponent<UIFriendListCell>();
 			// Type 2 sets up the cell for unblocking; its callback is OnUnblock.
 			uiCell.Set( user, 2, OnUnblock, m_layerProfile );

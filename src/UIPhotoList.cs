@@ -39,7 +39,7 @@ public class UIPhotoList : MonoBehaviour {
 			if(imgUrl.Length == 0)
 				continue;
 			
-			item = m_photoList.CreateItem(m_prefCell) as UIListItem;
+			item = m_photoList.CreateItem(m_prefCell);
 			cell = item.GetComponent<UIPhotoCell>();
 			cell.Set(m_uiProfile, imgUrl, highquality_big, m_profile.m_profilephoto[seq], profile.m_no == m_global.m_myInfo.m_no, seq == m_profile.m_representPhotoSeq, m_profile.m_profilephotoConfirmStatus[seq]);
 			realPhotoCount++;
@@ -54,7 +54,7 @@ public class UIPhotoList : MonoBehaviour {
 		{
 			if(realPhotoCount == 0)//사진 하나도 없음면, (사진이 모두 찬 경우는 위에 return했음)
 			{
-				item = m_photoList.CreateItem(m_prefCell) as UIListItem;
+				item = m_photoList.CreateItem(m_prefCell);
 				cell = item.GetComponent<UIPhotoCell>();
 				cell.SetEmpty(m_uiProfile, false);
 			}
@@ -63,7 +63,7 @@ public class UIPhotoList : MonoBehaviour {
 
 		// On the member's own profile one editable empty cell follows the photos so another can be
 		// added.
-		item = m_photoList.CreateItem(m_prefCell) as UIListItem;
+		item = m_photoList.CreateItem(m_prefCell);
 		cell = item.GetComponent<UIPhotoCell>();
 		cell.SetEmpty(m_uiProfile, true);
 	}

@@ -163,11 +163,11 @@ public class UIProfile : UIPopup {
 		AddGradeInfo();
 		AddPhotoInfo();
 
-		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 4 ] ) as UIListItem;
+		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 4 ] );
 		
 		AddBasicInfo();
 		
-		item = m_listProfile.CreateItem( m_prefRow[ 4 ] ) as UIListItem;
+		item = m_listProfile.CreateItem( m_prefRow[ 4 ] );
 		
 		AddEtcInfo();
 
@@ -179,13 +179,13 @@ public class UIProfile : UIPopup {
 	// 계급, 참여횟수
 	// =============================
 	void AddGradeInfo() {
-		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 1 ] ) as UIListItem;
+		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 1 ] );
 		UIProfileTitleRow row = item.GetComponent< UIProfileTitleRow >();
 		// Index 0 is the grade section; -1 stands for no confirm state to show.
 		row.Set( 0, m_bMine, -1 );
 		row.SetDel( new delOnClick( OnGrade ) );
 
-		item = m_listProfile.CreateItem( m_prefRow[ 5 ] ) as UIListItem;
+		item = m_listProfile.CreateItem( m_prefRow[ 5 ] );
 		UIProfileListGradeCell grade = item.GetComponent< UIProfileListGradeCell >();
 		grade.Set( m_profile.m_grade.m_grade, m_profile.m_grade.m_participatedNum, m_bMine );
 	}
@@ -205,7 +205,7 @@ public class UIProfile : UIPopup {
 	void AddBasicInfo() {
 		// Index 2 is the basic section; the title shows m_basicConfirmStatus and its click opens
 		// the basic edit popup.
-		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 1 ] ) as UIListItem;
+		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 1 ] );
 		UIProfileTitleRow title = item.GetComponent< UIProfileTitleRow >();
 		title.Set( 2, m_bMine, m_profile.m_basicConfirmStatus );
 		title.SetDel( new delOnClick( OnEditProfile ) );
@@ -272,7 +272,7 @@ public class UIProfile : UIPopup {
 	}
 	
 	CellProfileBasic GetNewBasicProfileCell() {
-		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 2 ] ) as UIListItem;
+		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 2 ] );
 		CellProfileBasic cell = item.GetComponent< CellProfileBasic >();
 		return cell;
 	}
@@ -282,7 +282,7 @@ public class UIProfile : UIPopup {
 	// 기타 정보
 	// =============================
 	void AddEtcInfo() {
-		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 1 ] ) as UIListItem;
+		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 1 ] );
 		UIProfileTitleRow title = item.GetComponent< UIProfileTitleRow >();
 		title.Set( 3, m_bMine, m_profile.m_etcConfirm );
 		title.SetDel( new delOnClick( OnEditETC ) );

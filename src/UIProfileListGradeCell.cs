@@ -31,7 +31,7 @@ public class UIProfileListGradeCell : MonoBehaviour {
 	{
 		// The grade image is cut from the right by grade/10, so grades are expected in the 0 to 10
 		// range.
-		m_ImgGrade.TruncateRight((float)m_realGrade*0.1f);
+		m_ImgGrade.TruncateRight(m_realGrade*0.1f);
 	}
 	
 	private void SetGradeNum()

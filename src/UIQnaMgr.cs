@@ -290,7 +290,7 @@ public class UIQnaMgr : MoreUIMgr
 	/// </summary>
 	public void OnClose()
 	{
-		MoreMgr mgr = Camera.main.GetComponent<MoreMgr>() as MoreMgr;
+		MoreMgr mgr = Camera.main.GetComponent<MoreMgr>();
 
 		if (mgr == null)
 		{

@@ -187,7 +187,7 @@ public class UISettingMgr : MoreUIMgr
 
 	public void OnClose()
 	{
-		MoreMgr mgr = Camera.main.GetComponent<MoreMgr>() as MoreMgr;
+		MoreMgr mgr = Camera.main.GetComponent<MoreMgr>();
 
 		if (mgr == null)
 		{
