@@ -82,7 +82,6 @@ public class UIEventMgr : MoreUIMgr
 			m_prefCell = Resources.Load( "Event/pref/prefEventCell" ) as GameObject; 
 		}
 		
-		UIListItem item;
 		UIEventCell cell;
 		
 		int nCount = m_global.m_eventList.GetCount();
@@ -94,7 +93,6 @@ public class UIEventMgr : MoreUIMgr
 			
 			// Cells are created off-screen at z=-1000; cell.Set puts them into the list.
 			GameObject obj = GameObject.Instantiate( m_prefCell, new Vector3(0,0,-1000), Quaternion.Euler(0,0,0) ) as GameObject;
-			item = obj.GetComponent<UIListItem>();
 			cell = obj.GetComponent<UIEventCell>();
 			cell.Set( info, m_list, this );
 		}

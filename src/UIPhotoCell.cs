@@ -137,7 +137,7 @@ public class UIPhotoCell : MonoBehaviour
 		
 		// Timestamp down to milliseconds, for example 2 Mar 9:05:07.042 gives the digits
 		// 0302090507042 after the year, so names rarely collide.
-		string s = "Ting_" + 
+		return "Ting_" + 
 					t.Year.ToString("0000") +
 					t.Month.ToString("00") +
 					t.Day.ToString("00") +
@@ -146,8 +146,6 @@ public class UIPhotoCell : MonoBehaviour
 					t.Second.ToString("00") +
 					t.Millisecond.ToString("000") +
 					".jpg";
-		
-		return s;
 	}
 
 	public void OnSelectAtAlbum()

@@ -163,11 +163,11 @@ public class UIProfile : UIPopup {
 		AddGradeInfo();
 		AddPhotoInfo();
 
-		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 4 ] );
+		m_listProfile.CreateItem( m_prefRow[ 4 ] );
 		
 		AddBasicInfo();
 		
-		item = m_listProfile.CreateItem( m_prefRow[ 4 ] );
+		m_listProfile.CreateItem( m_prefRow[ 4 ] );
 		
 		AddEtcInfo();
 
@@ -273,8 +273,7 @@ public class UIProfile : UIPopup {
 	
 	CellProfileBasic GetNewBasicProfileCell() {
 		UIListItem item = m_listProfile.CreateItem( m_prefRow[ 2 ] );
-		CellProfileBasic cell = item.GetComponent< CellProfileBasic >();
-		return cell;
+		return item.GetComponent< CellProfileBasic >();
 	}
 
 	// =============================
