@@ -60,7 +60,7 @@ public class UIBlockedFriendMgr : MoreUIMgr
 		m_client = m_global.GetClientMgr();
 
 		m_list.ClearList(true);
-		Tools.ShowPopupLoading( transform,-10f );
+		Tools.ShowPopupLoading( transform,_POPUP_UP_POS );
 		m_client.GetBlockedList( OnGetList );
 		
 		m_btnClose.scriptWithMethodToInvoke = this;
@@ -79,7 +79,7 @@ public class UIBlockedFriendMgr : MoreUIMgr
 		}
 		else
 		{
-			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), null, transform,-10f );
+			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), null, transform,_POPUP_UP_POS );
 		}
 	}
 	
@@ -113,7 +113,7 @@ public class UIBlockedFriendMgr : MoreUIMgr
 		// The user is kept here because the confirmation reply arrives later through OnReply.
 		m_actionUser = user;
 		
-		Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_YES_NO, ErrorMsg.instance.GetMsg(2900200), OnReply, transform,-10f );
+		Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_YES_NO, ErrorMsg.instance.GetMsg(2900200), OnReply, transform,_POPUP_UP_POS );
 	}	
 	
 	public void OnReply( UICommonPopupSmall.POPUP_ANSWER_TYPE answer )
@@ -122,7 +122,7 @@ public class UIBlockedFriendMgr : MoreUIMgr
 		{
 		case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
 			{
-				Tools.ShowPopupLoading( transform ,-10f);
+				Tools.ShowPopupLoading( transform ,_POPUP_UP_POS);
 				
 				// Status 2 is sent for unblocking; the same code as the cell type above.
 				m_client.DoUpdateFriendBlockStatus( 2, m_actionUser.m_no, OnUpdateResult );
@@ -146,7 +146,7 @@ public class UIBlockedFriendMgr : MoreUIMgr
 		}
 		else
 		{
-			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), OnReply, transform ,-10f);
+			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), OnReply, transform ,_POPUP_UP_POS);
 		}  		
 	}
 	

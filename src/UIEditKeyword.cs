@@ -127,11 +127,11 @@ public class UIEditKeyword : UIPopup {
 		if(m_keyword.m_answer[0] == null || m_keyword.m_answer[1] == null ||
 			m_keyword.m_answer[0].Length == 0 || m_keyword.m_answer[1].Length == 0)
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(2001021), null, transform, -10.0f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(2001021), null, transform, _POPUP_UP_POS);
 			return;
 		}
 		
-		Tools.ShowPopupLoading(transform, -10.0f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		m_client.DoUpdateKeywordProfile(m_questionIndex, m_keyword, OnEditResult);
 	}
 	

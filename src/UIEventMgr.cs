@@ -46,7 +46,7 @@ public class UIEventMgr : MoreUIMgr
 	{
 		// The loading spinner rotates for 1 s only, because the coroutine below resets the flag.
 		PopupLoading.isRotation = true;
-		Tools.ShowPopupLoading(transform,-10f);
+		Tools.ShowPopupLoading(transform,_POPUP_UP_POS);
 		StartCoroutine(coStopLoadingRotation());
 		m_global = GlobalMgr.instance;
 		m_client = m_global.GetClientMgr();
@@ -140,7 +140,7 @@ public class UIEventMgr : MoreUIMgr
 			
 		default:
 			{
-				Tools.ShowEventDetailPopup(info, transform, -10);
+				Tools.ShowEventDetailPopup(info, transform, _POPUP_UP_POS);
 			}			
 			break;
 		}

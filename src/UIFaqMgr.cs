@@ -45,7 +45,7 @@ public class UIFaqMgr : MoreUIMgr
 		m_global = GlobalMgr.instance;
 		m_client = m_global.GetClientMgr();
 		
-		Tools.ShowPopupLoading(transform,-10f);
+		Tools.ShowPopupLoading(transform,_POPUP_UP_POS);
 		
 		m_client.DoGetFaQInfo( OnFaQResult );
 		
@@ -59,7 +59,7 @@ public class UIFaqMgr : MoreUIMgr
 
 		if( !bSuccess )
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(error), null, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(error), null, transform, _POPUP_UP_POS);
 			return;
 		}
 

@@ -60,7 +60,7 @@ public class UIFriend : UIPopup
 		m_list.ClearList(true);
 		m_goNoData.SetActive(false);
 
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		switch (tab)
 		{
 		case TAB_FRIEND:	m_client.GetFriendList(OnGetList);		break;
@@ -75,7 +75,7 @@ public class UIFriend : UIPopup
 
 		if (!bSuccess)
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), null, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), null, transform, _POPUP_UP_POS);
 			return;
 		}
 

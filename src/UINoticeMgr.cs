@@ -24,7 +24,7 @@ public class UINoticeMgr : MoreUIMgr {
 		m_global = GlobalMgr.instance;
 		m_client = m_global.GetClientMgr();
 		
-		Tools.ShowPopupLoading(transform,-10f);
+		Tools.ShowPopupLoading(transform,_POPUP_UP_POS);
 		
 		m_client.DoGetNoticeInfo( OnNoticeResult );
 		

@@ -317,14 +317,14 @@ public class UIProfile : UIPopup {
 		PopupEditProfileBasic popup = objPopup.GetComponent< PopupEditProfileBasic >();
 		// The edit popup is placed 10 units in front of this one and gets this popup back as its
 		// owner.
-		popup.Show( m_profile, transform, -10.0f, this );
+		popup.Show( m_profile, transform, _POPUP_UP_POS, this );
 	}
 
 	public void OnEditETC( int none ) {
 		GameObject prefPopup = Resources.Load( "Profile/pref/popup/prefPopupEditProfileEtc" ) as GameObject;
 		GameObject objPopup = (GameObject)GameObject.Instantiate( prefPopup );
 		PopupEditProfileEtc popup = objPopup.GetComponent< PopupEditProfileEtc >();
-		popup.Show( m_profile, transform, -10.0f, this );
+		popup.Show( m_profile, transform, _POPUP_UP_POS, this );
 	}
 
 	/// <summary>
@@ -360,7 +360,7 @@ public class UIProfile : UIPopup {
 	// =============================
 	public void OnCertDesc() {
 		Tools.PlayCommonSound( CommonSoundMgr.SOUND.LS_BUTTON );
-		Tools.ShowPopupConfirmDesc( transform, -10.0f );
+		Tools.ShowPopupConfirmDesc( transform, _POPUP_UP_POS );
 	}
 
 	// =============================

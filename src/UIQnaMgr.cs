@@ -138,17 +138,17 @@ public class UIQnaMgr : MoreUIMgr
 		// An empty title or empty content shows its own message and nothing is sent.
 		if (m_info.m_strTitle.Length <= 0)
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(ErrorMsg.ERROR.ER_2900100), OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(ErrorMsg.ERROR.ER_2900100), OnSimpleReply, transform, _POPUP_UP_POS);
 			return;
 		}
 
 		if (m_info.m_strContent.Length <= 0)
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(ErrorMsg.ERROR.ER_2900101), OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(ErrorMsg.ERROR.ER_2900101), OnSimpleReply, transform, _POPUP_UP_POS);
 			return;
 		}
 
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 
 		m_client.DoRegistQnA(m_info, OnRegistResult);
 	}
@@ -178,12 +178,12 @@ public class UIQnaMgr : MoreUIMgr
 			// the player can send it again.
 			m_info.Init();
 
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(2900102), OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(2900102), OnSimpleReply, transform, _POPUP_UP_POS);
 
 		}
 		else
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), OnSimpleReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, ErrorMsg.instance.GetMsg(strError), OnSimpleReply, transform, _POPUP_UP_POS);
 		}
 	}
 

@@ -163,7 +163,7 @@ public class UISettingMgr : MoreUIMgr
 	{
 		Tools.Logout();
 
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		yield return new WaitForSeconds(0.5f);
 
 		// The scene history is cleared so that going back cannot return to a logged-in scene.

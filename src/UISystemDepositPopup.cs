@@ -151,7 +151,7 @@ public class PopupSMSInvitation : UIPopup
 		{
 			case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
 			{
-				Tools.ShowPopupLoading( transform, -10);	
+				Tools.ShowPopupLoading( transform, _POPUP_UP_POS);	
 				m_client.DoSmsInvite( m_sentInfo, OnInviteResult);
 			}
 			break;
@@ -168,12 +168,12 @@ public class PopupSMSInvitation : UIPopup
 		if(bSuccess)
 		{
 			string strMsg = m_sentInfo.m_strName + Tools.GetErrorMsg( 1082100);
-			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, null, transform, -10);
+			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, null, transform, _POPUP_UP_POS);
 			m_contactMgr.AddSentList( m_sentInfo);
 		}
 		else
 		{
-			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), null, transform, -10);
+			Tools.ShowCommonPopupSmall( UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), null, transform, _POPUP_UP_POS);
 		}
 		SetPage();
 		m_client.DoRefreshCharInfo(null);

@@ -33,7 +33,7 @@ public class UploadPictureMgr : UIPopup
 			return;
 		}
 
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 		StartCoroutine(upload(strPath));
 	}
 
@@ -76,7 +76,7 @@ public class UploadPictureMgr : UIPopup
 		}
 		else
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), OnErrorReply, transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), OnErrorReply, transform, _POPUP_UP_POS);
 		}
 	}
 
