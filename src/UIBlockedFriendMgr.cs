@@ -103,7 +103,7 @@ public class UIBlockedFriendMgr : MoreUIMgr
             UIListItem item = m_list.CreateItem( preCell );
             UIFriendListCell uiCell = item.GetComponent<UIFriendListCell>();
 			// Type 2 sets up the cell for unblocking; its callback is OnUnblock.
-			uiCell.Set( user, 2, OnUnblock, m_layerProfile );
+			uiCell.Set( user, (int)UIFriendListCell.LIST_TYPE.LT_BLOCK, OnUnblock, m_layerProfile );
 			m_cellList.Add( uiCell );
         }
 	}

@@ -30,7 +30,7 @@ public class UIPhotoList : MonoBehaviour {
 		// One array is reused for every cell, so cell.Set receives the same instance each time.
 		string[] highquality_big = new string[2];
 				
-		for(int seq=0 ; seq<12 ; ++seq)
+		for(int seq=0 ; seq<Profile.MAX_PHOTO ; ++seq)
 		{
 			imgUrl = m_profile.GetPhotoURL(PhotoInfo.PHOTO_TYPE.PHOTO_MIDDLE, seq);
 			highquality_big[0] = m_profile.GetPhotoURL(PhotoInfo.PHOTO_TYPE.PHOTO_HIGH_QUALITY, seq);
@@ -46,7 +46,7 @@ public class UIPhotoList : MonoBehaviour {
 		}
 		
 		// All twelve slots filled: no empty cell is added.
-		if(realPhotoCount == 12)
+		if(realPhotoCount == Profile.MAX_PHOTO)
             return;
 
 		// Another member's profile gets one non-editable placeholder only when it has no photos.

@@ -99,7 +99,7 @@ public class UIProfile : UIPopup {
 		if (m_bMine)
 		{
 			// The body does not use i, so all twelve passes write the same value.
-			for( int i = 0; i < 12; i++ ) {		
+			for( int i = 0; i < Profile.MAX_PHOTO; i++ ) {		
 				// A negative m_representPhotoSeq means no representative photo, which clears the
 				// cached photo of the player's own info.
 				if( m_profile.m_representPhotoSeq >= 0 ) {
