@@ -74,7 +74,7 @@ public class PopupSMSInvitation : UIPopup
 	public int m_maxPage;
 	public SpriteText             m_txtCount;
 	public CellSMSInvitation[] m_cell     = new CellSMSInvitation[MAX_CELL_COUNT];
-	public UIButton[] m_btn    = new UIButton[4];
+	public UIButton[] m_btn    = new UIButton[MAX_PAGING_BUTTON];
 	
 	public void ShowPopup( Transform transParent, float zPos)
 	{
