@@ -221,7 +221,7 @@ public class GameMgr : UIPopup
 		if( m_global.m_bGuestLogin )
 			m_numBomb.Text = "0";
 		else
-			m_numBomb.Text = Tools.FormatNumber(m_myCharInfo.m_itemAsset.ITEM[(int)StoreInfo.ITEM_CODE.BOMB].m_count);
+			m_numBomb.Text = Tools.FormatNumber(m_myCharInfo.m_itemAsset.ITEM[StoreInfo.ITEM_CODE.BOMB].m_count);
 	}
 	
 	public float GetGameTime()
@@ -523,7 +523,7 @@ public class GameMgr : UIPopup
 		}
 		
 		// Also updates the button state, so call it after any change to the item count.
-		if (m_myCharInfo.m_itemAsset.ITEM[(int)StoreInfo.ITEM_CODE.RESHUFFLE].m_count > 0)
+		if (m_myCharInfo.m_itemAsset.ITEM[StoreInfo.ITEM_CODE.RESHUFFLE].m_count > 0)
 		{
 			m_btnShuffle.SetControlState( UIButton.CONTROL_STATE.NORMAL );
 			return true;
@@ -547,7 +547,7 @@ public class GameMgr : UIPopup
 			return;
 
 		// 소지품 차감
-		m_myCharInfo.m_itemAsset.ITEM[(int)StoreInfo.ITEM_CODE.RESHUFFLE].m_count--;
+		m_myCharInfo.m_itemAsset.ITEM[StoreInfo.ITEM_CODE.RESHUFFLE].m_count--;
 		CheckShuffle();
 		
 		Tools.PlayGameSound(GameSoundMgr.SOUND.LS_SHUFFLE);

@@ -258,7 +258,7 @@ public class PopupCandyShop : UIPopup
 		for (int seq = 0; seq < goodsCount; ++seq) 
 		{
 			CandyGoods goodsItem = m_candyGoodsList.GetAt(seq);
-			UIListItem listItem = m_ctrlGoodsList.CreateItem(prefCell) as UIListItem;
+			UIListItem listItem = m_ctrlGoodsList.CreateItem(prefCell);
 			CandyGoodsCell cell = listItem.GetComponent<CandyGoodsCell>();
 			cell.Set(goodsItem);
 			

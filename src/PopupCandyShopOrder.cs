@@ -158,7 +158,7 @@ public class PopupCandyShopOrder : UIPopup
 		for (int seq = 0; seq < goodsCount; ++seq) 
 		{
 			CandyGoods goodsItem = m_candyGoodsList.GetAt(seq);
-			UIListItem listItem = m_ctrlGoodsList.CreateItem(prefCell) as UIListItem;
+			UIListItem listItem = m_ctrlGoodsList.CreateItem(prefCell);
 			CandyGoodsOrderCell cell = listItem.GetComponent<CandyGoodsOrderCell>();
 			// Each cell gets this popup as well as its goods entry.
 			cell.Set(goodsItem, this);

@@ -86,7 +86,7 @@ public class PopupMsgBox : UIPopup
 		{
 			MessageBoxInfo info = m_global.m_msgBoxList.GetAt(i);
 
-			UIListItem item = m_list.CreateItem(m_pref) as UIListItem;
+			UIListItem item = m_list.CreateItem(m_pref);
 
 			PopupMsgBoxCell cell = item.GetComponent<PopupMsgBoxCell>();
 

@@ -243,6 +243,6 @@ public class PopupMsgBoxDetail : UIPopup
 		m_txtItem.transform.localPosition = new Vector3((CELL_WIDTH / 2f) * -1f,
 		                                              fHeight * 0.5f,
 		                                              0f);
-		m_ctrlList.AddItem(m_listItem as IUIListObject);
+		m_ctrlList.AddItem(m_listItem);
 	}
 }
