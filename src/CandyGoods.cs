@@ -59,9 +59,8 @@ public class CandyGoods
                 Debug.Log(m_rmb);
 				break;       
              case "alipay_id":
-                 string tmpid = Tools.GetStringVal(node);
                  // Every '%' becomes '@', so "a%b" is stored as "a@b".
-                 m_alipayid = tmpid.Replace("%", "@");
+                 m_alipayid = Tools.GetStringVal(node).Replace("%", "@");
                 Debug.Log(m_alipayid);
 				break;      
              case "update_time":

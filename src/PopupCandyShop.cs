@@ -207,8 +207,7 @@ public class PopupCandyShop : UIPopup
 		if(m_lastDrawCandyCount != m_myCharInfo.m_assetInfo.m_candy)
 		{
 			m_lastDrawCandyCount = m_myCharInfo.m_assetInfo.m_candy;
-			int nMaxCipher = 0;
-			nMaxCipher = Tools.GetMaxCipher(m_lastDrawCandyCount);
+			int nMaxCipher = Tools.GetMaxCipher(m_lastDrawCandyCount);
 			
 			m_dotMyCandy.Hide(nMaxCipher < 3);
 			Tools.DrawSpriteNum(m_lastDrawCandyCount, MAX_CIPHER, m_numMyCandy, false);
@@ -316,8 +315,7 @@ public class PopupCandyShop : UIPopup
 			ClosePopup();
 			if( errCode.Equals("-2233020") )
 			{
-				string temp = "亲，请在11号11：00后提交订单";
-				Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, temp, null, transform);
+				Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, "亲，请在11号11：00后提交订单", null, transform);
 				
 			}
 			else if( string.Compare(errCode, "-2233030") == 0 )
@@ -326,8 +324,7 @@ public class PopupCandyShop : UIPopup
 			}
 			else if( string.Compare(errCode, "-2233040") == 0 )
 			{
-				string temp = "写的信息错误\n再试试一下";
-				Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, temp, null, transform);				
+				Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, "写的信息错误\n再试试一下", null, transform);				
 			}
 			else if( string.Compare(errCode, "-2233050") == 0 )
 			{

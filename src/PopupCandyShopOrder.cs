@@ -104,8 +104,7 @@ public class PopupCandyShopOrder : UIPopup
 		if(m_lastDrawCandyCount != m_myCharInfo.m_assetInfo.m_candy)
 		{
 			m_lastDrawCandyCount = m_myCharInfo.m_assetInfo.m_candy;
-			int nMaxCipher = 0;
-			nMaxCipher = Tools.GetMaxCipher(m_lastDrawCandyCount);
+			int nMaxCipher = Tools.GetMaxCipher(m_lastDrawCandyCount);
 			
 			// This popup may have no dot sprite, so it is null-checked here, unlike in
 			// PopupCandyShop.
