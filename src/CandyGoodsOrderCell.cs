@@ -43,7 +43,7 @@ public class CandyGoodsOrderCell : MonoBehaviour
 	public void OnCancel()
 	{
 		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
-		Tools.ShowPopupLoading(m_parent.transform, -10f);
+		Tools.ShowPopupLoading(m_parent.transform, UIPopup._POPUP_UP_POS);
 
 		GlobalMgr.instance.GetClientMgr().DoCancelCandyExchange(m_goods, OnCancelResult);
 	}
@@ -59,7 +59,7 @@ public class CandyGoodsOrderCell : MonoBehaviour
 		}
 		else
 		{
-			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), null, m_parent.transform, -10f);
+			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, Tools.GetErrorMsg(strError), null, m_parent.transform, UIPopup._POPUP_UP_POS);
 		}
 	}
 }

@@ -97,7 +97,7 @@ public class PopupMsgBoxCell : MonoBehaviour
 		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
 
 		// Closed in OnReceiveResult.
-		Tools.ShowPopupLoading(transform, -10f);
+		Tools.ShowPopupLoading(transform, UIPopup._POPUP_UP_POS);
 
 		m_global = GlobalMgr.instance;
 		m_client = m_global.GetClientMgr();
@@ -121,7 +121,7 @@ public class PopupMsgBoxCell : MonoBehaviour
 				                           ErrorMsg.instance.GetMsg(2100000),
 				                           OnReply,
 				                           transform,
-				                           -10f);
+				                           UIPopup._POPUP_UP_POS);
 
 			}
 
@@ -132,7 +132,7 @@ public class PopupMsgBoxCell : MonoBehaviour
 			                           ErrorMsg.instance.GetMsg(strError),
 			                           OnReply,
 			                           transform,
-			                           -10f);
+			                           UIPopup._POPUP_UP_POS);
 		}
 	}
 

@@ -123,7 +123,7 @@ public class PopupMsgBoxDetail : UIPopup
 		case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
 			// Closed in OnReceiveResult, or in OnUpdateFriendResult for the two error codes listed
 			// there.
-			Tools.ShowPopupLoading(transform, -10f);
+			Tools.ShowPopupLoading(transform, _POPUP_UP_POS);
 
 			m_client.DoUpdateInvite(m_msg.m_no, m_actionType, OnUpdateFriendResult);
 
@@ -190,7 +190,7 @@ public class PopupMsgBoxDetail : UIPopup
 
 	public void OnShop()
 	{
-		Tools.ShowShopPopup(5, transform, -10f, null);
+		Tools.ShowShopPopup(5, transform, _POPUP_UP_POS, null);
 	}
 
 	public void OnClose()
