@@ -5,7 +5,7 @@ public class ADBannerMgr : MonoBehaviour
 {
     private GlobalMgr m_global;
     private ClientMgr m_client;
-    public ADBannerCell[] m_cell      = new ADBannerCell[1];
+    public ADBannerCell[] m_cell      = new ADBannerCell[ADInfo.MAX_AD_BANNER_COUNT];
 
 	
 	void Start()
@@ -31,7 +31,7 @@ public class ADBannerMgr : MonoBehaviour
 	public void Init() {
 		m_global    = GlobalMgr.instance;
 
-        for (int i = 0; i < 1; i++) {
+        for (int i = 0; i < ADInfo.MAX_AD_BANNER_COUNT; i++) {
             ADInfo obj	= m_global.m_adInfoList.GetAt(i);
             m_cell[i].Set(obj);
         }

@@ -42,7 +42,7 @@ public class LobbyMgr : MonoBehaviour {
 
 		PopupLoading.isRotation = false;
 		
-		Tools.PlayBGM(0);
+		Tools.PlayBGM((int)GameDefine.BGM_TYPE.LOBBY);
 		
 		HeartBeat heartBeater = Tools.GetHeartBeater();
 		heartBeater.StartBeat();
@@ -221,7 +221,7 @@ public class LobbyMgr : MonoBehaviour {
     public void OnShop()
     {
         Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
-        Tools.ShowShopPopup(2, transform, 50.0f, null);
+        Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_GOLD, transform, 50.0f, null);
     }
 
     public void OnVipShop()

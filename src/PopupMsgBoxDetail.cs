@@ -190,7 +190,7 @@ public class PopupMsgBoxDetail : UIPopup
 
 	public void OnShop()
 	{
-		Tools.ShowShopPopup(5, transform, _POPUP_UP_POS, null);
+		Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_VIP, transform, _POPUP_UP_POS, null);
 	}
 
 	public void OnClose()
