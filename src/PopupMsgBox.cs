@@ -26,7 +26,7 @@ public class PopupMsgBox : UIPopup
 	void Start()
 	{
 		// Animation 끝나기 전에 터치 방지.
-		transform.localScale = new Vector3(BTN_STATE_0, BTN_STATE_1, BTN_STATE_0);
+		transform.localScale = new Vector3(0f, 1f, 0f);
 	}
 
 	private void Init()
