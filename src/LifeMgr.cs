@@ -12,7 +12,7 @@ public class LifeMgr : MonoBehaviour
 
     void Update()
     {
-        if (bNeedAddLife())
+        if (AddRechargedLife())
         {
         }
     }
@@ -21,7 +21,7 @@ public class LifeMgr : MonoBehaviour
     /// Adds whole recharge periods of elapsed time to life, capped at 5, and returns true only when
     /// life was added.
     /// </summary>
-    bool bNeedAddLife()
+    bool AddRechargedLife()
     {
         if (m_myCharInfo.m_assetInfo.m_life >= 5)
         {
