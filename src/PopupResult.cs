@@ -51,8 +51,8 @@ public class PopupResult : UIPopup {
 	public UIButton			m_btnAgain;
 
 	// for drawing
-	public PackedSprite[]	m_num		= new PackedSprite[ ( int )MAX_CIPHER ];
-	public PackedSprite[]	m_comma		= new PackedSprite[ ( int )MAX_CIPHER ];
+	public PackedSprite[]	m_num		= new PackedSprite[ MAX_CIPHER ];
+	public PackedSprite[]	m_comma		= new PackedSprite[ MAX_CIPHER ];
 	/// <summary>
 	/// MAX_CIPHER is read by the two array initialisers above it; a const is evaluated at compile
 	/// time, so declaring it lower down is fine. Each array holds 7 slots, one per decimal digit.

@@ -46,14 +46,14 @@ public class PopupUseItem : UIPopup
 
 	int GetBombCount()
 	{
-		return m_global.m_myCharInfo.m_itemAsset.ITEM[(int)StoreInfo.ITEM_CODE.BOMB].m_count;
+		return m_global.m_myCharInfo.m_itemAsset.ITEM[StoreInfo.ITEM_CODE.BOMB].m_count;
 	}
 
 	public void OnYes()
 	{
 		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
 
-		m_global.m_myCharInfo.m_itemAsset.ITEM[(int)StoreInfo.ITEM_CODE.BOMB].m_count --;
+		m_global.m_myCharInfo.m_itemAsset.ITEM[StoreInfo.ITEM_CODE.BOMB].m_count --;
 		m_global.GetClientMgr().DoUseItem(0, 0, 1, 0, null);
 
 		Close();

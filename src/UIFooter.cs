@@ -31,10 +31,10 @@ public class UIFooter : MonoBehaviour
         for (int i = 0; i < 6; i++)
         {
             strBtnName = "btn_" + i;
-            m_btn[i] = (UIButton)transform.FindChild(strBtnName).GetComponent<UIButton>();
+            m_btn[i] = transform.FindChild(strBtnName).GetComponent<UIButton>();
             m_btn[i].scriptWithMethodToInvoke = this;
 
-            m_glow[i] = (PackedSprite)m_btn[i].
+            m_glow[i] = m_btn[i].
                 transform.FindChild("glow").
                 GetComponent<PackedSprite>();
 

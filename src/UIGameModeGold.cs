@@ -150,7 +150,7 @@ public class UIGameModeGold : UIGameMode {
 		
 		if(m_myCharInfo.m_assetInfo.m_life <= 0)
 		{
-			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE.ToString();
+			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE;
 			
 			strPopupMsg = errMsg.GetMsg(m_strError);
 			
@@ -164,7 +164,7 @@ public class UIGameModeGold : UIGameMode {
 		// At least one of the two stake cells has to be checked before a start request goes out.
 		if((!m_cell[0].IsChecked()) && (!m_cell[1].IsChecked()))
 		{
-			strPopupMsg = errMsg.GetMsg(GlobalDefine.COMMON_ERROR_GOLD_NOT_SELECTED.ToString());
+			strPopupMsg = errMsg.GetMsg(GlobalDefine.COMMON_ERROR_GOLD_NOT_SELECTED);
 			
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strPopupMsg, null, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z);
 			

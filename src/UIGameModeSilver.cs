@@ -57,7 +57,7 @@ public class UIGameModeSilver : UIGameMode {
 		
 		if(m_myCharInfo.m_assetInfo.m_life <= 0)
 		{
-			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE.ToString();
+			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE;
 
 			string			strPopupMsg = errMsg.GetMsg(m_strError);
 

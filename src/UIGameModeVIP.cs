@@ -97,7 +97,7 @@ public class UIGameModeVIP : UIGameMode {
 		
 		if(m_myCharInfo.m_assetInfo.m_life <= 0)
 		{
-			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE.ToString();
+			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE;
 			
 			strPopupMsg = errMsg.GetMsg(m_strError);
 
@@ -113,7 +113,7 @@ public class UIGameModeVIP : UIGameMode {
 		{
 			// This stores the insufficient VIP code, but OnErrorReply only matches the literal
 			// code listed there, so the VIP shop opens only when the two are equal.
-			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_VIP.ToString();
+			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_VIP;
 			
 			strPopupMsg = errMsg.GetMsg(m_strError);
 			
@@ -125,7 +125,7 @@ public class UIGameModeVIP : UIGameMode {
 
 		if((!m_cell[0].IsChecked()) && (!m_cell[1].IsChecked()))
 		{
-			strPopupMsg = errMsg.GetMsg(GlobalDefine.COMMON_ERROR_GOLD_NOT_SELECTED.ToString());
+			strPopupMsg = errMsg.GetMsg(GlobalDefine.COMMON_ERROR_GOLD_NOT_SELECTED);
 			
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strPopupMsg, null, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z);
 		
