@@ -449,7 +449,6 @@ public class PopupResult : UIPopup {
 	}
 
 	public void OnAgain() {
-		Setting				setting		= Setting.instance;
 		GlobalMgr			global		= GlobalMgr.instance;
 		GameInfo			game		= global.m_gameInfo;
 		CharacterInfo		charInfo	= global.m_myCharInfo;
@@ -598,23 +597,23 @@ public class PopupResult : UIPopup {
 				switch( m_strError ) {
 					case "-9100010":
 						{
-							PopupShop		shop	= Tools.ShowShopPopup( 5, transform, -110, null );
+							Tools.ShowShopPopup( 5, transform, -110, null );
 						}
 						break;
 					case "-2010901":
 						{
-							PopupShop		shop	= Tools.ShowShopPopup( 4, transform, -110, null );
+							Tools.ShowShopPopup( 4, transform, -110, null );
 						}
 						break;
 					case "-2011501":
 						{
-							PopupShop		shop	= Tools.ShowShopPopup( 3, transform, -110, null );
+							Tools.ShowShopPopup( 3, transform, -110, null );
 						}
 						break;
 					case "-2014701":
 					case "-2012101":
 						{
-							PopupShop		shop	= Tools.ShowShopPopup( 2, transform, -110, null );
+							Tools.ShowShopPopup( 2, transform, -110, null );
 						}
 						break;
 				}

@@ -66,11 +66,10 @@ public class PopupShopItem : MonoBehaviour
 			break;
 		}
 
-		int maxComma = 0;
 		// The returned comma index is unused here; only the drawing side effects matter.
-		maxComma = DrawSpriteNum(countType, m_item.m_count, MAX_CIPHER, m_imgItemCount, m_imgItemCountComma);
+		DrawSpriteNum(countType, m_item.m_count, MAX_CIPHER, m_imgItemCount, m_imgItemCountComma);
 		m_transItemCount.localPosition = new Vector3(itemCountX, 0f, -0.1f);
-		maxComma = DrawSpriteNum(priceType, m_item.m_price, MAX_CIPHER, m_imgItemPrice, m_imgItemPriceComma);
+		DrawSpriteNum(priceType, m_item.m_price, MAX_CIPHER, m_imgItemPrice, m_imgItemPriceComma);
 		m_transItemPrice.localPosition = new Vector3(itemPriceX, 0f, -0.1f);
 	}
 

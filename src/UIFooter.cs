@@ -26,12 +26,10 @@ public class UIFooter : MonoBehaviour
         m_global = GlobalMgr.instance;
         m_setting = Setting.instance;
 
-        string strBtnName;
         string strCurSceneName = Application.loadedLevelName;
         for (int i = 0; i < 6; i++)
         {
-            strBtnName = "btn_" + i;
-            m_btn[i] = transform.FindChild(strBtnName).GetComponent<UIButton>();
+            m_btn[i] = transform.FindChild("btn_" + i).GetComponent<UIButton>();
             m_btn[i].scriptWithMethodToInvoke = this;
 
             m_glow[i] = m_btn[i].

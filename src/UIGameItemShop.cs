@@ -88,10 +88,10 @@ public class UIGameItemShop : MonoBehaviour
 			switch (m_strError)
 			{
 			case "-2010901": // 캔디 부족.
-				PopupShop popupShop = Tools.ShowShopPopup(4, transform, -111f, null);
+				Tools.ShowShopPopup(4, transform, -111f, null);
 				break;
 			case "-2011501": // 구입 자격 없음.
-				popupShop = Tools.ShowShopPopup(3, transform, -111f, null);
+				Tools.ShowShopPopup(3, transform, -111f, null);
 				break;
 			}
 			break;

@@ -142,7 +142,7 @@ public class UIGameModeGold : UIGameMode {
 		
 		// The total price is recomputed to refresh the display; the value it returns is not passed
 		// on.
-		int totalMoney = UpdateCondition();
+		UpdateCondition();
 		
 		string strPopupMsg = null;
 		
@@ -286,14 +286,14 @@ public class UIGameModeGold : UIGameMode {
 				switch ( m_strError )
                 {
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE ):
-						PopupShop popErrorHeart = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_EXPENDABLE, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_EXPENDABLE, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
 						break;
 					case ( "-2014701" ):
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_GOLD ):
-						PopupShop popErrorGold = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_GOLD, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_GOLD, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
 						break;
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_COIN ):
-						PopupShop popErrorCoin = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_SILVER, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_SILVER, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
 						break;
                 }
 			}

@@ -162,10 +162,10 @@ public class UIGameModeSilver : UIGameMode {
                 {
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE):
 						// The shop is placed one unit below POPUP_SMALL_CIRCLE_Z on the z axis.
-						PopupShop popErrorHeart = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_EXPENDABLE, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z - 1.0f, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_EXPENDABLE, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z - 1.0f, null);
 						break;
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_COIN ):
-						PopupShop popErrorCoin = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_SILVER, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z - 1.0f, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_SILVER, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z - 1.0f, null);
 						break;
                 }
 			}

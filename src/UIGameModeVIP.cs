@@ -79,7 +79,7 @@ public class UIGameModeVIP : UIGameMode {
 	{
 		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
 		
-		PopupShop popup = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_VIP, transform, GlobalDefine.POPUP_DEFAULT_Z, null);
+		Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_VIP, transform, GlobalDefine.POPUP_DEFAULT_Z, null);
 	}
 
 	public void OnStart()
@@ -237,16 +237,16 @@ public class UIGameModeVIP : UIGameMode {
                 {
 					// A yes answer to this literal error code opens the VIP shop.
 					case ( "-9100010" ):
-						PopupShop popErrorVip = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_VIP, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_VIP, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
 						break;
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE ):
-						PopupShop popErrorHeart = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_EXPENDABLE, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_EXPENDABLE, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
 						break;
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_GOLD ):
-						PopupShop popErrorGold = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_GOLD, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_GOLD, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
 						break;
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_COIN ):
-						PopupShop popErrorCoin = Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_SILVER, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
+						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_SILVER, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
 						break;
                 }
 			}

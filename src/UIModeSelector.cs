@@ -36,15 +36,11 @@ public class UIModeSelector : MonoBehaviour
 			return;
 		}
 
-		string methodToInvoke = string.Empty;
-
 		for (int i = 0; i < 3; i++)
 		{
 			// Button i calls OnSelect0 to OnSelect2, so m_radio must hold exactly three buttons.
-			methodToInvoke = "OnSelect" + i;
-
 			m_radio[i].scriptWithMethodToInvoke = this;
-			m_radio[i].methodToInvoke = methodToInvoke;
+			m_radio[i].methodToInvoke = "OnSelect" + i;
 		}
 
 		m_bInit = true;

@@ -15,8 +15,7 @@ public class UITabName : MonoBehaviour
 		for(int i = 0; i < 5; ++ i)
 		{
 			m_btn[i].scriptWithMethodToInvoke = this;
-			string strDelMethod = "OnClick_" + i;
-			m_btn[i].methodToInvoke = strDelMethod;
+			m_btn[i].methodToInvoke = "OnClick_" + i;
 		}		
 	}
 	
