@@ -396,8 +396,8 @@ public class PopupResult : UIPopup {
 			m_btnAddFriendItem_F.Hide(true);
 			m_bNeedExitCheck = false;
 
-			GameObject a = Resources.Load( "Game/pref/prefPopupInviteFriendfinished" ) as GameObject;
-			GameObject popup = Instantiate( a ) as GameObject;
+			GameObject pref = Resources.Load( "Game/pref/prefPopupInviteFriendfinished" ) as GameObject;
+			GameObject popup = Instantiate( pref ) as GameObject;
 			PopupInviteFriendfinished result = popup.GetComponent< PopupInviteFriendfinished >();
 			result.ShowPopup( transform, _POPUP_UP_POS );
 		} else {
