@@ -433,7 +433,7 @@ public class PopupResult : UIPopup {
 	public void OnShowVipReply( UICommonPopupSmall.POPUP_ANSWER_TYPE answer ) {
 		switch( answer ) {
 			case UICommonPopupSmall.POPUP_ANSWER_TYPE.PAT_YES:
-				Tools.ShowShopPopup( 5, transform, _POPUP_UP_POS, null );
+				Tools.ShowShopPopup( GlobalDefine.SHOP_CATEGORY_VIP, transform, _POPUP_UP_POS, null );
 				break;
 		}
 	}
@@ -597,23 +597,23 @@ public class PopupResult : UIPopup {
 				switch( m_strError ) {
 					case "-9100010":
 						{
-							Tools.ShowShopPopup( 5, transform, -110, null );
+							Tools.ShowShopPopup( GlobalDefine.SHOP_CATEGORY_VIP, transform, -110, null );
 						}
 						break;
 					case "-2010901":
 						{
-							Tools.ShowShopPopup( 4, transform, -110, null );
+							Tools.ShowShopPopup( GlobalDefine.SHOP_CATEGORY_EXPENDABLE, transform, -110, null );
 						}
 						break;
 					case "-2011501":
 						{
-							Tools.ShowShopPopup( 3, transform, -110, null );
+							Tools.ShowShopPopup( GlobalDefine.SHOP_CATEGORY_SILVER, transform, -110, null );
 						}
 						break;
 					case "-2014701":
 					case "-2012101":
 						{
-							Tools.ShowShopPopup( 2, transform, -110, null );
+							Tools.ShowShopPopup( GlobalDefine.SHOP_CATEGORY_GOLD, transform, -110, null );
 						}
 						break;
 				}

@@ -88,10 +88,10 @@ public class UIGameItemShop : MonoBehaviour
 			switch (m_strError)
 			{
 			case "-2010901": // 캔디 부족.
-				Tools.ShowShopPopup(4, transform, -111f, null);
+				Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_EXPENDABLE, transform, -111f, null);
 				break;
 			case "-2011501": // 구입 자격 없음.
-				Tools.ShowShopPopup(3, transform, -111f, null);
+				Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_SILVER, transform, -111f, null);
 				break;
 			}
 			break;
