@@ -111,8 +111,6 @@ public class UIGameModeVIP : UIGameMode {
 		// VIP 밸런스 체크
 		if(m_myCharInfo.m_assetInfo.m_vip <= 0)
 		{
-			// This stores the insufficient VIP code, but OnErrorReply only matches the literal
-			// code listed there, so the VIP shop opens only when the two are equal.
 			m_strError = GlobalDefine.COMMON_ERROR_INSUFFICIENT_VIP;
 			
 			strPopupMsg = errMsg.GetMsg(m_strError);
@@ -235,8 +233,8 @@ public class UIGameModeVIP : UIGameMode {
 			{
 				switch ( m_strError )
                 {
-					// A yes answer to this literal error code opens the VIP shop.
-					case ( "-9100010" ):
+					// A yes answer to the insufficient VIP code opens the VIP shop.
+					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_VIP ):
 						Tools.ShowShopPopup(GlobalDefine.SHOP_CATEGORY_VIP, transform, GlobalDefine.POPUP_SMALL_CIRCLE_Z, null);
 						break;
 					case ( GlobalDefine.COMMON_ERROR_INSUFFICIENT_LIFE ):
