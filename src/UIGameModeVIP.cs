@@ -39,12 +39,6 @@ public class UIGameModeVIP : UIGameMode {
 		m_gameInfo = m_global.m_gameInfo;
 		m_client = m_global.GetClientMgr();
 		
-		m_global = GlobalMgr.instance;
-		m_setting = Setting.instance;
-		
-		m_gameInfo = m_global.m_gameInfo;
-		m_client = m_global.GetClientMgr();
-		
 		m_myInfo = m_global.m_myInfo;
 		m_myCharInfo = m_global.m_myCharInfo;
 		
