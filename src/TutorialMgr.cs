@@ -45,10 +45,9 @@ public class TutorialMgr : MonoBehaviour {
 		m_posButton[ 0 ] = new Vector3( 2.0f, 2.0f, 0 );
 		m_posButton[ 1 ] = new Vector3( 0.0f, 0.6f, 0 );
 		m_posButton[ 2 ] = new Vector3( 0.0f, -3.3f, 0 );
-		// FADE_TIME is used here as a y position value, 0.2.
-		m_posButton[ 3 ] = new Vector3( 0.0f, FADE_TIME, 0 );
+		m_posButton[ 3 ] = new Vector3( 0.0f, 0.2f, 0 );
 
-		m_posButton[ 4 ] = new Vector3( 0.0f, FADE_TIME, 0 );
+		m_posButton[ 4 ] = new Vector3( 0.0f, 0.2f, 0 );
 		m_posButton[ 5 ] = new Vector3( 0.0f, 0.0f, 0 );
 		
 		transform.position = new Vector3( 0, 0, -90 );
