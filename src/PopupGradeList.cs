@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
@@ -25,8 +24,6 @@ public class PopupGradeList : UIPopup
 		
 		m_client.DoProfileGradeUserList(OnResult);
 	}
-	
-	static Dictionary<string,int> jx;
 	
     /// <summary>
     /// Must run before Start, which uses m_client set here; the popup starts at zero scale so the
