@@ -71,7 +71,7 @@ public class PopupGradeList : UIPopup
 	    {
 	    	UserInfo user = userList[seq];
 	    	
-	    	UIListItem item = m_list.CreateItem(prefCell) as UIListItem;
+	    	UIListItem item = m_list.CreateItem(prefCell);
 	        UIFriendListCell cell = item.GetComponent<UIFriendListCell>();
 
 	    	cell.Set( user, (int)UIFriendListCell.LIST_TYPE.LT_PROFILE, new UIFriendListCell.OnClick( OnClick ), null);
