@@ -42,51 +42,36 @@ public class GameSoundMgr : MonoBehaviour {
 		m_bInit = true;
 
 		// The order of loading does not matter; each clip goes to the slot of its enum value.
-		m_soundClip[ (int)SOUND.LS_BLOCK_BREAK_0 ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_BLOCK_BREAK_0 ] = Resources.Load( "Sound/Game/snd_touch_01" ) as AudioClip;
 		
-		m_soundClip[ (int)SOUND.LS_BLOCK_BREAK_1 ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_BLOCK_BREAK_1 ] = Resources.Load( "Sound/Game/snd_touch_02" ) as AudioClip;
 		
-		m_soundClip[ (int)SOUND.LS_BLOCK_BREAK_2 ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_BLOCK_BREAK_2 ] = Resources.Load( "Sound/Game/snd_touch_03" ) as AudioClip;
 		
-		m_soundClip[ (int)SOUND.LS_BLOCK_DROP_0 ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_BLOCK_DROP_0 ] = Resources.Load( "Sound/Game/snd_blockdrop_01" ) as AudioClip;
 		
-		m_soundClip[ (int)SOUND.LS_BLOCK_DROP_1 ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_BLOCK_DROP_1 ] = Resources.Load( "Sound/Game/snd_blockdrop_02" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_BOMB_0 ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_BOMB_0 ] = Resources.Load( "Sound/Game/snd_bomb" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_START_ARRANGE ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_START_ARRANGE ] = Resources.Load( "Sound/Game/snd_start_blockdrop" ) as AudioClip;
 				
 				
-		m_soundClip[ (int)SOUND.LS_GF ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_GF ] = Resources.Load( "Sound/Game/snd_closing_narration" ) as AudioClip;
 						
 
-		m_soundClip[ (int)SOUND.LS_SHUFFLE ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_SHUFFLE ] = Resources.Load( "Sound/Game/snd_shuffle" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_SHUFFLE_VOICE ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_SHUFFLE_VOICE ] = Resources.Load( "Sound/Game/snd_shuffle_voice" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_READY ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_READY ] = Resources.Load( "Sound/Game/snd_ready" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_START ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_START ] = Resources.Load( "Sound/Game/snd_start" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_PERFECT ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_PERFECT ] = Resources.Load( "Sound/Game/perfect" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_TIME_WARNING_ALRAM ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_TIME_WARNING_ALRAM ] = Resources.Load( "Sound/Game/snd_time_alarm" ) as AudioClip;
 
-		m_soundClip[ (int)SOUND.LS_TIME_WARNING_VOICE ] = new AudioClip();
 		m_soundClip[ (int)SOUND.LS_TIME_WARNING_VOICE ] = Resources.Load( "Sound/Game/snd_time_warning" ) as AudioClip;
 
 		for ( int i = 0 ; i < MAX_AUDIO_GO ; i++ ) {
