@@ -139,7 +139,7 @@ public class UILogin : UIPopup
 	{
 		OnClose();
 		yield return new WaitForSeconds(0.1f);
-		Tools.ShowPopupAccount(transform, -10);
+		Tools.ShowPopupAccount(transform, _POPUP_UP_POS);
 	}
 	/// <summary>
 	/// Removes this popup from the global stack at once, then destroys it after the disappear
