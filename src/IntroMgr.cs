@@ -52,7 +52,7 @@ public class IntroMgr : MonoBehaviour
         m_global.m_bFirstLobby = true;
 
         Tools.PrepareCommonSound();
-		Tools.PlayBGM(BGMMgr.BGM_LOBBY); //00_Normal_BGM
+		Tools.PlayBGM((int)GameDefine.BGM_TYPE.LOBBY); //00_Normal_BGM
 		m_txtVersion.Text = m_config.GetClientVersionString();
 
         string strDeviceToken = Tools.GetDeviceToken();
