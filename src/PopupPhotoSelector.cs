@@ -22,13 +22,13 @@ public class PopupPhotoSelector : MonoBehaviour {
 	public void OnAlbum()
 	{
 		Tools.PlayCommonSound(CommonSoundMgr.SOUND.LS_BUTTON);
-        // Rotation flag stays on for 0.5 s, then PhotoSelectChangeGlobalvar clears it.
+        // Rotation flag stays on for 0.5 s, then coStopLoadingRotation clears it.
         PopupLoading.isRotation = true;
 		print ("ccc");
 		Tools.ShowPopupLoading(transform, -10.0f);
 		// Runs on the client manager, which outlives this popup and the scene that the parent call
 		// leaves, so the flag is cleared after the 0.5 s.
-		GlobalMgr.instance.GetClientMgr().StartCoroutine(PhotoSelectChangeGlobalvar());
+		GlobalMgr.instance.GetClientMgr().StartCoroutine(coStopLoadingRotation());
 		m_parent.OnSelectAtAlbum();
 		StartCoroutine(close());
 	}
@@ -39,7 +39,7 @@ public class PopupPhotoSelector : MonoBehaviour {
         PopupLoading.isRotation = true;
 		print ("ddd");
 		Tools.ShowPopupLoading(transform, -10.0f);
-		GlobalMgr.instance.GetClientMgr().StartCoroutine(PhotoSelectChangeGlobalvar());
+		GlobalMgr.instance.GetClientMgr().StartCoroutine(coStopLoadingRotation());
 		m_parent.OnSelectAtCamera();
 		StartCoroutine(close());
 	}
@@ -60,7 +60,7 @@ public class PopupPhotoSelector : MonoBehaviour {
 		Tools.ClearMemory();
 	}
 	
-	IEnumerator PhotoSelectChangeGlobalvar()
+	IEnumerator coStopLoadingRotation()
 	{
 		yield return new WaitForSeconds(0.5f);
 		PopupLoading.isRotation = false;

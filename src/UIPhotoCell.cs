@@ -180,7 +180,7 @@ public class UIPhotoCell : MonoBehaviour
 		m_selector = objPopup.GetComponent<PopupPhotoSelector>();
 		m_selector.Show(this);
 	}
-	IEnumerator UIPhotoChangeGlobalvar()
+	IEnumerator coStopLoadingRotation()
 	{
 		yield return new WaitForSeconds(0.5f);
 		
