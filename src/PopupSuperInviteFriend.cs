@@ -92,14 +92,14 @@ public class PopupSuperInviteFriend : UIPopup
 		if(m_conditionArea == 0)
 		{
 			//지역 조건을 선택해주세요
-			strMsg = error.GetMsg((-9100001).ToString());
+			strMsg = error.GetMsg(-9100001);
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, null, transform, -3f);
 			return;
 		}
 		else if(m_conditionAge == 0)
 		{
 			//나이 조건을 선택해주세요
-			strMsg = error.GetMsg((-9100002).ToString());
+			strMsg = error.GetMsg(-9100002);
 			Tools.ShowCommonPopupSmall(UICommonPopupSmall.POPUP_TYPE.PT_OK, strMsg, null, transform, -3f);
 			return;
 		}

@@ -40,7 +40,7 @@ public class UIEditKeyword : UIPopup {
         if(m_keyBoard.text.Length > MAX_KEYWORD_LEN)
         {
             m_keyBoard.text = m_keyBoard.text.Substring(0, MAX_KEYWORD_LEN);
-            string msg = MAX_KEYWORD_LEN + ErrorMsg.instance.GetMsg((-9999910).ToString());
+            string msg = MAX_KEYWORD_LEN + ErrorMsg.instance.GetMsg(-9999910);
 			Tools.ShowSystemAlert("Ting Game", msg, "OK");
             return;
         }
